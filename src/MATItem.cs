@@ -1,0 +1,15 @@
+/// <summary>
+/// Plain value type; every copy carries its own set of fields.
+/// </summary>
+public struct MATItem
+{
+	public string name;
+	public double unitPrice;
+	public int quantity;
+	public double revenue;
+	public string attribute1;
+	public string attribute2;
+	public string attribute3;
+	public string attribute4;
+	public string attribute5;
+}
