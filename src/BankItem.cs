@@ -19,7 +19,7 @@ public class BankItem : MonoBehaviour {
 		currency.spriteName = good.item;
 		currency.MakePixelPerfect();
 		count.text = good.count.ToString();
-		price.text =  Language.GetValue("MONEY"+BankAssets.moneySuffix,good.price.ToString(),good.OkPrice.ToString());
+		price.text =  Language.GetValue("MONEY"+BankAssets.suffix,good.price.ToString(),good.OkPrice.ToString());
 		if(good.icon==string.Empty) {
 			sticker.gameObject.SetActive(false);
 		} else {

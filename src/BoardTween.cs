@@ -42,8 +42,8 @@ using UnityEngine;
 
 		public override void Show() {
 			tmr = Clocks.time + 2;
-			foreach (UITweener i in HideTweeners) {
-				i.Reset();
+			foreach (UITweener t in HideTweeners) {
+				t.Reset();
 			}
 			transform.localScale = Vector3.one;
 			transform.localRotation = Quaternion.identity;

@@ -2,17 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public enum EntityTypes {
-	DEFAULT,
-	CHEST,
-	DECOR,
-	OBSTACLE,
-	FRUIT,
-	ANIMAL,
-	FILLER,
-	BUILDINGS,
-	TOWER
-}
 public class Entities : MonoBehaviour {
 	public GameObject[] prefabs;
 	static Dictionary<string, int> prefNames = null;

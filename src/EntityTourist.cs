@@ -255,7 +255,7 @@ public class EntityTourist : EntityBase {
                 return false;
             List<string> remItems = PlayerEntities.checkSeeds(currentState.requiredItems) ;
             if(remItems != null) {
-                GUID.instance.lastSeed(remItems , this);
+                GUID.instance.lastSeed(remItems , this, "QUEST");
                 return false;
             }
             // All counts are checked before anything is removed, so a short delivery takes

@@ -23,7 +23,8 @@ public enum ItemCategory
 	HIDDEN,
 	SEED,
 	PRODUCT,
-	TOOL
+	TOOL,
+	BUILDINGS
 }
 
 public enum ShopCategory

@@ -121,14 +121,14 @@ public class LUWindow : MonoBehaviour
             // Shop goods fill the slots from index 0 with no bounds check; they rely on numItems
             // having produced at least nf.Count items.
             items[num++].init(pair.Key, pair.Value);
-            Achives.RegisterEvent(pair.Key, AchieveType.freeze, pair.Value);
+            Achives.RegisterEvent(pair.Key, AchieveType.UNLOCK, pair.Value);
         }
         foreach (string pair in nb){
             // Production entries are bounds-checked, so any that do not fit in the remaining slots
             // are left out.
             if (items.Count > num) {
                 items[num++].init(pair, 0);
-                Achives.RegisterEvent(pair, AchieveType.freeze, 1);
+                Achives.RegisterEvent(pair, AchieveType.UNLOCK, 1);
             }
         }
     }

@@ -329,7 +329,7 @@ public class NAWindow : MonoBehaviour
          Control.instance.closeAllInterfaces();           
          // The car is only dispatched if it is waiting; otherwise the items are still granted but
          // nothing is sent.
-         if(myQuest != null && qType == false && GUID.instance.Car.carState == CarTarget.STATE.WAIT)
+         if(myQuest != null && qType == false && GUID.instance.Car.carState == carStateEnum.IDLE)
          {
             GUID.instance.doSendCar(myQuest);
             myQuest = null;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 public class PlayerItems : MonoBehaviour
 {
     public string serializedItems;
-    public delegate void PlayerItemsHandler();
     public static event PlayerItemsHandler ItemsUpdatedEvent;
     public static PlayerItems instance;
     public const string ExperienceName = "experience";
@@ -82,7 +81,7 @@ public class PlayerItems : MonoBehaviour
         instance.StartCoroutine(Onliner.stat(good.item+":"+good.price.ToString()+"/"+good.tag));
         // Отображаем состояние
         GUID.instance.HideBank();
-        GUID.instance.message(Language.GetValue("BUY"), Language.GetValue("BUY_"+good.item.ToUpper(), good.count), string.Empty, string.Empty);
+        GUID.instance.message(Language.GetValue("BUY"), Language.GetValue("BUY_"+good.item.ToUpper(), good.count.ToString()), string.Empty, string.Empty);
         // Все бай окна осуждаются в Profile, тут мы должны запомнить по какому пути пришли
         Profile.addBuy(sku);
         // Даже если эта сделка была специальным предложением, удаляем ее
@@ -90,7 +89,7 @@ public class PlayerItems : MonoBehaviour
         Profile.instance.saveNow(true, false, "buy");
     }
 
-    public static void AddItem(string pName, int count, GameObject obj, bool delay, bool free)
+    public static void AddItem(string pName, int count, GameObject obj = null, bool delay = false, bool free = false)
     {
         // Хак, если мы по ошибке зовем реф до его реального внедрения
         // или мы его убрали а код остался
@@ -106,7 +105,7 @@ public class PlayerItems : MonoBehaviour
 
         // The achievement event is raised before the name check, so an empty name still counts
         // toward achievements.
-        Achives.RegisterEvent(pName, AchieveType.collect, count);
+        Achives.RegisterEvent(pName, AchieveType.COLLECT, count);
         if (pName == ExperienceName)
         {
             if (obj != null) SoundControl.instance.PlaySound(SoundControl.instance.expSound);
@@ -137,7 +136,7 @@ public class PlayerItems : MonoBehaviour
         }
     }
 
-    public static bool RemoveItem(string pName, int rate, GameObject obj, string pStatisticTag)
+    public static bool RemoveItem(string pName, int rate, GameObject obj = null, string pStatisticTag = "")
     {
         if (pName == null || pName == string.Empty)
             return false;

@@ -29,7 +29,7 @@ public class SpecialItem : MonoBehaviour {
 		currency.spriteName = good.item;
 		currency.MakePixelPerfect();
 		count.text = good.count.ToString();
-		price.text =  Language.GetValue("MONEY"+BankAssets.moneySuffix,good.price.ToString(),good.OkPrice.ToString());
+		price.text =  Language.GetValue("MONEY"+BankAssets.suffix,good.price.ToString(),good.OkPrice.ToString());
 		
 		if (exPrice != null)
 			exPrice.text = good.exPrice.ToString();

@@ -8,11 +8,11 @@ public class StartRecButton : MonoBehaviour {
 			if(TownShop.instance.isReady())
 			{
 				// During training a busy truck is reset to idle so the tutorial step can proceed.
-				if(Traning.Active && GUID.instance.Car.carState != CarStateTypes.IDLE)
+				if(Traning.Active && GUID.instance.Car.carState != carStateEnum.IDLE)
 				{
 					GUID.instance.Car.makeIdle();
 				}
-				if(GUID.instance.Car.carState == CarStateTypes.IDLE)
+				if(GUID.instance.Car.carState == carStateEnum.IDLE)
 				{
 					QuestType _quest = TownShop.instance.getQuest();
 					// Any shortage closes the shop and shows the missing quest items without

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-public delegate void AnimationCompleteHandler();
-
 public abstract class StatePlayer : MonoBehaviour
 {
   // abstract

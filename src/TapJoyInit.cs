@@ -82,7 +82,7 @@ public class TapJoyInit
 
     private static void HandleTapjoyPluginviewClosed(TapjoyViewType obj)
     {
-        if(obj == TapjoyViewType.FullScreenAd)
+        if(obj == TapjoyViewType.FULL_SCREEN_AD)
         {
             TapjoyPlugin.GetTapPoints();
         }

@@ -321,7 +321,7 @@ public class TownShop : MonoBehaviour
 
 		// Goods are taken and the timer started only while the truck waits; otherwise the window
 		// closes and the camera moves to the truck.
-		if (GUID.instance.Car.carState == CarController.WAIT)
+		if (GUID.instance.Car.carState == carStateEnum.IDLE)
 		{
 			foreach(QuestItem item in newQuest.requiredItems)
 			{

@@ -9,7 +9,7 @@ public class UpIncButton : MonoBehaviour {
 		if (isPressed) {
 			GUID.instance.HideStoreInc();
 			if(!EntityStorage.instance.upGrade())
-				GUID.instance.notEnought(EntityTypes.Storage);
+				GUID.instance.notEnought(EntityTypes.STORAGE);
 			else
 				GUID.instance.ShowStore(true);
 		}
