@@ -146,9 +146,9 @@ public class Control : MonoBehaviour
                     }
 
                     var t2 = t1.ActionState();
-                    // Sowing and harvesting each need the item to be meant for the entity's
-                    // current state; the harvest also needs a matching icon.
-                    if (t2 == PlaintState.SOW && activeItem.useInState == t2)
+                    // A seed goes onto an empty entity; the harvest needs the item to be meant
+                    // for the ready state and a matching icon.
+                    if (t2 == PlaintState.EMPTY && activeItem.useInState == PlaintState.SOW)
                     {
                         t1.setJob(activeItem.sowName);
                         Traning.changeState(EnableAction.ENTITY_PLANT, null);
@@ -417,7 +417,7 @@ public class Control : MonoBehaviour
 
                     if (c.WhoAmI == EntityTypes.MOB)
                     {
-                        if (c.ActionState() == PlaintState.SOW)
+                        if (c.ActionState() == PlaintState.EMPTY)
                         {
                             GUID.instance.showMobQuest(c);
                             IsoCameraMove.SetTarget(c ? c.texturedObject : newTarget, needShowMenu, pMoving);

@@ -21,8 +21,7 @@ public class PlayerItems : MonoBehaviour
     }
 
     public static void callEvent() {
-        // Raises the event with no null check, so it needs at least one subscriber.
-        ItemsUpdatedEvent();
+        ItemsUpdatedEvent?.Invoke();
     }
 
     public static void OnItemsUpdate(string pName, int pCount, GameObject pObject)
@@ -30,7 +29,7 @@ public class PlayerItems : MonoBehaviour
         TotalCount = totalCount();
         if (pObject && pCount != 0)
             GUID.instance.DropContainer.DropItem(pName,  pObject ? pObject : Control.currentTarget, pCount);
-        ItemsUpdatedEvent();
+        ItemsUpdatedEvent?.Invoke();
     }
 
     public static void adddelayed(string pName, int count, GameObject obj)

@@ -24,6 +24,7 @@ public class Profile : MonoBehaviour
 	static readonly string[] farmKeys = { "entities", "store", "mobs", "terrains", "sections", "car", "ho", "flowers" };
 	const string settingsKey = "settings";
 	const string buyedKey = "buyed";
+	const string traningKey = "traning";
 
 	void Awake()
 	{
@@ -41,6 +42,7 @@ public class Profile : MonoBehaviour
 		foreach (string key in keys)
 			setPart(key, PlayerPrefs.GetString(key));
 		SoundControl.instance.serializedSettings = PlayerPrefs.GetString(settingsKey);
+		Traning.serialized = PlayerPrefs.GetString(traningKey);
 		Mobs.Unserialize();
 		if (PlayerEntities.instance.serializedEntities == string.Empty)
 			instance.StartCoroutine(Entities.updateEntities());
@@ -107,6 +109,7 @@ public class Profile : MonoBehaviour
 				PlayerPrefs.SetString(key, getPart(key, now));
 		}
 		PlayerPrefs.SetString(settingsKey, SoundControl.Serialize());
+		PlayerPrefs.SetString(traningKey, Traning.serialized);
 		PlayerPrefs.Save();
 	}
 

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class UIFilledSprite : UISprite
 {
-	float mFillAmount = 1f;
+	[SerializeField] float mFillAmount = 1f;
 
 	public float fillAmount
 	{

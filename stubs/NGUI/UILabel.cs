@@ -7,7 +7,7 @@ public class UILabel : UIWidget
 	// Shown as stars when drawn; the text itself is kept.
 	public bool password = false;
 
-	string mText = "";
+	[SerializeField] string mText = "";
 
 	public string text
 	{

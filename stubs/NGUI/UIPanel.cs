@@ -5,7 +5,7 @@ public class UIPanel : MonoBehaviour
 {
 	public Vector4 clipRange = Vector4.zero;
 
-	float mAlpha = 1f;
+	[SerializeField] float mAlpha = 1f;
 
 	public float alpha
 	{
