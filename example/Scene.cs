@@ -543,7 +543,7 @@ namespace Example
 					f.SetValue(c, shared);
 					continue;
 				}
-				if (depth >= 3 && (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)))
+				if (depth >= 6 && (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)))
 					continue;
 				if (t == typeof(GameObject) || t == typeof(Transform))
 				{

@@ -19,10 +19,10 @@ public class Clocks
 	/// </summary>
 	public static string secToStr(double seconds)
 	{
-		TimeSpan t = TimeSpan.FromSeconds(Math.Max(0, (long)seconds));
-		if (t.TotalHours >= 1)
-			return (int)t.TotalHours + t.ToString("\\:mm\\:ss");
-		return t.Minutes + t.ToString("\\:ss");
+		long s = Math.Max(0, (long)seconds);
+		if (s >= 3600)
+			return s / 3600 + ":" + (s / 60 % 60).ToString("00") + ":" + (s % 60).ToString("00");
+		return s / 60 + ":" + (s % 60).ToString("00");
 	}
 
 	public static string HourTime(int seconds)

@@ -43,6 +43,11 @@ public class EntityShop : EntityHouse
 
 	void Update()
 	{
+		// A town building starts with the first frame after the load, as nothing launches it.
+		if (currentState == null && Profile.loaded)
+		{
+			lounch();
+		}
 		if (currentTimer > 0 && currentTimer <= Clocks.time)
 		{
 			currentTimer = -1;

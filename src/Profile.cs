@@ -44,6 +44,7 @@ public class Profile : MonoBehaviour
 		SoundControl.instance.serializedSettings = PlayerPrefs.GetString(settingsKey);
 		Traning.serialized = PlayerPrefs.GetString(traningKey);
 		Mobs.Unserialize();
+		EntityStorage.instance.lounch(false);
 		if (PlayerEntities.instance.serializedEntities == string.Empty)
 			instance.StartCoroutine(Entities.updateEntities());
 	}
