@@ -8,37 +8,6 @@ using Xunit;
 // Issue 6: the rules EntityBase and the entity classes add that the farm jobs rest on.
 public class EntityTests
 {
-	static void Play(Action<string> body, bool pastTutorial = true)
-	{
-		string save = Path.Combine(Path.GetTempPath(), "entity-test-" + Guid.NewGuid().ToString("N"));
-		try
-		{
-			Scene.Load(save, "");
-			Assert.True(Scene.Started);
-			if (pastTutorial)
-			{
-				// a player past the tutorial, as a restored profile ends it
-				Traning.Stop();
-				Scene.Frames(30);
-				Control.Enable();
-				Scene.Frames(5);
-			}
-			body(save);
-		}
-		finally
-		{
-			if (Directory.Exists(save))
-				Directory.Delete(save, true);
-		}
-	}
-
-	// a new run of the program on the same save folder
-	static void Restart(string save)
-	{
-		Assert.StartsWith("quit", Commands.Run("quit"));
-		Scene.Load(save, "");
-	}
-
 	static EntityBase Entity(string id) => PlayerEntities.getEnteties().Single(e => e.ID == id);
 
 	// J8 + J3: a seed dropped on a bed sows it; the bed keeps its state and deadline over a restart, is ready when
@@ -46,7 +15,7 @@ public class EntityTests
 	[Fact]
 	public void BedGrowsKeepsItsDeadlineOverARestartAndHarvests()
 	{
-		Play(save =>
+		Play.NewGame(save =>
 		{
 			string bed = PlayerEntities.getEnteties("gardenbed")[0].ID;
 			if (Scene.Find("GUID/Traning/Button")?.activeInHierarchy == true)
@@ -60,7 +29,7 @@ public class EntityTests
 			Assert.InRange(deadline - Clocks.time, wheat.timer - 2, wheat.timer);
 
 			Scene.Advance(wheat.timer / 2);
-			Restart(save);
+			Play.Restart(save);
 			Assert.Equal("wheat", Entity(bed).currentState.name);
 			Assert.Equal(deadline, Entity(bed).currentTimer);
 			Assert.Equal(PlaintState.GROW, Entity(bed).ActionState());
@@ -76,14 +45,14 @@ public class EntityTests
 			Assert.True(Player.instance.experience > exp);
 			Assert.Equal(wheat.nextState, Entity(bed).currentState.name);
 			Assert.Equal(PlaintState.EMPTY, Entity(bed).ActionState());
-		}, false);
+		});
 	}
 
 	// J38/J3: the truck goes DELIVER -> RETURN (rewards paid) -> IDLE, one leg each, and a restart mid-trip resumes it.
 	[Fact]
 	public void TruckDeliversReturnsAndResumesAfterARestart()
 	{
-		Play(save =>
+		Play.NewGame(save =>
 		{
 			EntityCar car = GUID.instance.Car;
 			Assert.Equal(carStateEnum.IDLE, car.carState);
@@ -99,7 +68,7 @@ public class EntityTests
 			Scene.Advance(car.tripTime / 2);
 			Assert.Equal(had, q.rewardItems.Select(r => PlayerItems.itemCount(r.itemName)).ToArray());
 
-			Restart(save);
+			Play.Restart(save);
 			car = GUID.instance.Car;
 			Assert.Equal(carStateEnum.DELIVER, car.carState);
 			Scene.Advance(car.tripTime + 5);
@@ -109,7 +78,7 @@ public class EntityTests
 					Assert.True(PlayerItems.itemCount(q.rewardItems[i].itemName) >= had[i] + q.rewardItems[i].count, q.rewardItems[i].itemName);
 			Scene.Advance(car.tripTime + 5);
 			Assert.Equal(carStateEnum.IDLE, car.carState);
-		});
+		}, true);
 	}
 
 	// J20/J21 + J8: coin and ruby take no room; a full store stops the harvest and offers its upgrade, which is
@@ -117,7 +86,7 @@ public class EntityTests
 	[Fact]
 	public void FullStoreStopsTheHarvestUntilUpgraded()
 	{
-		Play(save =>
+		Play.NewGame(save =>
 		{
 			EntityStorage store = EntityStorage.instance;
 			Assert.True(store.canAccommodate(PlayerItems.coinName, 100000));
@@ -147,9 +116,9 @@ public class EntityTests
 			Assert.True(store.needMaterials.All(p => PlayerItems.itemCount(p.typeName) == 0));
 			Assert.True(store.canAccommodate(bed.currentState.dropItems));
 
-			Restart(save);
+			Play.Restart(save);
 			Assert.True(EntityStorage.instance.capacity > capacity);
-		});
+		}, true);
 	}
 
 	// J14/J17 + J3 (b.7, b.9, b.11): an animal bought from the shop and released over its yard joins it and, once
@@ -157,7 +126,7 @@ public class EntityTests
 	[Fact]
 	public void BoughtAnimalJoinsItsYardAndLoadsBack()
 	{
-		Play(save =>
+		Play.NewGame(save =>
 		{
 			EntityYard yard = (EntityYard)PlayerEntities.getEnteties().First(e => e is EntityYard y && y.itemName != "");
 			string animal = yard.itemName;
@@ -172,12 +141,12 @@ public class EntityTests
 			Assert.Equal(yard.ID, a.myBuilding);
 			Assert.Equal(coins - type.priceVal, PlayerItems.itemCount(PlayerItems.coinName));
 
-			Restart(save);
+			Play.Restart(save);
 			EntityBase back = Entity(a.ID);
 			Assert.Equal(yard.ID, back.myBuilding);
 			Assert.Contains(back.gameObject, ((EntityYard)Entity(yard.ID)).items);
 			Assert.All(PlayerEntities.getEnteties(), e => Assert.NotNull(e.currentState));
 			Assert.All(PlayerEntities.getEnteties().Where(e => e is EntityGarbage), e => e.IsReadyForDrop());
-		});
+		}, true);
 	}
 }

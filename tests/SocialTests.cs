@@ -8,24 +8,6 @@ using Xunit;
 // J7 rules: bank purchases through the billing store, the truck orders on the board, story quests, sign-in.
 public class SocialTests
 {
-	// A new game past the tutorial (as a profile from the server ends it); the save folder goes afterwards.
-	static void Play(Action<string> test)
-	{
-		string save = Path.Combine(Path.GetTempPath(), "social-test-" + Guid.NewGuid().ToString("N"));
-		try
-		{
-			Scene.Load(save, "");
-			Traning.Stop();
-			Scene.Frames(5);
-			test(save);
-		}
-		finally
-		{
-			if (Directory.Exists(save))
-				Directory.Delete(save, true);
-		}
-	}
-
 	// The click path of an object, "Name[k]" among siblings of the same name.
 	static string Click(GameObject go)
 	{
@@ -43,7 +25,7 @@ public class SocialTests
 	}
 
 	[Fact]
-	public void BankCreditsOnlyAPaidPurchaseAndOnlyOnce() => Play(save =>
+	public void BankCreditsOnlyAPaidPurchaseAndOnlyOnce() => Play.NewGame(save =>
 	{
 		virtualGood good = BankAssets.virtualGoods.First(g => g.page == "ruby");
 		int pack = good.bonuses.Where(b => b.name == PlayerItems.rubyName).Sum(b => b.count), rubies = Rubies();
@@ -71,10 +53,10 @@ public class SocialTests
 		// that payment was for one purchase
 		buy();
 		Assert.Equal(rubies + pack, Rubies());
-	});
+	}, true);
 
 	[Fact]
-	public void CancelledOrderIsReplacedAndOrdersSurviveARestart() => Play(save =>
+	public void CancelledOrderIsReplacedAndOrdersSurviveARestart() => Play.NewGame(save =>
 	{
 		GUID.instance.OpenBoard();
 		Scene.Frames(10);
@@ -88,14 +70,13 @@ public class SocialTests
 		Assert.True(GUID.instance.boardObject.visible);
 		string orders = Quests.serializedQuests;
 
-		Commands.Run("quit");
-		Scene.Load(save, "");
+		Play.Restart(save);
 		Assert.Equal(orders, Quests.serializedQuests);
 		Assert.Equal(Quests.maxQuests, Quests.quests.Count);
-	});
+	}, true);
 
 	[Fact]
-	public void TruckTakesAnOrderOnlyWithItsGoodsAndWhenIdle() => Play(save =>
+	public void TruckTakesAnOrderOnlyWithItsGoodsAndWhenIdle() => Play.NewGame(save =>
 	{
 		GUID.instance.OpenBoard();
 		Scene.Frames(10);
@@ -137,10 +118,10 @@ public class SocialTests
 		Assert.Equal(orders, Quests.serializedQuests);
 		Assert.Equal(items, PlayerItems.Serialize());
 		Assert.False(GUID.instance.boardObject.gameObject.activeSelf);
-	});
+	}, true);
 
 	[Fact]
-	public void StoryQuestOpensTheNextOnlyWhenClaimed() => Play(save =>
+	public void StoryQuestOpensTheNextOnlyWhenClaimed() => Play.NewGame(save =>
 	{
 		StoryQuest first = StoryList.instance.getActiveQuests(StoryQuestType.NONE).Single();
 		StoryQuest next = StoryList.instance.quests.First(q => q.after == first.name);
@@ -166,13 +147,12 @@ public class SocialTests
 		Assert.False(next.done);
 		Assert.Equal(new[] { next }, StoryList.instance.getActiveQuests(StoryQuestType.NONE));
 
-		Commands.Run("quit");
-		Scene.Load(save, "");
+		Play.Restart(save);
 		Assert.Equal(new[] { next.name }, StoryList.instance.getActiveQuests(StoryQuestType.NONE).Select(q => q.name));
-	});
+	}, true);
 
 	[Fact]
-	public void SignInQuestPaysOnceAndTheAccountSurvivesARestart() => Play(save =>
+	public void SignInQuestPaysOnceAndTheAccountSurvivesARestart() => Play.NewGame(save =>
 	{
 		int rubies = Rubies();
 		Friends.instance.FBButtonPressed((int)FBQuestStage.LOGIN);
@@ -184,10 +164,9 @@ public class SocialTests
 		Friends.instance.FBButtonPressed((int)FBQuestStage.LOGIN);
 		Assert.Equal(rubies + Friends.instance.questReward, Rubies());
 
-		Commands.Run("quit");
-		Scene.Load(save, "");
+		Play.Restart(save);
 		Assert.Equal(SocialNetwork.user?.id, WrapperBase.myAcc?.FBid);
 		Assert.Subset(Friends.instance.friends.Keys.ToHashSet(), ids);
 		Assert.Equal((int)FBQuestStage.LOGIN, Friends.questStage);
-	});
+	}, true);
 }

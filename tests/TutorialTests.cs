@@ -11,22 +11,6 @@ public class TutorialTests
 {
 	const string Cell = "GUID/SeedMenu/ItemContainer/SeedCell";
 
-	// A new game in a fresh save folder, deleted after.
-	static void NewGame(Action<string> play)
-	{
-		string save = Path.Combine(Path.GetTempPath(), "tutorial-test-" + Guid.NewGuid().ToString("N"));
-		try
-		{
-			Scene.Load(save, "");
-			play(save);
-		}
-		finally
-		{
-			if (Directory.Exists(save))
-				Directory.Delete(save, true);
-		}
-	}
-
 	static bool Shown(string path)
 	{
 		return Scene.Find(path).activeInHierarchy;
@@ -43,7 +27,7 @@ public class TutorialTests
 	[Fact]
 	public void NewGamePlaysTheFirstTrainingThroughAndNotAgain()
 	{
-		NewGame(save =>
+		Play.NewGame(save =>
 		{
 			EntityBase bed = PlayerEntities.getEnteties().First(e => e.WhoAmI == EntityTypes.GARDENBED);
 			EntityBase other = PlayerEntities.getEnteties().First(e => e.WhoAmI == EntityTypes.FACTORY);
@@ -58,8 +42,7 @@ public class TutorialTests
 
 			// the step is kept over a restart and shown again
 			string step = Traning.serialized, text = Scene.Find("GUID/Traning/Text").GetComponent<UILabel>().text;
-			Commands.Run("quit");
-			Scene.Load(save, "");
+			Play.Restart(save);
 			Assert.Equal(step, Traning.serialized);
 			Assert.Equal(text, Scene.Find("GUID/Traning/Text").GetComponent<UILabel>().text);
 			Assert.True(Shown("GUID/Traning"));
@@ -98,7 +81,7 @@ public class TutorialTests
 	[Fact]
 	public void TappedPiecesGoToTheItemsAndAFullSetIsTraded()
 	{
-		NewGame(save =>
+		Play.NewGame(save =>
 		{
 			JSONObject recipe = new JSONObject(((TextAsset)Resources.Load("hidden", typeof(TextAsset))).text).GetField("recipes")[0];
 			string[] pieces = recipe.GetField("ingridients").list.Select(i => i.GetField("name").str).ToArray();
@@ -142,11 +125,10 @@ public class TutorialTests
 	[Fact]
 	public void MissingSeedsAreBoughtForTheirRubyPriceOnce()
 	{
-		NewGame(save =>
+		Play.NewGame(save =>
 		{
 			Traning.serialized = TranStateNums.END_FIRST_TRANING.ToString();
-			Commands.Run("quit");
-			Scene.Load(save, "");
+			Play.Restart(save);
 			EntityBase bed = PlayerEntities.getEnteties().First(e => e.WhoAmI == EntityTypes.GARDENBED);
 			PlayerItems.RemoveItem("wheat", PlayerItems.itemCount("wheat"), null, "test");
 			Commands.Run("tap " + bed.ID);
