@@ -187,7 +187,7 @@ public class EntityTree : EntityBase {
         if(places != null) {
             // The search starts at a random slot and moves forward, wrapping to slot 0 past the
             // end. The first free slot found is taken.
-            for(int index = UnityEngine.Random.Range(0 , places.Length-1), moment=-1 ; index!=moment ;moment++) {
+            for(int index = UnityEngine.Random.Range(0 , places.Length-1), moment=-1 ; index!=moment ;moment=(moment+1)%places.Length) {
                 if(moment == -1) {
                     moment = index;
                 }

@@ -58,6 +58,8 @@ public class PlayerEntities : MonoBehaviour {
     public static void destroyNow(){
         EntityBase[] ents = getEnteties();
         foreach (EntityBase ent in ents) {
+            // Destroy waits for the frame's end: taken out now, the old farm is not found by the new one.
+            ent.transform.parent = null;
             Destroy(ent.gameObject);
         }
     }

@@ -188,6 +188,14 @@ public class CoreTests : IDisposable
 			Assert.Equal(3, Player.instance.level);
 			Assert.Equal(items, PlayerItems.Serialize());
 			Assert.True(Profile.MyFarm);
+
+			// the same farm restored again: its fruit hang on the new trees, not on the old ones that go
+			var fruit = new JSONObject(File.ReadAllText(Path.Combine(dir, "user_entities.txt"))).list.Where(e => e.HasField("PARENT_ID")).Select(e => e.GetField("ID").str);
+			Assert.NotEmpty(fruit);
+			Profile.loaded = false;
+			np.StartCoroutine(np.doloadMyProfile(null, "p3"));
+			Until(() => Profile.loaded);
+			Assert.Subset(PlayerEntities.getEnteties().OfType<EntityFruit>().Select(f => f.ID).ToHashSet(), fruit.ToHashSet());
 		}
 		finally
 		{
