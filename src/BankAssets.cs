@@ -15,22 +15,11 @@ public static class BankAssets
 	{
 		List<virtualGood> goods = new List<virtualGood>();
 		Hashtable index = new Hashtable();
-		foreach (string line in Tables.GetTable("bank").lines)
+		foreach (string[] row in Tables.Rows("bank", "tag", index))
 		{
-			string[] row = line.Split('\t');
-			if (row[0] == string.Empty)
-				continue;
-			if (row[0] == "tag")
-			{
-				for (int i = 0; i < row.Length; i++)
-					index[row[i]] = i;
-			}
-			else
-			{
-				virtualGood g = new virtualGood();
-				g.fill(c => TableBase.GetCell(row, index[c]));
-				goods.Add(g);
-			}
+			virtualGood g = new virtualGood();
+			g.fill(c => TableBase.GetCell(row, index[c]));
+			goods.Add(g);
 		}
 		return goods;
 	}

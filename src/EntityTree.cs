@@ -191,9 +191,6 @@ public class EntityTree : EntityBase {
                 if(moment == -1) {
                     moment = index;
                 }
-                if(moment >= places.Length) {
-                    moment = 0;
-                }
                 dPlace = places[moment];
                 if(!dPlace.busy) {
                     dPlace.busy                                  = true;

@@ -123,11 +123,7 @@ public class HiddenObjectProcessor : MonoBehaviour
 	{
 		foreach (HORecipe r in recipes)
 		{
-			bool full = true;
-			foreach (ItemPrice i in r.ingridients)
-				if (PlayerItems.itemCount(i.typeName) < i.count)
-					full = false;
-			if (!full)
+			if (!PlayerItems.Enought(r.ingridients))
 				continue;
 			foreach (ItemPrice i in r.ingridients)
 				PlayerItems.RemoveItem(i.typeName, i.count, null, "hidden");

@@ -52,19 +52,8 @@ public class StoryList : MonoBehaviour
 		List<StoryQuest> quests = instance.quests;
 		quests.Clear();
 		Hashtable index = new Hashtable();
-		foreach (string line in Tables.GetTable("story").lines)
-		{
-			string[] row = line.Split('\t');
-			if (row[0] == string.Empty)
-				continue;
-			if (row[0] == "name")
-			{
-				for (int i = 0; i < row.Length; i++)
-					index[row[i]] = i;
-			}
-			else
-				quests.Add(new StoryQuest(row, index));
-		}
+		foreach (string[] row in Tables.Rows("story", "name", index))
+			quests.Add(new StoryQuest(row, index));
 		JSONObject saved = new JSONObject(data);
 		foreach (StoryQuest q in quests)
 		{

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
@@ -30,6 +31,27 @@ public class Tables
 			tables[name] = t;
 		}
 		return tables[name];
+	}
+
+	/// <summary>
+	/// The rows of a tab-separated table; the row whose first cell is header fills index with the
+	/// column numbers of its titles instead. Rows with an empty first cell are skipped.
+	/// </summary>
+	public static IEnumerable<string[]> Rows(string name, string header, Hashtable index)
+	{
+		foreach (string line in GetTable(name).lines)
+		{
+			string[] row = line.Split('\t');
+			if (row[0] == string.Empty)
+				continue;
+			if (row[0] == header)
+			{
+				for (int i = 0; i < row.Length; i++)
+					index[row[i]] = i;
+			}
+			else
+				yield return row;
+		}
 	}
 
 	/// <summary>
