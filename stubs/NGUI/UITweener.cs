@@ -159,4 +159,15 @@ public abstract class UITweener : MonoBehaviour
 		comp.enabled = true;
 		return comp;
 	}
+
+	// The end of each tween's Begin, once from and to are set: a zero duration jumps to the end.
+	protected static T Started<T>(T comp) where T : UITweener
+	{
+		if (comp.duration <= 0f)
+		{
+			comp.Sample(1f, true);
+			comp.enabled = false;
+		}
+		return comp;
+	}
 }
