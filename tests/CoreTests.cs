@@ -46,7 +46,7 @@ public class CoreTests : IDisposable
 	[Fact]
 	public void SaveAndLoadKeepItemsLevelAndBonusDays()
 	{
-		Scene.Load(save, "");
+		Play.Load(save);
 		Player.AddExperience(Threshold(3));
 		int wheat = PlayerItems.itemCount("wheat") + 3;
 		PlayerItems.AddItem("wheat", 3);
@@ -56,7 +56,7 @@ public class CoreTests : IDisposable
 		Profile.instance.saveNow(true, false, "test");
 		string[] saved = Saved();
 
-		Scene.Load(save, "");
+		Play.Load(save);
 		Assert.Equal(3, Player.instance.level);
 		Assert.Equal(wheat, PlayerItems.itemCount("wheat"));
 		Assert.Equal(4, Player.BonusDayNo);
@@ -73,7 +73,7 @@ public class CoreTests : IDisposable
 		PlayerItems.AddItem("wheat", 1);
 		Profile.instance.saveNow(true, false, "test");
 		Assert.Equal(farm, PlayerPrefs.GetString("entities"));
-		Scene.Load(save, "");
+		Play.Load(save);
 		Assert.Equal(wheat + 1, PlayerItems.itemCount("wheat"));
 		Assert.NotEmpty(PlayerEntities.getEnteties());
 	}
@@ -81,7 +81,7 @@ public class CoreTests : IDisposable
 	[Fact]
 	public void LevelChangesAtTheThresholdsAndTheLevelUpFiresOnce()
 	{
-		Scene.Load(save, "");
+		Play.Load(save);
 		int changes = 0, ups = 0, coins = PlayerItems.itemCount(PlayerItems.coinName);
 		Player.ExperienceChangeEvent += () => changes++;
 		Player.LevelUpEvent += () => ups++;
@@ -105,7 +105,7 @@ public class CoreTests : IDisposable
 	[Fact]
 	public void ClockFollowsSimulatedTimeAndTextsTakeTheirParameters()
 	{
-		Scene.Load(save, "");
+		Play.Load(save);
 		long t = Clocks.time;
 		Scene.Advance(120);
 		Assert.InRange(Clocks.time - t, 119, 121);
@@ -135,7 +135,7 @@ public class CoreTests : IDisposable
 		try
 		{
 			// two profiles of an offline game: at level 2 zipped, at level 3 part by part
-			Scene.Load(save, "");
+			Play.Load(save);
 			Player.AddExperience(Threshold(2));
 			Profile.instance.saveNow(true, false, "test");
 			using (ZipArchive zip = ZipFile.Open(Path.Combine(Directory.CreateDirectory(Path.Combine(data, "profiles")).FullName, "p2.zip"), ZipArchiveMode.Create))
@@ -155,7 +155,7 @@ public class CoreTests : IDisposable
 				try { using (new TcpClient("127.0.0.1", port)) break; } catch (SocketException) { Thread.Sleep(200); }
 
 			// a new player online
-			Scene.Load(fresh, "http://127.0.0.1:" + port + "/");
+			Play.Load(fresh, "http://127.0.0.1:" + port + "/");
 			Assert.Equal(1, Player.instance.level);
 			NetworkProfile np = NetworkProfile.instance;
 			NetworkProfile.profURI = "x";

@@ -6,12 +6,20 @@ using Xunit;
 // The tests' start: a new game in a fresh save folder (deleted after), through the example's scene loading.
 static class Play
 {
+	// Every start draws the same random numbers (hidden pieces, orders, chests), so a test meets the
+	// same game each run.
+	public static void Load(string save, string server = "")
+	{
+		UnityEngine.Random.seed = 1;
+		Scene.Load(save, server);
+	}
+
 	public static void NewGame(Action<string> play, bool pastTutorial = false)
 	{
 		string save = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		try
 		{
-			Scene.Load(save, "");
+			Load(save);
 			Assert.True(Scene.Started);
 			if (pastTutorial)
 			{
@@ -34,6 +42,6 @@ static class Play
 	public static void Restart(string save)
 	{
 		Assert.StartsWith("quit", Commands.Run("quit"));
-		Scene.Load(save, "");
+		Load(save);
 	}
 }

@@ -80,8 +80,11 @@ public class SocialTests
 	{
 		GUID.instance.OpenBoard();
 		Scene.Frames(10);
-		StickerItem sticker = GUID.instance.boardObject.StickerItems.itemsList.First(s => s.gameObject.activeSelf && !s.myQuest.checkDone());
+		StickerItem sticker = GUID.instance.boardObject.StickerItems.itemsList.First(s => s.gameObject.activeSelf);
 		QuestType q = sticker.myQuest;
+		// the player lacks the order's goods
+		foreach (QuestItem i in q.requiredItems)
+			PlayerItems.RemoveItem(i.itemName, PlayerItems.itemCount(i.itemName));
 		Click(sticker.gameObject);
 		Assert.Same(q, ReqItemsContainer.instance.myQuest);
 		string items = PlayerItems.Serialize();

@@ -19,7 +19,7 @@ public class StartTest
 		string save = Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
 		try
 		{
-			Scene.Load(save, "");
+			Play.Load(save);
 			Assert.True(Scene.Started);
 			Assert.False(preloader.instance.gameObject.activeSelf);
 			string[] defaults = new JSONObject(Profile.instance.defaultEntities.text).list.Select(e => e.GetField("asset").str).OrderBy(s => s).ToArray();
@@ -33,7 +33,7 @@ public class StartTest
 			Assert.Equal("quit", Commands.Run("quit"));
 			Assert.True(Engine.quit);
 
-			Scene.Load(save, "");
+			Play.Load(save);
 			Assert.True(Scene.Started);
 			Assert.Equal(farm, Farm());
 			Assert.Equal(items, PlayerItems.Serialize());

@@ -71,7 +71,7 @@ public class TutorialTests
 			Assert.False(Shown("GUID/Traning"));
 			Assert.True(Control.enableControl);
 			// the end is saved at once: a new start does not run it again
-			Scene.Load(save, "");
+			Play.Load(save);
 			Assert.False(Traning.Active);
 			Assert.False(Shown("GUID/Traning"));
 			Assert.True(Control.enableControl);
