@@ -28,6 +28,8 @@ namespace Example
 		static readonly List<(object target, JsonElement json)> pending = new List<(object, JsonElement)>();
 		static readonly List<Component> built = new List<Component>();
 		static Dictionary<string, Type> types;
+		// EXAMPLE_SHOW_AUTOFILL=1 lists what the auto-fill makes (it is to go: a scene part must not come from it).
+		static readonly bool showAutoFill = Environment.GetEnvironmentVariable("EXAMPLE_SHOW_AUTOFILL") == "1";
 		// Fields the files set, to null too: the auto-fill leaves them.
 		static readonly HashSet<(object, string)> given = new HashSet<(object, string)>();
 
@@ -250,6 +252,8 @@ namespace Example
 				var (c, depth) = queue.Dequeue();
 				foreach (Component added in AutoFill(c, depth))
 				{
+					if (showAutoFill)
+						Console.WriteLine("example: auto-filled " + PathOf(added.gameObject) + " (" + added.GetType().Name + ")");
 					Defaults(added, 0);
 					queue.Enqueue((added, depth + 1));
 				}
@@ -548,6 +552,8 @@ namespace Example
 				if (t == typeof(GameObject) || t == typeof(Transform))
 				{
 					GameObject child = Blank(f.Name, c.transform);
+					if (showAutoFill)
+						Console.WriteLine("example: auto-filled " + PathOf(child) + " (GameObject)");
 					f.SetValue(c, t == typeof(GameObject) ? (object)child : child.transform);
 				}
 				else if (typeof(Component).IsAssignableFrom(t))
