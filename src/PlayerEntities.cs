@@ -36,7 +36,7 @@ public class PlayerEntities : MonoBehaviour {
         Control.instance.ChangeCurrentTarget(go);
         Control.Disable();
         go.GetComponent<EntityBase>().AttachToParent();
-        if (!ControlMoveTarget.Enable())
+        if (!ControlMoveTarget.Enable(true))
             Debug.Log("cant move");
         return go;
     }
