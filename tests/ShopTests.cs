@@ -32,7 +32,7 @@ public class ShopTests
 	static string[] Cells(string path, Func<Transform, string> what)
 	{
 		Transform t = Scene.Find(path).transform;
-		return Enumerable.Range(0, t.childCount).Select(t.GetChild).Where(c => c.gameObject.activeSelf && c.name != "Panel" && c.GetComponent<ShopTab>() == null).Select(what).ToArray();
+		return Enumerable.Range(0, t.childCount).Select(t.GetChild).Where(c => c.gameObject.activeSelf && c.FindChild("Icon") != null).Select(what).ToArray();
 	}
 
 	// the finger, down since the drag out of the shop, moves to a free spot of the field and lets go
