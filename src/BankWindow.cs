@@ -37,6 +37,8 @@ public class BankWindow : MonoBehaviour {
 			}
 			
 		}
+		for (; i < its.Length; i++)
+			its[i].gameObject.SetActive(false);
 		
 		title.text = Language.GetValue("BANK_"+item.ToUpper(),string.Empty,string.Empty);
 		// from is the source reported to Flurry. It is logged under one generic event and one

@@ -1,0 +1,49 @@
+using System;
+using System.Linq;
+using Example;
+using UnityEngine;
+using Xunit;
+
+// Issue 14: the bank (J25), the special offer (J26), free rubies for a video (J27), the casino (J28) and the
+// treasure chest (J29), each from the player's own input.
+public class BankTests
+{
+	static int Count(string item) => PlayerItems.itemCount(item);
+
+	static bool Shown(string path) => Scene.Find(path).activeInHierarchy;
+
+	// The goods on the bank's shown cards.
+	static string[] Cards() => GUID.instance.Bank.Items.getItems().Where(c => c.gameObject.activeSelf).Select(c => c.myGood.tag).ToArray();
+
+	static string[] Page(string page) => BankAssets.virtualGoods.Where(g => g.page == page).Select(g => g.tag).ToArray();
+
+	// J25: the HUD opens the bank on either tab, the tabs switch the cards, an unpaid purchase changes nothing,
+	// a paid one credits its pack once and is kept.
+	[Fact]
+	public void BankOpensFromTheHudAndCreditsOnlyAPaidPack() => Play.NewGame(save =>
+	{
+		Commands.Run("click GUID/HUD/Left/CoinBank");
+		Assert.Equal(Page("coin"), Cards());
+		Commands.Run("click GUID/Bank/Tabs/Ruby");
+		Assert.Equal(Page("ruby"), Cards());
+		Commands.Run("click GUID/Bank/Close");
+		Assert.False(Shown("GUID/Bank"));
+
+		Commands.Run("click GUID/HUD/Left/RubyBank");
+		Assert.Equal(Page("ruby"), Cards());
+		virtualGood good = GUID.instance.Bank.Items.getItems()[1].myGood;
+		int rubies = Count("ruby"), pack = good.bonuses.Single(b => b.name == "ruby").count;
+		Commands.Run("click GUID/Bank/Items/BankItem(Clone)[1]");
+		Scene.Advance(3);
+		Assert.Equal(rubies, Count("ruby"));
+		Assert.True(Shown("GUID/Bank"));
+
+		BillingStore.PayNext(good.tag);
+		Commands.Run("click GUID/Bank/Items/BankItem(Clone)[1]");
+		Scene.Advance(3);
+		Assert.Equal(rubies + pack, Count("ruby"));
+		Assert.False(Shown("GUID/Bank"));
+		Play.Restart(save);
+		Assert.Equal(rubies + pack, Count("ruby"));
+	}, true);
+}
