@@ -46,4 +46,19 @@ public class BankTests
 		Play.Restart(save);
 		Assert.Equal(rubies + pack, Count("ruby"));
 	}, true);
+
+	// J27: the video button shows no ad unless one is granted; a granted ad's points become rubies, saved at once.
+	[Fact]
+	public void GrantedVideoTurnsItsPointsIntoRubies() => Play.NewGame(save =>
+	{
+		int rubies = Count("ruby");
+		Commands.Run("click GUID/HUD/Right/VideoButton");
+		Assert.Equal(rubies, Count("ruby"));
+
+		TapjoyPlugin.TestGrantPoints(25);
+		Commands.Run("click GUID/HUD/Right/VideoButton");
+		Assert.Equal(rubies + 25, Count("ruby"));
+		Play.Load(save);
+		Assert.Equal(rubies + 25, Count("ruby"));
+	}, true);
 }
