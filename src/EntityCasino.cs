@@ -113,6 +113,7 @@ public class EntityCasino : EntityBase {
         if (instance == null) {
             instance = this;
         }
+        lounched = true;
 
         // A state name restored by LoadParameters is kept; the default is used only when nothing
         // was set.

@@ -61,4 +61,53 @@ public class BankTests
 		Play.Load(save);
 		Assert.Equal(rubies + 25, Count("ruby"));
 	}, true);
+
+	// The coins a line of three alike pays.
+	static int Coins(CasinoStuff[] line) => line.Any(c => c.StuffType != line[0].StuffType) ? 0
+		: line[0].StuffType == CasinoStuff.STUFF_TYPE.COIN_500 ? 500 : line[0].StuffType == CasinoStuff.STUFF_TYPE.COIN_1000 ? 1000 : 0;
+
+	static int Spin()
+	{
+		Commands.Run("click GUID/Casino/Spin");
+		Scene.Advance(5);
+		CasinoWindow w = CasinoWindow.instance;
+		return Coins(w.line_1) + Coins(w.line_2) + Coins(w.line_3);
+	}
+
+	// J28: the casino opens at its level; the first spin of the day is free, the next cost 200 coins, wins pay
+	// their prizes, too few coins open the bank; the used free spin is kept over a restart.
+	[Fact]
+	public void CasinoGivesOneFreeSpinADayThenTakesCoins() => Play.NewGame(save =>
+	{
+		Commands.Run("tap casino");
+		Assert.False(Shown("GUID/Casino"));
+		Commands.Run("key escape");
+		PlayerItems.AddItem("experience", 30);
+		if (Shown("GUID/LevelUp"))
+			Commands.Run("click GUID/LevelUp/Close");
+
+		Commands.Run("tap casino");
+		Assert.Equal("Free spin", Scene.Find("GUID/Casino/Spin/Label").GetComponent<UILabel>().text);
+		int coins = Count("coin");
+		int won = Spin();
+		Assert.True(won > 0);
+		Assert.Equal(coins + won, Count("coin"));
+		Assert.Equal("Spin", Scene.Find("GUID/Casino/Spin/Label").GetComponent<UILabel>().text);
+		coins = Count("coin");
+		won = Spin();
+		Assert.Equal(coins - CasinoGameLogic.SPIN_PRICE + won, Count("coin"));
+
+		PlayerItems.RemoveItem("coin", Count("coin") - 150);
+		Commands.Run("click GUID/Casino/Spin");
+		Assert.Equal(150, Count("coin"));
+		Assert.False(Shown("GUID/Casino"));
+		Assert.Equal(Page("coin"), Cards());
+
+		Play.Restart(save);
+		Assert.False(Shown("Sections/Square/casino/FreeSpin"));
+		Commands.Run("tap casino");
+		Assert.Equal("Spin", Scene.Find("GUID/Casino/Spin/Label").GetComponent<UILabel>().text);
+		Commands.Run("click GUID/Casino/Close");
+		Assert.False(Shown("GUID/Casino"));
+	}, true);
 }
