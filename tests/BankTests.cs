@@ -47,6 +47,40 @@ public class BankTests
 		Assert.Equal(rubies + pack, Count("ruby"));
 	}, true);
 
+	// J26: at its level the offer starts when the experience grows, its button counts down and shows the pack,
+	// which is bought through the bank's purchase path: unpaid nothing changes, paid the pack lands and the offer ends.
+	[Fact]
+	public void SpecialOfferShowsItsPackAndEndsWhenBought() => Play.NewGame(save =>
+	{
+		PlayerItems.AddItem("experience", 30);
+		if (Shown("GUID/LevelUp"))
+			Commands.Run("click GUID/LevelUp/Close");
+		Assert.False(Shown("GUID/HUD/Right/Offer"));
+		PlayerItems.AddItem("experience", 10);
+		Scene.Advance(3);
+		Assert.True(Shown("GUID/HUD/Right/Offer"));
+		Assert.StartsWith("59:", Scene.Find("GUID/HUD/Right/Offer/Time").GetComponent<UILabel>().text);
+
+		Commands.Run("click GUID/HUD/Right/Offer");
+		virtualGood good = Scene.Find("GUID/Special/Items/Item1").GetComponent<SpecialItem>().myGood;
+		Assert.Equal(Page("starter"), new[] { good.tag });
+		int rubies = Count("ruby"), coins = Count("coin");
+		Commands.Run("click GUID/Special/Items/Item1");
+		Scene.Advance(3);
+		Assert.Equal((rubies, coins), (Count("ruby"), Count("coin")));
+		Assert.True(Shown("GUID/HUD/Right/Offer"));
+
+		BillingStore.PayNext(good.tag);
+		Commands.Run("click GUID/Special/Items/Item1");
+		Scene.Advance(3);
+		Assert.Equal((rubies + good.count, coins + int.Parse(good.count2)), (Count("ruby"), Count("coin")));
+		Assert.False(Shown("GUID/HUD/Right/Offer"));
+		Commands.Run("click GUID/Special/Close");
+		Assert.False(Shown("GUID/Special"));
+		Play.Restart(save);
+		Assert.False(Shown("GUID/HUD/Right/Offer"));
+	}, true);
+
 	// J27: the video button shows no ad unless one is granted; a granted ad's points become rubies, saved at once.
 	[Fact]
 	public void GrantedVideoTurnsItsPointsIntoRubies() => Play.NewGame(save =>
