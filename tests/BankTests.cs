@@ -144,4 +144,39 @@ public class BankTests
 		Commands.Run("click GUID/Casino/Close");
 		Assert.False(Shown("GUID/Casino"));
 	}, true);
+
+	// J29: a signed-in player finds a chest; rubies reveal one more slot (too few open the bank), taking pays the
+	// revealed slots and removes the chest, which does not come back before its time.
+	[Fact]
+	public void ChestRevealsSlotsForRubiesAndPaysThemWhenTaken() => Play.NewGame(save =>
+	{
+		WrapperBase.instance.login();
+		Play.Restart(save);
+		Commands.Run("tap chest");
+		Assert.True(Shown("GUID/Chest"));
+		chestData data = Chestprocessor.instance.chest.data;
+		Assert.Equal("01", data.opened);
+		int rubies = Count("ruby");
+		Commands.Run("click GUID/Chest/Slots/Slot0");
+		Assert.Equal(rubies - 3, Count("ruby"));
+		Assert.Equal(3, data.opened.Length);
+		Assert.True(Shown("GUID/Chest/Items/Item" + data.opened[2] + "/Check"));
+
+		Commands.Run("click GUID/Chest/Slots/Slot1");
+		Assert.Equal(rubies - 3, Count("ruby"));
+		Assert.Equal(3, data.opened.Length);
+		Assert.Equal(Page("ruby"), Cards());
+		Commands.Run("key escape");
+
+		Commands.Run("tap chest");
+		var paid = data.opened.Select(c => data.dropItems[c - '0']).ToArray();
+		var expected = paid.Select(i => i.typeName).Distinct().ToDictionary(n => n, n => Count(n) + paid.Where(i => i.typeName == n).Sum(i => i.count));
+		Commands.Run("click GUID/Chest/Take");
+		Scene.Advance(2);
+		Assert.All(expected, e => Assert.Equal(e.Value, Count(e.Key)));
+		Assert.False(Shown("GUID/Chest"));
+		Assert.Null(Scene.Find("chest"));
+		Play.Restart(save);
+		Assert.Null(Scene.Find("chest"));
+	}, true);
 }
