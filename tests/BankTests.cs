@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Example;
 using UnityEngine;
@@ -135,6 +134,7 @@ public class BankTests
 		Commands.Run("click GUID/Casino/Spin");
 		Assert.Equal(150, Count("coin"));
 		Assert.False(Shown("GUID/Casino"));
+		Assert.True(Shown("GUID/Bank"));
 		Assert.Equal(Page("coin"), Cards());
 
 		Play.Restart(save);
@@ -165,6 +165,7 @@ public class BankTests
 		Commands.Run("click GUID/Chest/Slots/Slot1");
 		Assert.Equal(rubies - 3, Count("ruby"));
 		Assert.Equal(3, data.opened.Length);
+		Assert.True(Shown("GUID/Bank"));
 		Assert.Equal(Page("ruby"), Cards());
 		Commands.Run("key escape");
 
