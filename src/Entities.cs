@@ -156,6 +156,7 @@ public class Entities : MonoBehaviour {
 		foreach(JSONObject entityData in serializedEntities.list) {
 			LoadEntity(entityData, false);
 		}
+		collectEnteties();
 	}
 
 	public static void postLoader(Friend pFriend) {

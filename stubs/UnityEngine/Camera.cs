@@ -30,6 +30,13 @@ namespace UnityEngine
 			return new Vector3((p.x - c.x) * pixelsPerUnit + Screen.width / 2f, (p.z - c.z) * pixelsPerUnit + Screen.height / 2f, RayHeight - p.y);
 		}
 
+		/// <summary>Whether a world box of that centre and size overlaps the screen.</summary>
+		internal bool Sees(Vector3 center, Vector3 size)
+		{
+			Vector3 lo = WorldToScreenPoint(center - size / 2f), hi = WorldToScreenPoint(center + size / 2f);
+			return hi.x >= 0 && lo.x <= Screen.width && hi.y >= 0 && lo.y <= Screen.height;
+		}
+
 		public Ray ScreenPointToRay(Vector3 s)
 		{
 			Vector3 c = transform.position;

@@ -1,10 +1,36 @@
-// Stand-in for Unity's Renderer, SpriteRenderer, Material, Shader, Texture, Texture2D and Sprite:
-// they hold what was set; nothing is drawn.
+// Stand-in for Unity's Renderer, MeshRenderer, SpriteRenderer, Material, Shader, Texture, Texture2D and
+// Sprite: they hold what was set; nothing is drawn. A renderer whose box (a unit box around its object,
+// scaled as the object) enters or leaves the main camera's view sends OnBecameVisible / OnBecameInvisible.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public class Renderer : Component
 	{
+		static readonly HashSet<Renderer> seen = new HashSet<Renderer>();
 		Material own;
+
+		/// <summary>Run by the frame after LateUpdate, as Unity culls when it renders. An inactive object is
+		/// out of view and gets no message.</summary>
+		internal static void Cull()
+		{
+			seen.RemoveWhere(r => r.destroyed);
+			Camera cam = Camera.main;
+			foreach (GameObject go in Engine.objects.ToArray())
+				foreach (Renderer r in go.GetComponents<Renderer>())
+				{
+					Vector3 s = r.transform.lossyScale;
+					bool now = go.activeInHierarchy && cam != null && cam.Sees(r.transform.position, new Vector3(System.Math.Abs(s.x), System.Math.Abs(s.y), System.Math.Abs(s.z)));
+					if (now == seen.Contains(r))
+						continue;
+					if (now)
+						seen.Add(r);
+					else
+						seen.Remove(r);
+					if (go.activeInHierarchy)
+						go.SendMessage(now ? "OnBecameVisible" : "OnBecameInvisible", SendMessageOptions.DontRequireReceiver);
+				}
+		}
 
 		public Material sharedMaterial { get; set; }
 
@@ -23,6 +49,10 @@ namespace UnityEngine
 				return own;
 			}
 		}
+	}
+
+	public class MeshRenderer : Renderer
+	{
 	}
 
 	public class SpriteRenderer : Renderer

@@ -1,5 +1,6 @@
 // Stand-in for the swf renderer's components: MovieClipBehaviour, StaticMovieClipBehaviour and
-// SpriteSheetMovieClipBehaviour. They hold what was set; nothing is drawn.
+// SpriteSheetMovieClipBehaviour. They hold what was set; nothing is drawn. A clip draws through a
+// MeshRenderer on its object, added when missing.
 using UnityEngine;
 using pumpkin.display;
 
@@ -15,6 +16,8 @@ public class MovieClipBehaviour : MonoBehaviour
 	{
 		movieClip = new MovieClip(swf, symbolName);
 		movieClip.gotoAndStop(gotoAndStopFrame);
+		if (GetComponent<Renderer>() == null)
+			gameObject.AddComponent<MeshRenderer>();
 	}
 }
 

@@ -35,6 +35,7 @@ namespace UnityEngine
 			CallAll("Update");
 			RunCoroutines(DueAfterUpdate);
 			CallAll("LateUpdate");
+			Renderer.Cull();
 			CallAll("OnGUI");
 			RunCoroutines(c => c.waitFor is WaitForEndOfFrame);
 			List<KeyValuePair<Object, float>> due = doomed.FindAll(d => d.Value <= Time.time);
