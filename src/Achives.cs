@@ -325,6 +325,7 @@ public class Achives : MonoBehaviour {
     void OnAuthCB(bool result)
     {
         Debug.Log("GPG: Got Login Response: " + result);
+        if (result) _connected = true;
         if (result) instance.LoadAchivesList();
     }
 
