@@ -32,10 +32,7 @@ public abstract class StatePlayer : MonoBehaviour
     }
   }
 
-  /// <summary>
-  /// Throws if no AnimationComplete handler is subscribed.
-  /// </summary>
   public void Completed() {
-    AnimationComplete();
+    AnimationComplete?.Invoke();
   }
 }
