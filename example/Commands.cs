@@ -11,7 +11,8 @@ namespace Example
 {
 	public static class Commands
 	{
-		public const string Help = "commands: click PATH | drag PATH DX DY | tap NAME | hold NAME | dropon PATH NAME | key escape | pause | resume"
+		public const string Help = "commands: click PATH | drag PATH DX DY | tap NAME | hold NAME | dropon PATH NAME | pan DX DY | pinch D | key escape"
+			+ " | pause | resume"
 			+ " | wait SECONDS | show PATH | items | entities | quit";
 
 		static readonly CultureInfo inv = CultureInfo.InvariantCulture;
@@ -31,6 +32,8 @@ namespace Example
 					case "tap": return Tap(Need(a, 1), 0.1f);
 					case "hold": return Tap(Need(a, 1), 1.2f);
 					case "dropon": return DropOn(Need(a, 2));
+					case "pan": return Pan(Num(Need(a, 2)[1]), Num(a[2]));
+					case "pinch": return Pinch(Num(Need(a, 1)[1]));
 					case "key": return Key(Need(a, 1));
 					case "pause": Engine.Pause(true); return "paused";
 					case "resume": Engine.Pause(false); Scene.Frames(5); return "resumed";
@@ -81,6 +84,14 @@ namespace Example
 				go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
 		}
 
+		// The finger lifted from the interface: the field's control sees the release too, which ends the press the
+		// interface took (its GUIClick flag) without a tap on the field.
+		static void Released()
+		{
+			UICamera.hoveredObject = null;
+			Control.GUIClick = false;
+		}
+
 		static string Click(string[] a)
 		{
 			GameObject go = Path(a[1]);
@@ -90,7 +101,7 @@ namespace Example
 			Scene.Frames(1);
 			Ui(go, "OnPress", false);
 			Ui(go, "OnClick", null);
-			UICamera.hoveredObject = null;
+			Released();
 			Scene.Frames(15);
 			return "clicked " + a[1];
 		}
@@ -109,7 +120,7 @@ namespace Example
 				Scene.Frames(1);
 			}
 			Ui(go, "OnPress", false);
-			UICamera.hoveredObject = null;
+			Released();
 			Scene.Frames(15);
 			return "dragged " + a[1];
 		}
@@ -181,6 +192,43 @@ namespace Example
 			Input.SetMouseButton(0, false);
 			Scene.Frames(15);
 			return "dropped " + a[1] + " on " + a[2];
+		}
+
+		// A finger pressed at the screen's centre, moved by dx, dy pixels in five steps, and lifted.
+		static string Pan(float dx, float dy)
+		{
+			const int steps = 5;
+			Vector3 start = new Vector3(Screen.width / 2f, Screen.height / 2f, 0), camera = Camera.main.transform.position;
+			UICamera.hoveredObject = null;
+			Input.SetMousePosition(start);
+			Input.SetMouseButton(0, true);
+			Scene.Frames(1);
+			for (int i = 1; i <= steps; i++)
+			{
+				Input.SetMousePosition(start + new Vector3(dx, dy, 0) * ((float)i / steps));
+				Scene.Frames(1);
+			}
+			Input.SetMouseButton(0, false);
+			Scene.Frames(15);
+			Vector3 p = Camera.main.transform.position;
+			return string.Format(inv, "panned: camera at ({0:0.##},{1:0.##}), moved by ({2:0.##},{3:0.##})", p.x, p.z, p.x - camera.x, p.z - camera.z);
+		}
+
+		// Two fingers 200 px apart around the screen's centre, moved apart (d > 0) or together by d pixels in five
+		// steps, and lifted.
+		static string Pinch(float d)
+		{
+			const int steps = 5;
+			Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
+			for (int i = 0; i <= steps; i++)
+			{
+				float half = Math.Max(5f, 100 + d / 2 * i / steps);
+				Input.SetTouches(centre - new Vector2(half, 0), centre + new Vector2(half, 0));
+				Scene.Frames(1);
+			}
+			Input.SetTouches();
+			Scene.Frames(15);
+			return string.Format(inv, "pinched: camera size {0:0.##}", Camera.main.orthographicSize);
 		}
 
 		static string Key(string[] a)

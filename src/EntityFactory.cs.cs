@@ -45,10 +45,10 @@ public class EntityFactory: EntityBase {
 		if (currentState == null || currentState.name == string.Empty) {
 			currentState = GetStateByName(defaultState);
 		}
-		// Values below -2 hold a remaining time as a negative number. Serialize writes an idle
-		// timer as "-5", so loading at Clocks.time 1000 gives 1005 and the stage ends shortly
-		// after launch. Values from -2 to 0 leave the timer off.
-		if (currentTimer < -2) {
+		// Values below -2 hold a remaining time as a negative number, for a state with a timer.
+		// Serialize writes an unset timer as "-5", which an idle state keeps as no timer. Values
+		// from -2 to 0 leave the timer off.
+		if (currentTimer < -2 && currentState.timer > 0) {
 			timerOn = true;
 			currentTimer = Clocks.time - currentTimer;
 		} else if (currentTimer > 0) {

@@ -19,6 +19,7 @@ namespace UnityEngine
 		// Unity rounds halves to the even neighbour, as Math.Round does.
 		public static float Round(float f) { return (float)Math.Round(f); }
 		public static int RoundToInt(float f) { return (int)Math.Round(f); }
+		public static float Clamp(float f, float min, float max) { return f < min ? min : f > max ? max : f; }
 		public static float Clamp01(float f) { return f < 0f ? 0f : f > 1f ? 1f : f; }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static float Sin(float f) { return (float)Math.Sin(f); }

@@ -38,6 +38,11 @@ namespace UnityEngine
 			get { return GetComponent<Rigidbody>(); }
 		}
 
+		public Camera camera
+		{
+			get { return GetComponent<Camera>(); }
+		}
+
 		public Renderer renderer
 		{
 			get { return GetComponent<Renderer>(); }
