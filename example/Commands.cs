@@ -11,7 +11,7 @@ namespace Example
 {
 	public static class Commands
 	{
-		public const string Help = "commands: click PATH | drag PATH DX DY | tap NAME | hold NAME | dropon PATH NAME | pan DX DY | pinch D | key escape"
+		public const string Help = "commands: click PATH | drag PATH DX DY | tap NAME | hold NAME [DX DY] | dropon PATH NAME | pan DX DY | pinch D | key escape"
 			+ " | pause | resume"
 			+ " | wait SECONDS | show PATH | items | entities | quit";
 
@@ -160,9 +160,17 @@ namespace Example
 			Input.SetMouseButton(0, true);
 			Scene.Frames(1);
 			Scene.Advance(holdSeconds);
+			// a long press may then carry the object: the finger moves by DX, DY pixels before it lifts
+			if (a.Length > 3 && a[0] == "hold")
+				for (int i = 1; i <= 8; i++)
+				{
+					Input.SetMousePosition(s + new Vector3(Num(a[2]), Num(a[3]), 0) * (i / 8f));
+					Scene.Frames(1);
+				}
 			Input.SetMouseButton(0, false);
 			Scene.Frames(15);
-			return (holdSeconds > 0.9f ? "held " : "tapped ") + a[1] + string.Format(inv, " at ({0:0},{1:0})", s.x, s.y);
+			Vector3 p = go.transform.position;
+			return (holdSeconds > 0.9f ? "held " : "tapped ") + a[1] + string.Format(inv, " at ({0:0},{1:0}), now at ({2:0.##},{3:0.##})", s.x, s.y, p.x, p.z);
 		}
 
 		// A menu icon pressed, dragged to the left onto the entity (the pointer follows), and released there.

@@ -306,11 +306,13 @@ public abstract class EntityBase : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Overlaps are ignored while collController counts down after a click bounce.
+	/// Overlaps are ignored while collController counts down after a click bounce, and count only
+	/// while the entity is moved (it has the Rigidbody the move adds): the other side is told of a
+	/// contact, but not when the mover's Rigidbody goes.
 	/// </summary>
 	void touch(int delta)
 	{
-		if (collController > 0)
+		if (collController > 0 || !rigidbody)
 		{
 			return;
 		}

@@ -24,6 +24,8 @@ public class RandomMove : MonoBehaviour
 		if (points != null && points.Length > 0)
 		{
 			transform.position = randomPoint();
+			// From there the entity goes on with its situation: a RANDOMMOVE one walks on.
+			GetComponent<EntityBase>().ChangeViewState(AnimationSituation.NONE);
 		}
 	}
 

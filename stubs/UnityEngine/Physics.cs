@@ -1,5 +1,6 @@
-// Stand-in for Unity's physics queries: Ray, RaycastHit, Physics.Raycast, LayerMask, Bounds and the
-// collider components. A ray is tested against the axis-aligned boxes of the colliders.
+// Stand-in for Unity's physics: Ray, RaycastHit, Physics.Raycast, LayerMask, Bounds, the collider components and
+// the trigger messages. A ray is tested against the axis-aligned boxes of the colliders; each frame's step sends
+// OnTriggerEnter / OnTriggerExit for the boxes that start or stop overlapping.
 using System;
 using System.Collections.Generic;
 
@@ -61,6 +62,61 @@ namespace UnityEngine
 
 	public static class Physics
 	{
+		// Pairs overlapping at the last step, as the frame loop's step found them.
+		static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+		// The project's layer collision matrix: the interface (5) and the ground (10) take raycasts only.
+		static bool Collides(int layer) { return layer != 5 && layer != 10; }
+
+		// A pair that gets trigger messages: one collider a trigger, one moved by a Rigidbody (not the same one).
+		static bool Pair(Collider a, Collider b)
+		{
+			Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+			return (a.isTrigger || b.isTrigger) && (ra != null || rb != null) && ra != rb;
+		}
+
+		/// <summary>Run by the frame loop after FixedUpdate, as Unity's physics step: both objects of a pair whose
+		/// boxes start to overlap get OnTriggerEnter(other), and OnTriggerExit(other) when they part. As in Unity,
+		/// a pair lost because a collider was disabled, destroyed or deactivated, or lost its Rigidbody, gets no
+		/// message.</summary>
+		internal static void Step()
+		{
+			if (touching.Count == 0 && Object.FindObjectsOfType<Rigidbody>().Length == 0)
+				return;
+			var live = new List<Collider>();
+			foreach (Collider c in Object.FindObjectsOfType<Collider>())
+				if (c.enabled && Collides(c.gameObject.layer))
+					live.Add(c);
+			var now = new HashSet<(Collider, Collider)>();
+			for (int i = 0; i < live.Count; i++)
+				for (int j = i + 1; j < live.Count; j++)
+					if (Pair(live[i], live[j]) && Overlap(live[i].bounds, live[j].bounds))
+						now.Add((live[i], live[j]));
+			foreach (var p in now)
+				if (!touching.Contains(p))
+					Send("OnTriggerEnter", p.Item1, p.Item2);
+			foreach (var p in touching)
+				if (!now.Contains(p) && live.Contains(p.Item1) && live.Contains(p.Item2) && Pair(p.Item1, p.Item2))
+					Send("OnTriggerExit", p.Item1, p.Item2);
+			touching.Clear();
+			touching.UnionWith(now);
+		}
+
+		static void Send(string message, Collider a, Collider b)
+		{
+			a.gameObject.SendMessage(message, b, SendMessageOptions.DontRequireReceiver);
+			if (b && a)
+				b.gameObject.SendMessage(message, a, SendMessageOptions.DontRequireReceiver);
+		}
+
+		static bool Overlap(Bounds a, Bounds b)
+		{
+			for (int i = 0; i < 3; i++)
+				if (a.max[i] <= b.min[i] || b.max[i] <= a.min[i])
+					return false;
+			return true;
+		}
+
 		/// <summary>Nearest hit, within distance, on an enabled collider of an active object whose
 		/// layer is in layerMask. A collider whose box holds the ray's origin is not hit.</summary>
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
@@ -103,6 +159,19 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
+		public bool isTrigger;
+
+		/// <summary>The Rigidbody on this object or the nearest parent that has one.</summary>
+		public Rigidbody attachedRigidbody
+		{
+			get
+			{
+				for (Transform t = transform; t != null; t = t.parent)
+					if (t.gameObject.GetComponent<Rigidbody>() is Rigidbody r && r)
+						return r;
+				return null;
+			}
+		}
 
 		/// <summary>The world box: the local box scaled by the transform's lossyScale and moved to
 		/// its position (rotation is not applied).</summary>

@@ -31,6 +31,7 @@ namespace UnityEngine
 						Call(b, "Start");
 					}
 			CallAll("FixedUpdate");
+			Physics.Step();
 			RunCoroutines(c => c.waitFor is WaitForFixedUpdate && Time.frameCount > c.yieldFrame);
 			CallAll("Update");
 			RunCoroutines(DueAfterUpdate);
