@@ -150,8 +150,8 @@ public class Control : MonoBehaviour
                     // for the ready state and a matching icon.
                     if (t2 == PlaintState.EMPTY && activeItem.useInState == PlaintState.SOW)
                     {
-                        t1.setJob(activeItem.sowName);
-                        Traning.changeState(EnableAction.ENTITY_PLANT, null);
+                        if (t1.setJob(activeItem.sowName))
+                            Traning.changeState(EnableAction.ENTITY_PLANT, null);
                         return;
                     }
 

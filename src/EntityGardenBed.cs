@@ -38,11 +38,11 @@ public class EntityGardenBed : EntityBase {
 			currentSituation = getSituation(currentState, string.Empty, AnimationSituation.DEFAULT);
 		}
 		// A value below -2 holds the remaining seconds as a negative number and becomes a
-		// deadline, e.g. -600 gives Clocks.time + 600. Values from -2 to 0 mean the timer has
-		// already run out.
+		// deadline, e.g. -600 gives Clocks.time + 600. Values from -2 to 0 mean the timer of a
+		// timed state has already run out.
 		if (currentTimer < -2){
 			currentTimer = Clocks.time - currentTimer;
-		} else if (currentTimer < 1){
+		} else if (currentTimer < 1 && currentState.timer > 0){
 			TimerEnd();
 		}
 	}
