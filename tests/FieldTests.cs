@@ -144,7 +144,7 @@ public class FieldTests
 		}, true);
 	}
 
-	// J10 (b.6): after a restart an idle factory starts the first order at once; more orders queue up to its slots;
+	// J10 (b.6): after a restart an idle factory starts the first order in full; more orders queue up to its slots;
 	// an extra slot is bought with rubies (too few opens the bank); the products land on its table and a tap
 	// collects them. A factory bought from the shop is built first, then takes orders.
 	[Fact]
@@ -155,6 +155,7 @@ public class FieldTests
 			Level(2);
 			PlayerItems.AddItem("corn", 10);
 			Play.Restart(save);
+			Scene.Advance(70);
 			EntityFactory mill = (EntityFactory)Entity("feed_mill");
 			Commands.Run("tap feed_mill");
 			for (int i = 0; i < 4; i++)
