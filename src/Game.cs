@@ -132,9 +132,9 @@ public class Game : MonoBehaviour
         Control.Enable();
         GUID.instance.facedQList.zeroProgress();
         Gifts.instance.checkGifts();
+        Traning.Resume();
         if (Traning.Active)
         {
-            Traning.Resume();
             if (Onliner.isOnline)
                 StartCoroutine(NetworkProfile.instance.CheckTransfer());
         }

@@ -113,6 +113,8 @@ public static class Traning
 		if (s == null)
 		{
 			w.visible = false;
+			// the coin and ruby panel hides itself while the tutorial runs (GUIMoneyRuby.OnEnable)
+			GUID.instance.GetComponentsInChildren<GUIMoneyRuby>(true)[0].gameObject.SetActive(true);
 			Control.Enable();
 			return;
 		}
@@ -137,7 +139,7 @@ public static class Traning
 	public static void Stop()
 	{
 		state = TranStateNums.END_FIRST_TRANING;
-		GUID.instance.traningWindow.visible = false;
+		Resume();
 	}
 
 	// The language file's text for the key, else the English text of the step file.
