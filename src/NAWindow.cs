@@ -442,7 +442,7 @@ public class NAWindow : MonoBehaviour
             myEntity = null;
          }
          GUID.instance.closeNAW();
-         StartCoroutine(GUID.instance.notEnoughtDelay("ruby",price-r,from));
+         GUID.instance.StartCoroutine(GUID.instance.notEnoughtDelay("ruby",price-r,from));
       }
    }
 
