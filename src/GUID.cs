@@ -549,6 +549,9 @@ public class GUID : MonoBehaviour
         {
             yield return new WaitForSeconds(0.5f);
         }
+        // Another queued bonus may have been paid while this one waited.
+        if (DateTime.Now.ToString("yyyy-MM-dd").CompareTo(Player.lastBonusDay) <= 0)
+            yield break;
         bonusWindow.Visible = true;
         bonusWindow.init();
     }
