@@ -29,6 +29,7 @@ public class QuestWindow : MonoBehaviour
 
 	void Awake() 
 	{
+		instance = this;
 		mFillTrans = fill.transform;
 		fillWidth = fillMaxWitdh - fillMinWidth;
 		progress = 0f;
@@ -95,14 +96,10 @@ public class QuestWindow : MonoBehaviour
 			es.NextState();
 	}
 	
-	/// <summary>
-	/// The getter always reports true, so callers cannot use it to tell whether the window is
-	/// shown.
-	/// </summary>
 	public bool visible {
 		get 
         {
-            return true;
+            return gameObject.activeSelf;
 		}
 		set { 
 			var tw = GetComponent<ShowHideTweener>();
