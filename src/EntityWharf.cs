@@ -88,6 +88,7 @@ public class EntityWharf : EntityBase {
     public override void AfterWake()
     {
         WhoAmI = EntityTypes.BUILDING;
+        Player.LevelUpEvent += OnLevelUp;
         ShipController.Instance.SetShipState(ShipController.ShipState.AWAY);
         // Starts with the ship away and every visitor hidden; saved timers later decide the real
         // state.
@@ -186,11 +187,14 @@ public class EntityWharf : EntityBase {
     public override void harvest(){}
 
     public override void boost(){
-        // Arrival is set to now, so the next FixedUpdate switches to docked. The price comes from
-        // currentTimer, which this line does not touch.
+        // Once paid, arrival is set to now, so the next FixedUpdate switches to docked; too few
+        // rubies open the bank instead.
+        int price = boostPrice();
+        if (price != 0 && !PlayerItems.RemoveItem("ruby", price, gameObject, "boost")) {
+            StartCoroutine(GUID.instance.notEnoughtDelay("ruby", price - PlayerItems.itemCount("ruby"), "Speed-up"));
+            return;
+        }
         nextArrivalTime = Clocks.time;
-        if (boostPrice() != 0)
-        PlayerItems.RemoveItem("ruby", boostPrice(),gameObject,"boost");
     }
     
     public override int boostPrice(){
@@ -220,10 +224,10 @@ public class EntityWharf : EntityBase {
             }
             return;
         }
-        // At least one saved time is still ahead. Escape before arrival means the ship is docked
+        // At least one saved time is still ahead. Arrival before escape means the ship is docked
         // now.
         if (Clocks.time < nextArrivalTime || Clocks.time < nextEscapeTime) {
-            if (nextArrivalTime > nextEscapeTime) {
+            if (nextArrivalTime < nextEscapeTime) {
                 wharfState = WharfState.TASK;
             }
             else {

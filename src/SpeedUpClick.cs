@@ -10,7 +10,7 @@ public class SpeedUpClick : MonoBehaviour
             Control.GUIClick = true;
 
             // The timer bar wins when both are open.
-            if (TimerBar.instance != null)
+            if (TimerBar.instance != null && TimerBar.instance.gameObject.activeSelf)
                 TimerBar.instance.doBoost();
             else if (WharfWindow.instance != null)
                 WharfWindow.instance.doBoost();

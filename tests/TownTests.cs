@@ -84,4 +84,68 @@ public class TownTests
 			Assert.True(Control.enableControl);
 		}, true);
 	}
+
+	static EntityWharf Wharf => EntityWharf.instance;
+
+	static ShipController.ShipState Ship => ShipController.Instance.GetShipState();
+
+	// J36: level 11 starts the ship's cycle (b.15); a boost with too few rubies brings nothing but the bank (b.16), after
+	// a timer bar has been shown a paid one brings the ship at once (b.17); it docks with a notice and stays docked over
+	// a restart, leaves after its stay, a restart as it sails off keeps it away (b.14), and it comes back after its time.
+	[Fact]
+	public void ShipComesOnLevelElevenBoostsOnlyWhenPaidAndKeepsItsPhase()
+	{
+		Play.NewGame(save =>
+		{
+			Reach(11);
+			Commands.Run("tap wharf");
+			Assert.True(Shown("GUID/Wharf"));
+			Assert.Equal("Arrives in", Text("GUID/Wharf/TimeName"));
+			Assert.Equal("12", Text("GUID/Wharf/BoostButton/Cost"));
+			SetCount(PlayerItems.rubyName, 5);
+			Commands.Run("click GUID/Wharf/BoostButton");
+			Scene.Advance(1);
+			Assert.False(Shown("GUID/Wharf"));
+			Assert.True(GUID.instance.Bank.visible);
+			Assert.Equal(5, PlayerItems.itemCount(PlayerItems.rubyName));
+			Control.instance.closeAllInterfaces();
+
+			// a timer bar shown and closed before
+			Commands.Run("tap " + PlayerEntities.getEnteties("apple")[0].ID);
+			Assert.True(Shown("GUID/TimerBar"));
+			Control.instance.closeAllInterfaces();
+			SetCount(PlayerItems.rubyName, 20);
+			Commands.Run("tap wharf");
+			Commands.Run("click GUID/Wharf/BoostButton");
+			Assert.Equal(8, PlayerItems.itemCount(PlayerItems.rubyName));
+			Assert.Equal(ShipController.ShipState.ARRIVING, Ship);
+			Scene.Advance(30);
+			Assert.Equal(ShipController.ShipState.STOP, Ship);
+			Assert.True(Shown("GUID/Message"));
+			Assert.Equal("A ship has arrived at the wharf", Text("GUID/Message/Text"));
+			Commands.Run("click GUID/Message/OkButton");
+			Assert.False(Shown("GUID/Message"));
+			Commands.Run("tap wharf");
+			Assert.Equal("Leaves in", Text("GUID/Wharf/TimeName"));
+			Assert.False(Shown("GUID/Wharf/BoostButton"));
+			Commands.Run("click GUID/Wharf/CloseButton");
+			Assert.False(Shown("GUID/Wharf"));
+
+			// docked at once after a restart
+			Play.Restart(save);
+			Assert.True(Wharf.isTask);
+			Assert.Equal(ShipController.ShipState.STOP, Ship);
+
+			// it leaves after its stay; a restart as it sails off keeps it gone
+			Scene.Advance(Wharf.currentTimer + 5);
+			Assert.False(Wharf.isTask);
+			Assert.Equal(ShipController.ShipState.DEPARTURE, Ship);
+			Play.Restart(save);
+			Scene.Advance(1);
+			Assert.False(Wharf.isTask);
+			Assert.Equal(ShipController.ShipState.AWAY, Ship);
+			Scene.Advance(6 * 3600);
+			Assert.True(Wharf.isTask);
+		}, true);
+	}
 }
