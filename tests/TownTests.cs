@@ -44,6 +44,7 @@ public class TownTests
 			Assert.Equal("wait", granny.currentState.name);
 			ItemPrice want = granny.currentState.requiredItems[0];
 			int pay = granny.currentState.dropItems[0].maxCount;
+			Assert.Equal(want.typeName, Scene.Find("Mobs/granny/Need").GetComponent<UISprite>().spriteName);
 
 			Commands.Run("tap granny");
 			Assert.True(Shown("GUID/MobQuest"));
@@ -146,6 +147,68 @@ public class TownTests
 			Assert.Equal(ShipController.ShipState.AWAY, Ship);
 			Scene.Advance(6 * 3600);
 			Assert.True(Wharf.isTask);
+		}, true);
+	}
+	static EntityTourist Tourist(int seat) => Wharf.myTourists[seat];
+
+	// J37: the docked ship's tourists walk to their own seats and show their requests; each is served through the quest
+	// window (too few goods first) and leaves; serving both opens the reward, which pays metal and tools, and the ship
+	// leaves.
+	[Fact]
+	public void TouristsAreServedAndTheRewardPays()
+	{
+		Play.NewGame(save =>
+		{
+			Reach(11);
+			PlayerItems.AddItem(PlayerItems.rubyName, 20, null, false, false);
+			Commands.Run("tap wharf");
+			Commands.Run("click GUID/Wharf/BoostButton");
+			Scene.Advance(20);
+			for (int i = 0; i < 20 && Tourist(1).currentState.name != "wait"; i++)
+				Scene.Advance(0.5f);
+			Assert.Equal("wait", Tourist(0).currentState.name);
+			Assert.NotEqual(Tourist(0).transform.position, Tourist(1).transform.position);
+			string need1 = "Sections/Harbour/wharf/Seat1/tourist/Need";
+			Assert.True(Shown(need1));
+			Assert.Equal(Tourist(1).currentState.requiredItems[0].typeName, Scene.Find(need1).GetComponent<UISprite>().spriteName);
+			Commands.Run("click GUID/Message/OkButton");
+
+			int coins = PlayerItems.itemCount(PlayerItems.coinName);
+			for (int seat = 0; seat < 2; seat++)
+			{
+				string tourist = "Sections/Harbour/wharf/Seat" + seat + "/tourist";
+				ItemPrice want = Tourist(seat).currentState.requiredItems[0];
+				int pay = Tourist(seat).currentState.dropItems[0].maxCount;
+				SetCount(want.typeName, want.count - 1);
+				Commands.Run("tap " + tourist);
+				Assert.Equal(("Tourist", want.typeName), (Text("GUID/MobQuest/Name"), Scene.Find("GUID/MobQuest/Good").GetComponent<UISprite>().spriteName));
+				Assert.Equal("Leaves in", Text("GUID/MobQuest/Timer/Name"));
+				Assert.False(Shown("GUID/MobQuest/NoButton"));
+				if (seat == 0)
+				{
+					// too few goods: NotEnough, closed unbought
+					Commands.Run("click GUID/MobQuest/SellButton");
+					Assert.True(Shown("GUID/NotEnough"));
+					GUID.instance.closeNAW();
+					Assert.Equal("wait", Tourist(seat).currentState.name);
+					Commands.Run("tap " + tourist);
+				}
+				SetCount(want.typeName, want.count + 1);
+				Commands.Run("click GUID/MobQuest/SellButton");
+				Assert.Equal(1, PlayerItems.itemCount(want.typeName));
+				Assert.Equal(coins += pay, PlayerItems.itemCount(PlayerItems.coinName));
+				Assert.Equal("back", Tourist(seat).currentState.name);
+			}
+			Assert.True(Shown("GUID/WharfReward"));
+			Assert.Equal("The ship's order is done. Here is your reward!", Text("GUID/WharfReward/Text"));
+			string[] reward = { "metal", "icon_saw", "icon_pick", "icon_axe", "icon_shovel" };
+			int[] before = reward.Select(PlayerItems.itemCount).ToArray();
+			Commands.Run("click GUID/WharfReward/OkButton");
+			Assert.False(Shown("GUID/WharfReward"));
+			Assert.Equal(before.Select(n => n + 1), reward.Select(PlayerItems.itemCount));
+			Scene.Advance(10);
+			Assert.False(Wharf.isTask);
+			Assert.False(Tourist(0).gameObject.activeSelf || Tourist(1).gameObject.activeSelf);
 		}, true);
 	}
 }
