@@ -327,11 +327,16 @@ public class NAWindow : MonoBehaviour
             }
          
          Control.instance.closeAllInterfaces();           
-         // The car is only dispatched if it is waiting; otherwise the items are still granted but
-         // nothing is sent.
-         if(myQuest != null && qType == false && GUID.instance.Car.carState == carStateEnum.IDLE)
+         // The car is only dispatched if it is waiting, and the order then leaves the board;
+         // otherwise the items are still granted but nothing is sent.
+         if(myQuest != null && qType == false)
          {
-            GUID.instance.doSendCar(myQuest);
+            if(GUID.instance.Car.carState == carStateEnum.IDLE)
+            {
+               GUID.instance.doSendCar(myQuest);
+               Quests.delQuest(myQuest);
+               Quests.fillQuests();
+            }
             myQuest = null;
             GUID.instance.closeNAW();
          }else if(myQuest != null && qType == true)         

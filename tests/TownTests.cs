@@ -211,4 +211,58 @@ public class TownTests
 			Assert.False(Tourist(0).gameObject.activeSelf || Tourist(1).gameObject.activeSelf);
 		}, true);
 	}
+	static string Sticker(int k) => "GUID/Board/StickerItems/Sticker(Clone)[" + k + "]";
+
+	static string Desk(int k) => Scene.Find("Sections/Square/Desk/Job" + k).GetComponent<SpriteRenderer>().sprite.name;
+
+	// J38: the desk shows which orders can go and opens the board, whose stickers show each order's buyer and rewards;
+	// a sticker switches the order shown, Cancel replaces it; with too few goods Send opens NotEnough, whose purchase
+	// sends the truck and takes the order off the board; the truck pays after its trip.
+	[Fact]
+	public void BoardOrderBoughtThroughNotEnoughLeavesTheBoardAndPays()
+	{
+		Play.NewGame(save =>
+		{
+			Commands.Run("tap Desk");
+			Assert.True(GUID.instance.boardObject.visible);
+			for (int k = 0; k < Quests.maxQuests; k++)
+			{
+				QuestType order = Quests.quests[k];
+				Assert.Equal(order.localeBuilding(), Text(Sticker(k) + "/Page/Label"));
+				Assert.Equal(order.rewardItems[0].count.ToString(), Text(Sticker(k) + "/Page/Label0"));
+				Assert.Equal(order.isDone ? "desk_done" : "desk_busy", Desk(k));
+			}
+			Commands.Run("click " + Sticker(1));
+			QuestType cancelled = Quests.quests[1];
+			Assert.Same(cancelled, ReqItemsContainer.instance.myQuest);
+			Assert.Equal(cancelled.localeBuilding(), Text("GUID/Board/Order/Label"));
+			Commands.Run("click GUID/Board/Order/CancelButton");
+			Assert.DoesNotContain(cancelled, Quests.quests);
+			Assert.Equal(Quests.maxQuests, Quests.quests.Count);
+
+			QuestType q = Quests.quests[0];
+			foreach (QuestItem i in q.requiredItems)
+				SetCount(i.itemName, i.count);
+			Assert.Equal("desk_done", Desk(0));
+			SetCount(q.requiredItems[0].itemName, q.requiredItems[0].count - 1);
+			Assert.Equal("desk_busy", Desk(0));
+			SetCount(PlayerItems.rubyName, 50);
+			Commands.Run("click " + Sticker(0));
+			Commands.Run("click GUID/Board/Order/OkButton");
+			Assert.True(Shown("GUID/NotEnough"));
+			Assert.Equal(carStateEnum.IDLE, GUID.instance.Car.carState);
+			BuyInNotEnough();
+			Assert.False(Shown("GUID/NotEnough"));
+			Assert.True(PlayerItems.itemCount(PlayerItems.rubyName) < 50);
+			Assert.Equal(carStateEnum.DELIVER, GUID.instance.Car.carState);
+			Assert.All(q.requiredItems, i => Assert.Equal(0, PlayerItems.itemCount(i.itemName)));
+			Assert.DoesNotContain(q, Quests.quests);
+			Assert.Equal(Quests.maxQuests, Quests.quests.Count);
+
+			int coins = PlayerItems.itemCount(PlayerItems.coinName);
+			Scene.Advance(GUID.instance.Car.tripTime + 2);
+			Assert.Equal(carStateEnum.RETURN, GUID.instance.Car.carState);
+			Assert.Equal(coins + q.rewardItems[0].count, PlayerItems.itemCount(PlayerItems.coinName));
+		}, true);
+	}
 }
