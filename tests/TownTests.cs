@@ -265,4 +265,36 @@ public class TownTests
 			Assert.Equal(coins + q.rewardItems[0].count, PlayerItems.itemCount(PlayerItems.coinName));
 		}, true);
 	}
+	// J39: a tap on the truck shows its next level and price; too few coins open the bank and leave the truck as it is,
+	// the price paid raises its level for good; Close closes.
+	[Fact]
+	public void TruckUpgradesForItsPrice()
+	{
+		Play.NewGame(save =>
+		{
+			SetCount(PlayerItems.coinName, 400);
+			Commands.Run("tap Truck");
+			Assert.True(Shown("GUID/CarWindow"));
+			Assert.Equal(("500", "coin"), (Text("GUID/CarWindow/Price/Label"), Scene.Find("GUID/CarWindow/Price/Icon").GetComponent<UISprite>().spriteName));
+			Assert.Equal("Next truck level: speed +10%, special drop chance 10%", Text("GUID/CarWindow/Text"));
+			Commands.Run("click GUID/CarWindow/UpgradeButton");
+			Assert.False(Shown("GUID/CarWindow"));
+			Assert.True(GUID.instance.Bank.visible);
+			Assert.Equal((0, 400), (GUID.instance.Car.carLevel, PlayerItems.itemCount(PlayerItems.coinName)));
+			Control.instance.closeAllInterfaces();
+
+			SetCount(PlayerItems.coinName, 600);
+			Commands.Run("tap Truck");
+			Commands.Run("click GUID/CarWindow/UpgradeButton");
+			Assert.Equal((1, 100), (GUID.instance.Car.carLevel, PlayerItems.itemCount(PlayerItems.coinName)));
+			Commands.Run("tap Truck");
+			Assert.Equal("1500", Text("GUID/CarWindow/Price/Label"));
+			Commands.Run("click GUID/CarWindow/CloseButton");
+			Assert.False(Shown("GUID/CarWindow"));
+			Assert.True(Control.enableControl);
+
+			Play.Restart(save);
+			Assert.Equal(1, GUID.instance.Car.carLevel);
+		}, true);
+	}
 }
