@@ -37,6 +37,7 @@ public class StoreShopItem : MonoBehaviour
             return;
 		
         if (isPressed) {
+            xPos = 0;
             // Dragging is re-armed only while the player owns more of this item than is already
             // placed in sell slots.
             if (PlayerItems.itemCount(item.spriteName) > TownShop.instance.inSlotCount(item.spriteName)) {

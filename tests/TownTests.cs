@@ -297,4 +297,62 @@ public class TownTests
 			Assert.Equal(1, GUID.instance.Car.carLevel);
 		}, true);
 	}
+	static string Good(int k) => "GUID/TownShop/Goods/StoreShopItem(Clone)[" + k + "]";
+
+	// J40: the repaired shop lists its goods; a short drag sells nothing, a drag to the left puts one up for sale and a
+	// tap after it adds none (b.28); Start without a worker sells nothing; with a friend hired Start takes the goods,
+	// sends the truck and starts the sale, which over a restart pays its coins and XP hours later.
+	[Fact]
+	public void TownShopSellsItsGoodsWithAHiredFriend()
+	{
+		Play.NewGame(save =>
+		{
+			Reach(5);
+			SetCount(PlayerItems.coinName, 200);
+			Commands.Run("tap shop");
+			Commands.Run("click GUID/Repair/OkButton");
+			EntityShop shop = UnityEngine.Object.FindObjectsOfType<EntityShop>().Single();
+			Scene.Advance(shop.currentState.timer + 2);
+			SetCount("wheat", 10);
+			SetCount("egg", 3);
+
+			Commands.Run("tap shop");
+			Assert.True(Shown("GUID/TownShop"));
+			Assert.Equal(("Trade shop", "Worker needed"), (Text("GUID/TownShop/Name"), Text("GUID/TownShop/Worker0/Name")));
+			Assert.Equal(("wheat", "10"), (Scene.Find(Good(0) + "/Icon").GetComponent<UISprite>().spriteName, Text(Good(0) + "/Count")));
+			Commands.Run("drag " + Good(0) + " -100 0");
+			Assert.False(Shown("GUID/TownShop/Trade/Slot0/Icon"));
+			Commands.Run("drag " + Good(0) + " -300 0");
+			Commands.Run("click " + Good(0));
+			Commands.Run("drag " + Good(2) + " -300 0");
+			Assert.Equal(("wheat", "1", "9"), (Scene.Find("GUID/TownShop/Trade/Slot0/Icon").GetComponent<UISprite>().spriteName, Text("GUID/TownShop/Trade/Slot0/Count"), Text(Good(0) + "/Count")));
+			Assert.Equal(("egg", "1"), (Scene.Find("GUID/TownShop/Trade/Slot1/Icon").GetComponent<UISprite>().spriteName, Text("GUID/TownShop/Trade/Slot1/Count")));
+			// 1.8 times the goods' prices, their experience, the 6-hour least
+			Assert.Equal(("26", "4", "6 h"), (Text("GUID/TownShop/Coin"), Text("GUID/TownShop/Exp"), Text("GUID/TownShop/Time")));
+
+			Commands.Run("click GUID/TownShop/StartButton");
+			Assert.Equal(("working", carStateEnum.IDLE, 10), (shop.currentState.name, GUID.instance.Car.carState, PlayerItems.itemCount("wheat")));
+			Commands.Run("click GUID/TownShop/CloseButton");
+			Assert.False(Shown("GUID/TownShop"));
+
+			// the friends strip's pick, as FriendItem makes it (the strip is the social issue's)
+			Commands.Run("tap shop");
+			TownShop.instance.addWorker(Friends.instance.friends["farmer"]);
+			Scene.Frames(30);
+			Assert.Equal(("Farmer", "All workers are here"), (Text("GUID/TownShop/Worker0/Name"), Text("GUID/TownShop/WorkerComment")));
+			int coins = PlayerItems.itemCount(PlayerItems.coinName), exp = Player.instance.experience;
+			Commands.Run("click GUID/TownShop/StartButton");
+			Assert.False(Shown("GUID/TownShop"));
+			Assert.Equal(("recipe_1", carStateEnum.DELIVER), (shop.currentState.name, GUID.instance.Car.carState));
+			Assert.Equal((9, 2), (PlayerItems.itemCount("wheat"), PlayerItems.itemCount("egg")));
+
+			Scene.Advance(3 * 3600);
+			Play.Restart(save);
+			shop = UnityEngine.Object.FindObjectsOfType<EntityShop>().Single();
+			Assert.Equal("recipe_1", shop.currentState.name);
+			Scene.Advance(3 * 3600 + 5);
+			Assert.Equal("working", shop.currentState.name);
+			Assert.Equal((coins + 26, exp + 4), (PlayerItems.itemCount(PlayerItems.coinName), Player.instance.experience));
+		}, true);
+	}
 }
