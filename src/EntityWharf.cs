@@ -224,10 +224,9 @@ public class EntityWharf : EntityBase {
             }
             return;
         }
-        // At least one saved time is still ahead. Arrival before escape means the ship is docked
-        // now.
+        // At least one saved time is still ahead. A passed arrival means the ship is docked now.
         if (Clocks.time < nextArrivalTime || Clocks.time < nextEscapeTime) {
-            if (nextArrivalTime < nextEscapeTime) {
+            if (nextArrivalTime <= Clocks.time) {
                 wharfState = WharfState.TASK;
             }
             else {

@@ -91,14 +91,16 @@ public class TownTests
 	static ShipController.ShipState Ship => ShipController.Instance.GetShipState();
 
 	// J36: level 11 starts the ship's cycle (b.15); a boost with too few rubies brings nothing but the bank (b.16), after
-	// a timer bar has been shown a paid one brings the ship at once (b.17); it docks with a notice and stays docked over
-	// a restart, leaves after its stay, a restart as it sails off keeps it away (b.14), and it comes back after its time.
+	// a timer bar has been shown a paid one brings the ship at once (b.17); it docks with a notice; a restart keeps the
+	// phase, waiting, docked or as it sails off (b.14); it leaves after its stay and comes back after its time.
 	[Fact]
 	public void ShipComesOnLevelElevenBoostsOnlyWhenPaidAndKeepsItsPhase()
 	{
 		Play.NewGame(save =>
 		{
 			Reach(11);
+			// still waiting after a restart
+			Play.Restart(save);
 			Commands.Run("tap wharf");
 			Assert.True(Shown("GUID/Wharf"));
 			Assert.Equal("Arrives in", Text("GUID/Wharf/TimeName"));
