@@ -12,6 +12,8 @@ public class TownTests
 
 	static string Text(string path) => Scene.Find(path).GetComponent<UILabel>().text;
 
+	static string Sprite(string path) => Scene.Find(path).GetComponent<UISprite>().spriteName;
+
 	// a player who has come to the level, its level-up window closed
 	static void Reach(int level)
 	{
@@ -30,8 +32,8 @@ public class TownTests
 	// the NotEnough window's buy button (its scene parts are the NotEnough issue's)
 	static void BuyInNotEnough() => Commands.Run("click " + Scene.PathOf(GUID.instance.naw.buyButton.gameObject));
 
-	// J35: after the level-up the granny walks in; a tap shows her request, Back and Wait close it; with too few goods
-	// Sell opens NotEnough, whose purchase completes the trade for coins and XP; No sends the teacher away.
+	// J35: after the level-up the granny walks in; a tap shows her request, Back (b.31) and Wait close it; with too few
+	// goods Sell opens NotEnough, whose purchase completes the trade for coins and XP; No sends the teacher away.
 	[Fact]
 	public void MobQuestTradesThroughNotEnoughAndNoSendsTheMobAway()
 	{
@@ -44,11 +46,11 @@ public class TownTests
 			Assert.Equal("wait", granny.currentState.name);
 			ItemPrice want = granny.currentState.requiredItems[0];
 			int pay = granny.currentState.dropItems[0].maxCount;
-			Assert.Equal(want.typeName, Scene.Find("Mobs/granny/Need").GetComponent<UISprite>().spriteName);
+			Assert.Equal(want.typeName, Sprite("Mobs/granny/Need"));
 
 			Commands.Run("tap granny");
 			Assert.True(Shown("GUID/MobQuest"));
-			Assert.Equal(("Granny", want.typeName, want.count + " /"), (Text("GUID/MobQuest/Name"), Scene.Find("GUID/MobQuest/Good").GetComponent<UISprite>().spriteName, Text("GUID/MobQuest/ReqCount")));
+			Assert.Equal(("Granny", want.typeName, want.count + " /"), (Text("GUID/MobQuest/Name"), Sprite("GUID/MobQuest/Good"), Text("GUID/MobQuest/ReqCount")));
 			Assert.Equal(pay.ToString(), Text("GUID/MobQuest/Reward"));
 			Assert.True(Shown("GUID/MobQuest/NoButton"));
 			Assert.False(Shown("GUID/MobQuest/Timer"));
@@ -172,7 +174,7 @@ public class TownTests
 			Assert.NotEqual(Tourist(0).transform.position, Tourist(1).transform.position);
 			string need1 = "Sections/Harbour/wharf/Seat1/tourist/Need";
 			Assert.True(Shown(need1));
-			Assert.Equal(Tourist(1).currentState.requiredItems[0].typeName, Scene.Find(need1).GetComponent<UISprite>().spriteName);
+			Assert.Equal(Tourist(1).currentState.requiredItems[0].typeName, Sprite(need1));
 			Commands.Run("click GUID/Message/OkButton");
 
 			int coins = PlayerItems.itemCount(PlayerItems.coinName);
@@ -183,7 +185,7 @@ public class TownTests
 				int pay = Tourist(seat).currentState.dropItems[0].maxCount;
 				SetCount(want.typeName, want.count - 1);
 				Commands.Run("tap " + tourist);
-				Assert.Equal(("Tourist", want.typeName), (Text("GUID/MobQuest/Name"), Scene.Find("GUID/MobQuest/Good").GetComponent<UISprite>().spriteName));
+				Assert.Equal(("Tourist", want.typeName), (Text("GUID/MobQuest/Name"), Sprite("GUID/MobQuest/Good")));
 				Assert.Equal("Leaves in", Text("GUID/MobQuest/Timer/Name"));
 				Assert.False(Shown("GUID/MobQuest/NoButton"));
 				if (seat == 0)
@@ -277,7 +279,7 @@ public class TownTests
 			SetCount(PlayerItems.coinName, 400);
 			Commands.Run("tap Truck");
 			Assert.True(Shown("GUID/CarWindow"));
-			Assert.Equal(("500", "coin"), (Text("GUID/CarWindow/Price/Label"), Scene.Find("GUID/CarWindow/Price/Icon").GetComponent<UISprite>().spriteName));
+			Assert.Equal(("500", "coin"), (Text("GUID/CarWindow/Price/Label"), Sprite("GUID/CarWindow/Price/Icon")));
 			Assert.Equal("Next truck level: speed +10%, special drop chance 10%", Text("GUID/CarWindow/Text"));
 			Commands.Run("click GUID/CarWindow/UpgradeButton");
 			Assert.False(Shown("GUID/CarWindow"));
@@ -321,14 +323,14 @@ public class TownTests
 			Commands.Run("tap shop");
 			Assert.True(Shown("GUID/TownShop"));
 			Assert.Equal(("Trade shop", "Worker needed"), (Text("GUID/TownShop/Name"), Text("GUID/TownShop/Worker0/Name")));
-			Assert.Equal(("wheat", "10"), (Scene.Find(Good(0) + "/Icon").GetComponent<UISprite>().spriteName, Text(Good(0) + "/Count")));
+			Assert.Equal(("wheat", "10"), (Sprite(Good(0) + "/Icon"), Text(Good(0) + "/Count")));
 			Commands.Run("drag " + Good(0) + " -100 0");
 			Assert.False(Shown("GUID/TownShop/Trade/Slot0/Icon"));
 			Commands.Run("drag " + Good(0) + " -300 0");
 			Commands.Run("click " + Good(0));
 			Commands.Run("drag " + Good(2) + " -300 0");
-			Assert.Equal(("wheat", "1", "9"), (Scene.Find("GUID/TownShop/Trade/Slot0/Icon").GetComponent<UISprite>().spriteName, Text("GUID/TownShop/Trade/Slot0/Count"), Text(Good(0) + "/Count")));
-			Assert.Equal(("egg", "1"), (Scene.Find("GUID/TownShop/Trade/Slot1/Icon").GetComponent<UISprite>().spriteName, Text("GUID/TownShop/Trade/Slot1/Count")));
+			Assert.Equal(("wheat", "1", "9"), (Sprite("GUID/TownShop/Trade/Slot0/Icon"), Text("GUID/TownShop/Trade/Slot0/Count"), Text(Good(0) + "/Count")));
+			Assert.Equal(("egg", "1"), (Sprite("GUID/TownShop/Trade/Slot1/Icon"), Text("GUID/TownShop/Trade/Slot1/Count")));
 			// 1.8 times the goods' prices, their experience, the 6-hour least
 			Assert.Equal(("26", "4", "6 h"), (Text("GUID/TownShop/Coin"), Text("GUID/TownShop/Exp"), Text("GUID/TownShop/Time")));
 
