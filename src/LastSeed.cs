@@ -58,9 +58,12 @@ public class LastSeed : MonoBehaviour {
 		if (type) {
 			CarButton.runQuest();
 		} else {
-			// A MOB runs its quest. Any other entity is switched to newState.
+			// A MOB (a town mob or a tourist) runs its quest. Any other entity is switched to newState.
 			if (myEntityState.WhoAmI==EntityTypes.MOB) {
-				myEntityState.gameObject.GetComponent<EntityMOB>().execQuest(false);
+				if (myEntityState.gameObject.GetComponent<EntityMOB>() != null)
+					myEntityState.gameObject.GetComponent<EntityMOB>().execQuest(false);
+				else
+					myEntityState.gameObject.GetComponent<EntityTourist>().execQuest(false);
 			} else {
 				myEntityState.setJob(newState);
 			}

@@ -155,6 +155,40 @@ public class TownTests
 	}
 	static EntityTourist Tourist(int seat) => Wharf.myTourists[seat];
 
+	// a level-11 player boosts the first ship in; its tourists walk to their seats and wait
+	static void ShipWithTourists()
+	{
+		Reach(11);
+		PlayerItems.AddItem(PlayerItems.rubyName, 20, null, false, false);
+		Commands.Run("tap wharf");
+		Commands.Run("click GUID/Wharf/BoostButton");
+		Scene.Advance(20);
+		for (int i = 0; i < 20 && Tourist(1).currentState.name != "wait"; i++)
+			Scene.Advance(0.5f);
+	}
+
+	// b.3: a tourist who asks for the player's last seeds hands over only once the last-seed question is confirmed
+	[Fact]
+	public void TouristTakesTheLastSeedsOnlyWhenConfirmed()
+	{
+		Play.NewGame(save =>
+		{
+			ShipWithTourists();
+			Commands.Run("click GUID/Message/OkButton");
+			Tourist(0).currentState.requiredItems = new[] { new ItemPrice("wheat", 3) };
+			SetCount("wheat", 3);
+			Commands.Run("tap Sections/Harbour/wharf/Seat0/tourist");
+			Commands.Run("click GUID/MobQuest/SellButton");
+			Assert.True(Shown("GUID/LastSeed"));
+			Commands.Run("click GUID/LastSeed/Cancel");
+			Assert.Equal((3, "wait"), (PlayerItems.itemCount("wheat"), Tourist(0).currentState.name));
+			Commands.Run("tap Sections/Harbour/wharf/Seat0/tourist");
+			Commands.Run("click GUID/MobQuest/SellButton");
+			Commands.Run("click GUID/LastSeed/Ok");
+			Assert.Equal((0, "back"), (PlayerItems.itemCount("wheat"), Tourist(0).currentState.name));
+		}, true);
+	}
+
 	// J37: the docked ship's tourists walk to their own seats and show their requests; each is served through the quest
 	// window (too few goods first) and leaves; serving both opens the reward, which pays metal and tools, and the ship
 	// leaves.
@@ -163,13 +197,7 @@ public class TownTests
 	{
 		Play.NewGame(save =>
 		{
-			Reach(11);
-			PlayerItems.AddItem(PlayerItems.rubyName, 20, null, false, false);
-			Commands.Run("tap wharf");
-			Commands.Run("click GUID/Wharf/BoostButton");
-			Scene.Advance(20);
-			for (int i = 0; i < 20 && Tourist(1).currentState.name != "wait"; i++)
-				Scene.Advance(0.5f);
+			ShipWithTourists();
 			Assert.Equal("wait", Tourist(0).currentState.name);
 			Assert.NotEqual(Tourist(0).transform.position, Tourist(1).transform.position);
 			string need1 = "Sections/Harbour/wharf/Seat1/tourist/Need";
