@@ -48,6 +48,73 @@ public class EntityTests
 		});
 	}
 
+	static int Count(string name) => PlayerEntities.getEnteties(name)?.Length ?? 0;
+
+	static string Pick(EntityBase e)
+	{
+		Commands.Run("tap " + e.ID);
+		return Commands.Run("dropon GUID/SeedMenu/ItemContainer/SeedCell " + e.ID);
+	}
+
+	// J11: the tree hangs fruit, a ripe one is picked for its drop and another grows in its place, until the tree
+	// has given all it can; then it dies, and the axe clears it for its wood
+	[Fact]
+	public void TreeGivesItsFruitThenDiesAndIsCleared()
+	{
+		Play.NewGame(save =>
+		{
+			EntityTree tree = PlayerEntities.getEnteties("apple_tree")[0].GetComponent<EntityTree>();
+			int total = tree.currentState.countCanDrop, apples = 0;
+			for (int round = 0; round < 20 && apples < total; round++)
+			{
+				Scene.Advance(125);
+				foreach (EntityBase apple in PlayerEntities.getEnteties("apple").Where(a => a.ActionState() == PlaintState.READY).ToArray())
+				{
+					Assert.StartsWith("dropped", Pick(apple));
+					Assert.Equal(++apples, PlayerItems.itemCount("apple"));
+				}
+			}
+			Assert.Equal(total, apples);
+			Assert.Equal(0, Count("apple"));
+			Assert.Equal(("dead", EntityTypes.DEADPLANT), (tree.currentState.name, tree.WhoAmI));
+
+			PlayerItems.AddItem("icon_axe", 1);
+			int wood = PlayerItems.itemCount("wood");
+			Pick(tree);
+			Scene.Advance(3);
+			Assert.Equal(0, PlayerItems.itemCount("icon_axe"));
+			Assert.True(PlayerItems.itemCount("wood") > wood);
+			Assert.Equal(0, Count("apple_tree"));
+		}, true);
+	}
+
+	// J12: debris takes its tool: without one nothing is cleared; with it the tool is spent, the drop paid and the
+	// debris is gone, also after a restart
+	[Fact]
+	public void DebrisIsClearedOnlyWithItsTool()
+	{
+		Play.NewGame(save =>
+		{
+			EntityBase rock = PlayerEntities.getEnteties("rock")[0];
+			string tool = rock.GetStateByName(rock.currentState.nextState).requiredItems[0].typeName;
+			PlayerItems.RemoveItem(PlayerItems.rubyName, PlayerItems.itemCount(PlayerItems.rubyName), null, "test");
+			Pick(rock);
+			GUID.instance.closeNAW();
+			Scene.Frames(30);
+			Assert.Equal(1, Count("rock"));
+
+			PlayerItems.AddItem(tool, 1);
+			int exp = Player.instance.experience;
+			Pick(rock);
+			Scene.Advance(3);
+			Assert.Equal(0, PlayerItems.itemCount(tool));
+			Assert.True(Player.instance.experience > exp);
+			Assert.Equal(0, Count("rock"));
+			Play.Restart(save);
+			Assert.Equal(0, Count("rock"));
+		}, true);
+	}
+
 	// J38/J3: the truck goes DELIVER -> RETURN (rewards paid) -> IDLE, one leg each, and a restart mid-trip resumes it.
 	[Fact]
 	public void TruckDeliversReturnsAndResumesAfterARestart()
