@@ -23,6 +23,9 @@ namespace Example
 			string[] a = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 			if (a.Length == 0 || a[0].StartsWith("#"))
 				return "";
+			// a path to click or show is the rest of the line: rows may have a space in their name ("Grid 0")
+			if ((a[0] == "click" || a[0] == "show") && a.Length > 2)
+				a = new[] { a[0], string.Join(" ", a.Skip(1)) };
 			try
 			{
 				switch (a[0])
