@@ -60,6 +60,7 @@ public class Friends : MonoBehaviour
 	void Awake()
 	{
 		instance = this;
+		WrapperBase.onInviteDoneHandler += inviteDone;
 	}
 
 	public void unSerialize()
@@ -165,7 +166,8 @@ public class Friends : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Social quests are done in order; each one pays questReward rubies once.
+	/// Social quests are done in order; each one pays questReward rubies once: signing in and
+	/// opening the like page at once, the invite quest when invites are sent (inviteDone).
 	/// </summary>
 	public void FBButtonPressed(int fbType)
 	{
@@ -183,9 +185,19 @@ public class Friends : MonoBehaviour
 		else
 		{
 			GUID.instance.ShowInviteFriends();
-			if (notReady)
-				return;
+			return;
 		}
+		questDone(fbType);
+	}
+
+	void inviteDone()
+	{
+		if (questStage == (int)FBQuestStage.LIKE)
+			questDone((int)FBQuestStage.INVITE);
+	}
+
+	void questDone(int fbType)
+	{
 		questStage = fbType;
 		changed = true;
 		PlayerItems.AddItem(PlayerItems.rubyName, questReward, null, false, true);

@@ -126,6 +126,7 @@ public class Profile : MonoBehaviour
 	{
 		// What was earned on the friend's farm is kept.
 		saveNow(true, false, "goHome");
+		Mage.instance.loader.show();
 		PlayerEntities.destroyNow();
 		FlowersProcessor.killAll();
 		yield return null;
