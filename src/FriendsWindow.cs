@@ -33,8 +33,6 @@ public class FriendsWindow : MonoBehaviour {
         if (itemsContainer.friends == null) {
             return false;
         }
-        // The container builds items only on its first numItems set, so later openings reuse the
-        // old rows.
         selected = 0;
         itemsContainer.numItems = itemsContainer.friends.Length;
         return true;

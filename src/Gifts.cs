@@ -139,9 +139,9 @@ public class Gifts : MonoBehaviour {
 				if (code > 0) {
 					Gift g = getByCode(code);
 					
-					// getByCode returns null for a code missing from GiftList, and the copy
-					// constructor reads the source's fields.
-					gottenGifts.Add(new Gift(o[0].str, g));
+					// A code missing from GiftList is skipped.
+					if (g != null)
+						gottenGifts.Add(new Gift(o[0].str, g));
 				} else {
 					// это вид NAME:COUNT
 					string[] s = o[1].str.Split(':');

@@ -141,7 +141,9 @@ public class NetworkProfile : MonoBehaviour
         Player.Unserialize();
         PlayerItems.Unserialize();
         WrapperBase.instance.unSerialize();
+        EntityCar.Unserialize();
         Friends.instance.unSerialize();
+        Gifts.Unserialize();
 
         EntityStorage.instance.lounch(false);
         Mobs.Unserialize();

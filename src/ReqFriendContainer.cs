@@ -10,7 +10,6 @@ public class ReqFriendContainer : MonoBehaviour {
 
     [SerializeField] public ReqFriendItem ItemPrefab;
 
-    private bool initialized = false;
 
     public Friend[] friends;
 
@@ -221,12 +220,12 @@ public class ReqFriendContainer : MonoBehaviour {
 
     public int numItems
     {
-        // Only the first set builds grids; later sets, even with different counts, are ignored.
+        // Every set builds the grids anew for the current friends.
         set {
-            if (!initialized) {
-                Show(value);
-                initialized = true;
-            }
+            foreach (var g in _grids.Values)
+                Destroy(g.grid.gameObject);
+            _grids.Clear();
+            Show(value);
         }
     }
     
