@@ -1,0 +1,311 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Threading;
+using Example;
+using UnityEngine;
+using Xunit;
+
+// Issue 17: social quests, the friends strip and visits, help on a friend's farm, invites, gifts and the restore of
+// a farm, played against the server stand-in on a copy of its shipped data (stubs/server/data).
+public class FriendsTests : IClassFixture<FriendsTests.Server>
+{
+	// The server stand-in on a free port, started as CoreTests starts it.
+	public class Server : IDisposable
+	{
+		public readonly string Root, Data = Path.Combine(Path.GetTempPath(), "friends-server-" + Guid.NewGuid().ToString("N")), Url;
+		readonly Process process;
+
+		public Server()
+		{
+			Root = AppContext.BaseDirectory;
+			while (!File.Exists(Path.Combine(Root, "stubs", "server", "Server.csproj")))
+				Root = Path.GetDirectoryName(Root.TrimEnd('/'));
+			foreach (string f in Directory.GetFiles(Path.Combine(Root, "stubs", "server", "data"), "*", SearchOption.AllDirectories))
+			{
+				string to = Path.Combine(Data, Path.GetRelativePath(Path.Combine(Root, "stubs", "server", "data"), f));
+				Directory.CreateDirectory(Path.GetDirectoryName(to));
+				File.Copy(f, to);
+			}
+			var free = new TcpListener(System.Net.IPAddress.Loopback, 0);
+			free.Start();
+			int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+			free.Stop();
+			var info = new ProcessStartInfo("dotnet") { UseShellExecute = false, RedirectStandardOutput = true };
+			foreach (string a in new[] { "run", "--project", Path.Combine(Root, "stubs", "server"), "--", port.ToString(), Data })
+				info.ArgumentList.Add(a);
+			process = Process.Start(info);
+			process.BeginOutputReadLine();
+			for (int i = 0; i < 600; i++)
+				try { using (new TcpClient("127.0.0.1", port)) break; } catch (SocketException) { Thread.Sleep(200); }
+			Url = "http://127.0.0.1:" + port + "/";
+		}
+
+		public void Dispose()
+		{
+			process.Kill(true);
+			process.WaitForExit();
+			Directory.Delete(Data, true);
+		}
+	}
+
+	readonly Server server;
+
+	public FriendsTests(Server server)
+	{
+		this.server = server;
+	}
+
+	// A new game online, past the tutorial or not.
+	void Online(Action<string> play, bool pastTutorial)
+	{
+		string save = Path.Combine(Path.GetTempPath(), "friends-test-" + Guid.NewGuid().ToString("N"));
+		try
+		{
+			Play.Load(save, server.Url);
+			Assert.True(Scene.Started);
+			if (pastTutorial)
+			{
+				Traning.Stop();
+				Scene.Frames(30);
+				Control.Enable();
+				Scene.Frames(5);
+			}
+			play(save);
+		}
+		finally
+		{
+			if (Directory.Exists(save))
+				Directory.Delete(save, true);
+		}
+	}
+
+	// Frames in real time too, while the server answers.
+	static void Until(Func<bool> done)
+	{
+		for (int i = 0; i < 300 && !done(); i++)
+		{
+			Scene.Frames(1);
+			Thread.Sleep(20);
+		}
+		Scene.Frames(5);
+	}
+
+	static void Click(string path)
+	{
+		Assert.StartsWith("clicked", Commands.Run("click " + path));
+	}
+
+	// The click path of a row: "Name[k]" among the siblings of the same name.
+	static string PathOf(Component c)
+	{
+		Transform t = c.transform, p = t.parent;
+		int k = 0;
+		for (int i = 0; i < p.childCount && p.GetChild(i) != t; i++)
+			if (p.GetChild(i).name == t.name)
+				k++;
+		return Scene.PathOf(p.gameObject) + "/" + t.name + "[" + k + "]";
+	}
+
+	static int Count(string item) => PlayerItems.itemCount(item);
+
+	static string[] Farm() => PlayerEntities.getEnteties().Select(e => e.ID).OrderBy(id => id).ToArray();
+
+	static void SignIn()
+	{
+		Click("GUID/HUD/Left/SettingsButton");
+		Click("GUID/Settings/FBButton");
+		Assert.Equal("1001", WrapperBase.myAcc?.FBid);
+	}
+
+	// Opens the friends strip and visits the friend through the Visit button of their card.
+	static void Visit(string id)
+	{
+		Click("GUID/HUD/Right/Friends/FriendsButton");
+		Click(PathOf(GUID.instance.friendsMenu.friendsContainer.getItems().Single(c => c.friend.FBid == id).vb));
+		Until(() => !Profile.MyFarm && Profile.loaded && !NetworkProfile.loading);
+		Scene.Advance(1);
+	}
+
+	[Fact]
+	public void SocialQuestsPayOnceEachWhenTheirDeedIsDone() => Online(save =>
+	{
+		int rubies = Count(PlayerItems.rubyName), reward = Friends.instance.questReward;
+		Click("GUID/HUD/Right/FBQuestButton");
+		Assert.True(Friends.questWindowVisible());
+		// in order only: Like waits for the sign-in
+		Click("GUID/FBQuest/Like");
+		Assert.Equal(rubies, Count(PlayerItems.rubyName));
+
+		Click("GUID/FBQuest/Login");
+		Assert.Equal("1001", WrapperBase.myAcc?.FBid);
+		Assert.Contains("1002", Friends.instance.friends.Keys);
+		Click("GUID/FBQuest/Login");
+		Click("GUID/FBQuest/Like");
+		Assert.Equal(rubies + 2 * reward, Count(PlayerItems.rubyName));
+		Assert.True(Scene.Find("GUID/FBQuest/Like/Done").activeSelf);
+
+		// the invite quest pays when an invite goes, not when the window opens
+		Click("GUID/FBQuest/Invite");
+		Assert.True(GUID.instance.friendsWindow.visible);
+		Assert.Equal(rubies + 2 * reward, Count(PlayerItems.rubyName));
+		Click("GUID/Invite/List/Grid 0/ReqFriendItem(Clone)");
+		Click("GUID/Invite/Send");
+		Assert.Equal(rubies + 3 * reward, Count(PlayerItems.rubyName));
+		Click("GUID/Invite/List/Grid 0/ReqFriendItem(Clone)[1]");
+		Click("GUID/Invite/Send");
+		Assert.Equal(rubies + 3 * reward, Count(PlayerItems.rubyName));
+
+		Click("GUID/Invite/Close");
+		Click("GUID/HUD/Right/FBQuestButton");
+		Assert.All(new[] { "Login", "Like", "Invite" }, q => Assert.True(Scene.Find("GUID/FBQuest/" + q + "/Done").activeSelf));
+	}, false);
+
+	[Fact]
+	public void StripListsFriendsAndVisitShowsTheirFarmUntilHome() => Online(save =>
+	{
+		SignIn();
+		string[] own = Farm();
+		Click("GUID/HUD/Right/Friends/FriendsButton");
+		Assert.True(GUID.instance.friendsMenu.visible);
+		Assert.Equal(0f, Scene.Find("GUID/HUD/Right/Friends").transform.localPosition.y);
+		Assert.Equal(new[] { ("1002", "Anna", "7"), ("1003", "Ben", "4"), ("farmer", "Farmer", "1") },
+			GUID.instance.friendsMenu.friendsContainer.getItems().Select(c => (c.friend.FBid, c.nm.text, c.level.text)));
+
+		// a second tap closes the strip
+		Click("GUID/HUD/Right/Friends/FriendsButton");
+		Assert.False(GUID.instance.friendsMenu.gameObject.activeSelf);
+		Assert.True(Scene.Find("GUID/HUD/Right/Friends").transform.localPosition.y < 0);
+
+		Visit("1002");
+		Assert.Contains("anna-bakery", Farm());
+		Assert.Same(Friends.instance.friends["1002"], Profile.curFriend);
+		Assert.Equal("but_ico_home", DragButton.instance.sprite.spriteName);
+
+		Click("GUID/HUD/Right/ShopPanel/ShopButton");
+		Scene.Advance(1);
+		Assert.True(Profile.MyFarm);
+		Assert.Equal(own, Farm());
+		Assert.Equal("but_ico_shop", DragButton.instance.sprite.spriteName);
+	}, true);
+
+	[Fact]
+	public void HelpOnAFriendsFarmPaysItsDropsOnceAndTheCoinsStayHome() => Online(save =>
+	{
+		SignIn();
+		Visit("1002");
+		int coins = Count("coin");
+		Assert.Equal("5", Scene.Find("GUID/HUD/Left/Quests/Lost/Label").GetComponent<UILabel>().text);
+
+		Commands.Run("tap anna-bakery");
+		int paid = Count("coin") - coins;
+		Assert.InRange(paid, 5, 10);
+		Assert.Equal("4", Scene.Find("GUID/HUD/Left/Quests/Lost/Label").GetComponent<UILabel>().text);
+		Commands.Run("tap anna-bakery");
+		Assert.Equal(coins + paid, Count("coin"));
+		Commands.Run("tap anna-feed_mill");
+		Assert.Equal("3", Scene.Find("GUID/HUD/Left/Quests/Lost/Label").GetComponent<UILabel>().text);
+		int earned = Count("coin") - coins;
+
+		Click("GUID/HUD/Right/ShopPanel/ShopButton");
+		Scene.Advance(1);
+		Assert.True(Profile.MyFarm);
+		Assert.Equal(coins + earned, Count("coin"));
+	}, true);
+
+	[Fact]
+	public void InviteSendsTheMarkedFriendsOnceEach() => Online(save =>
+	{
+		SignIn();
+		Click("GUID/HUD/Right/Friends/FriendsButton");
+		Click("GUID/FriendsMenu/Invite");
+		Assert.True(GUID.instance.friendsWindow.visible);
+		Assert.Equal(new[] { "Cora White", "Dan Black" }, GUID.instance.friendsWindow.GetComponentsInChildren<ReqFriendItem>().Select(r => r.fName.text));
+
+		// Send with nobody marked says so
+		Click("GUID/Invite/Send");
+		Assert.Equal("Not enough friends yet", Scene.Find("GUID/TerrainBuy/Text").GetComponent<UILabel>().text);
+		Assert.DoesNotContain(Friends.instance.friends.Values, f => f.inviteState == friendInviteState.SENT);
+		Click("GUID/TerrainBuy/CloseButton");
+
+		Click("GUID/HUD/Right/Friends/FriendsButton");
+		Click("GUID/FriendsMenu/Invite");
+		Click("GUID/Invite/List/Grid 0/ReqFriendItem(Clone)");
+		Click("GUID/Invite/Send");
+		Assert.Equal(friendInviteState.SENT, Friends.instance.friends["1004"].inviteState);
+		Assert.Equal(friendInviteState.NONE, Friends.instance.friends["1005"].inviteState);
+
+		// the list opens again with the friends still to invite (b.39)
+		Click("GUID/Invite/Close");
+		Click("GUID/HUD/Right/Friends/FriendsButton");
+		Click("GUID/FriendsMenu/Invite");
+		Assert.Equal(new[] { "Dan Black" }, GUID.instance.friendsWindow.GetComponentsInChildren<ReqFriendItem>().Select(r => r.fName.text));
+		Click("GUID/Invite/MarkAll");
+		Click("GUID/Invite/Send");
+		Assert.Equal(friendInviteState.SENT, Friends.instance.friends["1005"].inviteState);
+	}, true);
+
+	[Fact]
+	public void GiftsAreListedAndEachClaimedOnce() => Online(save =>
+	{
+		// the account's gifts as shipped: a coin gift, three wheat, and a code this game does not know (b.38)
+		File.Copy(Path.Combine(server.Root, "stubs", "server", "data", "gifts", "1001.txt"), Path.Combine(server.Data, "gifts", "1001.txt"), true);
+		SignIn();
+		int coins = Count("coin"), wheat = Count("wheat");
+		Commands.Run("tap mailbox");
+		Until(() => Gifts.instance.gottenGifts.Count > 0);
+		Assert.Equal(2, GUID.instance.presents.itemsContainer.getItems().Count);
+		Assert.Equal("full", Gifts.mailBoxObject.currentState.name);
+		Assert.Equal("Anna Brown", GUID.instance.presents.itemsContainer.getItems()[0].nick.text);
+
+		Click(PathOf(GUID.instance.presents.itemsContainer.getItems()[0]) + "/PresentOk");
+		Assert.Equal(coins + 5, Count("coin"));
+		Assert.False(GUID.instance.presents.visible);
+		Commands.Run("tap mailbox");
+		Assert.Single(GUID.instance.presents.itemsContainer.getItems());
+		Click(PathOf(GUID.instance.presents.itemsContainer.getItems()[0]) + "/PresentOk");
+		Assert.Equal((coins + 5, wheat + 3), (Count("coin"), Count("wheat")));
+		Assert.Equal("empty", Gifts.mailBoxObject.currentState.name);
+
+		Commands.Run("quit");
+		Play.Load(save, server.Url);
+		Until(() => false);
+		Assert.Empty(Gifts.instance.gottenGifts);
+		Assert.Equal((coins + 5, wheat + 3), (Count("coin"), Count("wheat")));
+	}, true);
+
+	[Fact]
+	public void ANewPlayerWhoSignsInMayLoadTheServersFarm() => Online(save =>
+	{
+		string[] local = Farm();
+		SignIn();
+		Until(() => GUID.instance.rateWnd.visible);
+		Assert.Equal("Your farm was found on the server. Load it?", GUID.instance.rateWnd.text.text);
+		// declined: the local farm stays
+		Click("GUID/Rate/CloseButton");
+		Until(() => false);
+		Assert.False(GUID.instance.rateWnd.visible);
+		Assert.Equal(local, Farm());
+		Assert.Equal(1, Player.instance.level);
+
+		SignIn();
+		Until(() => GUID.instance.rateWnd.visible);
+		Click("GUID/Rate/OkButton");
+		Until(() => Player.instance.level == 5 && Profile.loaded && !NetworkProfile.loading);
+		Action restored = () =>
+		{
+			Assert.Equal(5, Player.instance.level);
+			Assert.Equal((1500, 12), (Count("coin"), Count(PlayerItems.rubyName)));
+			Assert.Contains("sam-bakery", Farm());
+			Assert.Equal(2, GUID.instance.Car.carLevel);
+			Assert.Equal("ruby", Assert.Single(Gifts.instance.gottenGifts).name);
+			Assert.False(Traning.Active);
+		};
+		restored();
+
+		Play.Restart(save);
+		restored();
+	}, false);
+}
