@@ -1,5 +1,5 @@
 // The example's scene: builds the game's objects from Resources/scene.txt, world.txt and prefabs.txt (format in
-// SCENE.md), as Unity would load them from the scene and the prefabs, then runs the frames in simulated time.
+// the README), as Unity would load them from the scene and the prefabs, then runs the frames in simulated time.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -28,10 +28,6 @@ namespace Example
 		static readonly List<(object target, JsonElement json)> pending = new List<(object, JsonElement)>();
 		static readonly List<Component> built = new List<Component>();
 		static Dictionary<string, Type> types;
-		// EXAMPLE_SHOW_AUTOFILL=1 lists what the auto-fill makes (it is to go: a scene part must not come from it).
-		static readonly bool showAutoFill = Environment.GetEnvironmentVariable("EXAMPLE_SHOW_AUTOFILL") == "1";
-		// Fields the files set, to null too: the auto-fill leaves them.
-		static readonly HashSet<(object, string)> given = new HashSet<(object, string)>();
 
 		/// <summary>Starts the game as a new run of the program: clears the engine and the game's statics, uses
 		/// saveFolder for the saved data, builds and activates the scene, and runs frames until the loader is gone
@@ -198,7 +194,6 @@ namespace Example
 			roots.Clear();
 			pending.Clear();
 			built.Clear();
-			given.Clear();
 			var sceneRoots = new List<(JsonElement json, int order)>();
 			var prefabRoots = new List<JsonElement>();
 			var docs = new List<JsonDocument>();
@@ -234,7 +229,6 @@ namespace Example
 					Console.WriteLine("example: prefab " + go.name + " defined twice");
 				prefabs[go.name] = go;
 			}
-			int prefabComponents = built.Count;
 			foreach (var r in sceneRoots.OrderBy(r => r.order))
 			{
 				GameObject go = Create(r.json, null, true);
@@ -246,18 +240,6 @@ namespace Example
 				SetFields(target, json);
 			foreach (Component c in built)
 				Defaults(c, 0);
-			var queue = new Queue<(Component c, int depth)>(built.Skip(prefabComponents).Select(c => (c, 0)));
-			while (queue.Count > 0)
-			{
-				var (c, depth) = queue.Dequeue();
-				foreach (Component added in AutoFill(c, depth))
-				{
-					if (showAutoFill)
-						Console.WriteLine("example: auto-filled " + PathOf(added.gameObject) + " (" + added.GetType().Name + ")");
-					Defaults(added, 0);
-					queue.Enqueue((added, depth + 1));
-				}
-			}
 			foreach (JsonDocument d in docs)
 				d.Dispose();
 		}
@@ -332,7 +314,6 @@ namespace Example
 					continue;
 				Type t = target.GetType();
 				string where = t.Name + "." + p.Name;
-				given.Add((target, p.Name));
 				try
 				{
 					FieldInfo f = FindField(t, p.Name);
@@ -463,7 +444,7 @@ namespace Example
 			return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
 		}
 
-		// ---- Unity's serialization defaults and the auto-fill ----
+		// ---- Unity's serialization defaults ----
 
 		// The fields Unity would serialize: public or [SerializeField], not static, readonly or [NonSerialized].
 		static IEnumerable<FieldInfo> Serialized(Type t)
@@ -522,92 +503,6 @@ namespace Example
 						if (e != null && IsSerializableClass(e.GetType()))
 							Defaults(e, depth + 1);
 			}
-		}
-
-		// Types of the stand-ins of the libraries: their references stay as the code sets them.
-		static bool IsStandIn(Type t)
-		{
-			return t.Namespace != null || t.Name.StartsWith("UI") || t.Name == "MovieClipBehaviour"
-				|| t.Name.StartsWith("Tween") && t.Name != "TweenAmount" || t.Name == "SpringPanel";
-		}
-
-		static IEnumerable<Component> AutoFill(Component c, int depth)
-		{
-			var added = new List<Component>();
-			foreach (FieldInfo f in Serialized(c.GetType()))
-			{
-				Type t = f.FieldType;
-				if (!typeof(Object).IsAssignableFrom(t) || IsStandIn(f.DeclaringType) || t.IsAbstract)
-					continue;
-				if (f.GetValue(c) != null || given.Contains((c, f.Name)))
-					continue;
-				if (typeof(Component).IsAssignableFrom(t) && HasInstance(t))
-				{
-					Component shared = Shared(t, added);
-					f.SetValue(c, shared);
-					continue;
-				}
-				if (depth >= 6 && (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)))
-					continue;
-				if (t == typeof(GameObject) || t == typeof(Transform))
-				{
-					GameObject child = Blank(f.Name, c.transform);
-					if (showAutoFill)
-						Console.WriteLine("example: auto-filled " + PathOf(child) + " (GameObject)");
-					f.SetValue(c, t == typeof(GameObject) ? (object)child : child.transform);
-				}
-				else if (typeof(Component).IsAssignableFrom(t))
-				{
-					Component comp = Blank(f.Name, c.transform).AddComponent(t);
-					added.Add(comp);
-					f.SetValue(c, comp);
-				}
-				else if (t == typeof(TextAsset))
-					f.SetValue(c, new TextAsset("") { name = f.Name });
-				else if (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null)
-				{
-					var o = (Object)Activator.CreateInstance(t, true);
-					o.name = f.Name;
-					f.SetValue(c, o);
-				}
-			}
-			return added;
-		}
-
-		static GameObject Blank(string name, Transform parent)
-		{
-			var go = new GameObject(name);
-			go.transform.parent = parent;
-			go.transform.localPosition = Vector3.zero;
-			go.transform.localRotation = Quaternion.identity;
-			go.transform.localScale = Vector3.one;
-			return go;
-		}
-
-		static bool HasInstance(Type t)
-		{
-			const BindingFlags s = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
-			return t.GetField("instance", s) != null || t.GetProperty("instance", s) != null;
-		}
-
-		// The scene's one component of the type, else a new root object named after the type.
-		static Component Shared(Type t, List<Component> added)
-		{
-			foreach (Object o in Resources.FindObjectsOfTypeAll(t))
-			{
-				var comp = (Component)o;
-				Transform r = comp.transform;
-				while (r.parent != null)
-					r = r.parent;
-				if (r.gameObject != prefabHolder)
-					return comp;
-			}
-			var go = new GameObject(t.Name);
-			go.SetActive(false);
-			Component made = go.AddComponent(t);
-			roots.Add((go, 100, true));
-			added.Add(made);
-			return made;
 		}
 	}
 }
