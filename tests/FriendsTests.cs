@@ -129,6 +129,7 @@ public class FriendsTests : IClassFixture<FriendsTests.Server>
 		Scene.Advance(1);
 	}
 
+	// J45: the social quests pay once each when their deed is done.
 	[Fact]
 	public void SocialQuestsPayOnceEachWhenTheirDeedIsDone() => Online(save =>
 	{
@@ -163,6 +164,7 @@ public class FriendsTests : IClassFixture<FriendsTests.Server>
 		Assert.All(new[] { "Login", "Like", "Invite" }, q => Assert.True(Scene.Find("GUID/FBQuest/" + q + "/Done").activeSelf));
 	}, false);
 
+	// J41: the strip lists the friends; Visit shows a friend's farm until Home.
 	[Fact]
 	public void StripListsFriendsAndVisitShowsTheirFarmUntilHome() => Online(save =>
 	{
@@ -191,6 +193,7 @@ public class FriendsTests : IClassFixture<FriendsTests.Server>
 		Assert.Equal("but_ico_shop", DragButton.instance.sprite.spriteName);
 	}, true);
 
+	// J42: help on a friend's farm pays once per building and counts down the clicks.
 	[Fact]
 	public void HelpOnAFriendsFarmPaysItsDropsOnceAndTheCoinsStayHome() => Online(save =>
 	{
@@ -215,6 +218,7 @@ public class FriendsTests : IClassFixture<FriendsTests.Server>
 		Assert.Equal(coins + earned, Count("coin"));
 	}, true);
 
+	// J43: the invite window sends the marked friends, once each.
 	[Fact]
 	public void InviteSendsTheMarkedFriendsOnceEach() => Online(save =>
 	{
@@ -247,6 +251,7 @@ public class FriendsTests : IClassFixture<FriendsTests.Server>
 		Assert.Equal(friendInviteState.SENT, Friends.instance.friends["1005"].inviteState);
 	}, true);
 
+	// J44: the mailbox lists the gifts and each is claimed once.
 	[Fact]
 	public void GiftsAreListedAndEachClaimedOnce() => Online(save =>
 	{
@@ -276,6 +281,7 @@ public class FriendsTests : IClassFixture<FriendsTests.Server>
 		Assert.Equal((coins + 5, wheat + 3), (Count("coin"), Count("wheat")));
 	}, true);
 
+	// J45: a new player who signs in through the settings may load the server's farm.
 	[Fact]
 	public void ANewPlayerWhoSignsInMayLoadTheServersFarm() => Online(save =>
 	{

@@ -21,6 +21,7 @@ public class ProgressTests
 		Assert.StartsWith("dropped", Commands.Run("dropon " + cell + " " + bed));
 	}
 
+	// J33: the strip's face opens the story window; the claim pays and brings the next face.
 	[Fact]
 	public void StoryWindowShowsTheQuestAndTheClaimBringsTheNextFace() => Play.NewGame(save =>
 	{
@@ -52,6 +53,7 @@ public class ProgressTests
 		Assert.Contains("Done [stiker_new]\n    Face [" + next.questgiver + "_small]", Commands.Run("show GUID/HUD/Left/Quests"));
 	});
 
+	// J34: once signed in, collecting and levelling count towards the achievements.
 	[Fact]
 	public void SignInFromTheHudCountsCollectingAndLevellingAndIsRemembered() => Play.NewGame(save =>
 	{
@@ -80,6 +82,7 @@ public class ProgressTests
 		Assert.True(Achives.Connected);
 	}, true);
 
+	// J46: the settings turn music and sound off, and a restart keeps them.
 	[Fact]
 	public void SettingsFromTheHudTurnMusicAndSoundOffAndARestartKeepsThem() => Play.NewGame(save =>
 	{

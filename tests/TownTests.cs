@@ -332,8 +332,8 @@ public class TownTests
 	static string Good(int k) => "GUID/TownShop/Goods/StoreShopItem(Clone)[" + k + "]";
 
 	// J40: the repaired shop lists its goods; a short drag sells nothing, a drag to the left puts one up for sale and a
-	// tap after it adds none (b.28); Start without a worker sells nothing; with a friend hired Start takes the goods,
-	// sends the truck and starts the sale, which over a restart pays its coins and XP hours later.
+	// tap after it adds none (b.28); Start without a worker sells nothing; with a friend hired through the strip's card
+	// Start takes the goods, sends the truck and starts the sale, which over a restart pays its coins and XP hours later.
 	[Fact]
 	public void TownShopSellsItsGoodsWithAHiredFriend()
 	{
@@ -367,10 +367,12 @@ public class TownTests
 			Commands.Run("click GUID/TownShop/CloseButton");
 			Assert.False(Shown("GUID/TownShop"));
 
-			// the friends strip's pick, as FriendItem makes it (the strip is the social issue's)
+			// the empty worker place opens the friends strip, whose card hires the friend
 			Commands.Run("tap shop");
-			TownShop.instance.addWorker(Friends.instance.friends["farmer"]);
-			Scene.Frames(30);
+			Commands.Run("click GUID/TownShop/Worker0");
+			Scene.Advance(1);
+			Assert.StartsWith("clicked", Commands.Run("click GUID/FriendsMenu/Friends/FriendCard(Clone)"));
+			Scene.Advance(1);
 			Assert.Equal(("Farmer", "All workers are here"), (Text("GUID/TownShop/Worker0/Name"), Text("GUID/TownShop/WorkerComment")));
 			int coins = PlayerItems.itemCount(PlayerItems.coinName), exp = Player.instance.experience;
 			Commands.Run("click GUID/TownShop/StartButton");

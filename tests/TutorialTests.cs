@@ -24,6 +24,7 @@ public class TutorialTests
 		Assert.Equal(moves, before != Traning.serialized);
 	}
 
+	// J32: the tutorial leads through its steps, gating the rest, and ends for good.
 	[Fact]
 	public void NewGamePlaysTheFirstTrainingThroughAndNotAgain()
 	{
