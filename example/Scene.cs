@@ -49,7 +49,7 @@ namespace Example
 					Profile.Server = server;
 			}
 			for (int i = 0; i < 1800 && !Started; i++)
-				Engine.Frame(Step);
+				Frame(Step);
 			Frames(10);
 		}
 
@@ -62,7 +62,16 @@ namespace Example
 		public static void Frames(int n, float step = Step)
 		{
 			for (int i = 0; i < n && !Engine.quit; i++)
-				Engine.Frame(step);
+				Frame(step);
+		}
+
+		// One frame, once the server has answered what the game asked (at most 5 s): the frames run only
+		// during a command, while the network answers in real time.
+		static void Frame(float step)
+		{
+			for (int i = 0; i < 500 && WWW.InFlight > 0; i++)
+				System.Threading.Thread.Sleep(10);
+			Engine.Frame(step);
 		}
 
 		/// <summary>Advances simulated time: short frames for the first seconds, then longer ones (up to 5 s).</summary>
@@ -73,7 +82,7 @@ namespace Example
 			{
 				float step = done < 3 ? 0.1f : done < 30 ? 0.5f : 5f;
 				step = Math.Min(step, seconds - done);
-				Engine.Frame(step);
+				Frame(step);
 				done += step;
 			}
 		}

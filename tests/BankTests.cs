@@ -2,14 +2,13 @@ using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Issue 14: the bank (J25), the special offer (J26), free rubies for a video (J27), the casino (J28) and the
 // treasure chest (J29), each from the player's own input.
 public class BankTests
 {
 	static int Count(string item) => PlayerItems.itemCount(item);
-
-	static bool Shown(string path) => Scene.Find(path).activeInHierarchy;
 
 	// The goods on the bank's shown cards.
 	static string[] Cards() => GUID.instance.Bank.Items.getItems().Where(c => c.gameObject.activeSelf).Select(c => c.myGood.tag).ToArray();

@@ -8,6 +8,7 @@ using System.Threading;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Issue 4: the rules of the core classes the jobs rest on: save and load, levels, clock and texts, the game server.
 public class CoreTests : IDisposable
@@ -30,17 +31,6 @@ public class CoreTests : IDisposable
 	static int Threshold(int level)
 	{
 		return PlayerExperience.instance.types[level - 1].experience;
-	}
-
-	// Frames in real time too, while the server answers.
-	static void Until(Func<bool> done)
-	{
-		for (int i = 0; i < 300 && !done(); i++)
-		{
-			Scene.Frames(1);
-			Thread.Sleep(20);
-		}
-		Scene.Frames(5);
 	}
 
 	[Fact]

@@ -99,7 +99,7 @@ public class EntityTests
 			string tool = rock.GetStateByName(rock.currentState.nextState).requiredItems[0].typeName;
 			PlayerItems.RemoveItem(PlayerItems.rubyName, PlayerItems.itemCount(PlayerItems.rubyName), null, "test");
 			Pick(rock);
-			GUID.instance.closeNAW();
+			Commands.Run("click GUID/NotEnough/Close");
 			Scene.Frames(30);
 			Assert.Equal(1, Count("rock"));
 

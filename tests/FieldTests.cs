@@ -3,6 +3,7 @@ using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Issue 12: field control (pan and zoom, taps, moving) and the farm's production: speed-up, factories, the mine,
 // the animal pen and the last-seed confirmation, played through the example's commands.
@@ -11,10 +12,6 @@ public class FieldTests
 	const string Cell = "GUID/SeedMenu/ItemContainer/SeedCell";
 
 	static EntityBase Entity(string name) => PlayerEntities.getEnteties().First(e => e.name == name || e.ID == name);
-
-	static bool Shown(string path) => Scene.Find(path).activeInHierarchy;
-
-	static string Text(string path) => Scene.Find(path).GetComponent<UILabel>().text;
 
 	// Reaches the level as play would, and closes the level-up window.
 	static void Level(int level)

@@ -7,6 +7,7 @@ using System.Threading;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Issue 17: social quests, the friends strip and visits, help on a friend's farm, invites, gifts and the restore of
 // a farm, played against the server stand-in on a copy of its shipped data (stubs/server/data).
@@ -80,17 +81,6 @@ public class FriendsTests : IClassFixture<FriendsTests.Server>
 			if (Directory.Exists(save))
 				Directory.Delete(save, true);
 		}
-	}
-
-	// Frames in real time too, while the server answers.
-	static void Until(Func<bool> done)
-	{
-		for (int i = 0; i < 300 && !done(); i++)
-		{
-			Scene.Frames(1);
-			Thread.Sleep(20);
-		}
-		Scene.Frames(5);
 	}
 
 	static void Click(string path)

@@ -4,6 +4,7 @@ using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Issue 11: the coin and ruby panel with the fly-out, the experience bar, the level-up, daily-bonus, rate and
 // not-enough windows, and the pause and resume that offer the bonus.
@@ -13,8 +14,6 @@ public class HudTests
 	// online, with no server behind it: the requests fail at once
 	const string NoServer = "http://127.0.0.1:9/";
 
-	static bool Shown(string path) => Scene.Find(path).activeInHierarchy;
-	static string Label(string path) => Scene.Find(path).GetComponent<UILabel>().text;
 	static int Coins() => PlayerItems.itemCount(PlayerItems.coinName);
 	static string Bed() => PlayerEntities.getEnteties("gardenbed")[0].ID;
 	static string Yesterday() => DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd");
@@ -48,8 +47,8 @@ public class HudTests
 	public void PanelShowsCoinsAfterARestartAndAHarvestFliesOut() => Play.NewGame(save =>
 	{
 		Play.Restart(save);
-		Assert.Equal(Coins().ToString(), Label("GUID/HUD/Left/Money/Coins"));
-		Assert.Equal(PlayerItems.itemCount(PlayerItems.rubyName).ToString(), Label("GUID/HUD/Left/Money/Rubies"));
+		Assert.Equal(Coins().ToString(), Text("GUID/HUD/Left/Money/Coins"));
+		Assert.Equal(PlayerItems.itemCount(PlayerItems.rubyName).ToString(), Text("GUID/HUD/Left/Money/Rubies"));
 		// one short of level 2: the harvest's experience brings the level's coins
 		Player.AddExperience(PlayerExperience.instance.types[1].experience - 1);
 		int coins = Coins();
@@ -58,7 +57,7 @@ public class HudTests
 		Assert.Contains("wheat +2", drops);
 		Assert.Contains("experience +1", drops);
 		Assert.True(Coins() > coins);
-		Assert.Equal(Coins().ToString(), Label("GUID/HUD/Left/Money/Coins"));
+		Assert.Equal(Coins().ToString(), Text("GUID/HUD/Left/Money/Coins"));
 		Commands.Run("wait 2");
 		Assert.Empty(Drops());
 	}, true);
@@ -69,15 +68,15 @@ public class HudTests
 	{
 		ExpBar bar = GUID.instance.GetComponentInChildren<ExpBar>();
 		Harvest(Bed());
-		Assert.Equal("1 / 10", Label("GUID/HUD/Left/Experience/Label"));
+		Assert.Equal("1 / 10", Text("GUID/HUD/Left/Experience/Label"));
 		Assert.True(bar.Fill.enabled);
 		float tenth = bar.Fill.transform.localScale.x;
 		Player.AddExperience(4);
 		Assert.InRange(tenth, 1, bar.Fill.transform.localScale.x - 1);
 		Assert.Equal((bar.FillMinWidth + bar.FillMaxWitdh) / 2, bar.Fill.transform.localScale.x, 3);
 		ToLevel(2);
-		Assert.Equal("2", Label("GUID/HUD/Left/Experience/Level"));
-		Assert.Equal("0 / 20", Label("GUID/HUD/Left/Experience/Label"));
+		Assert.Equal("2", Text("GUID/HUD/Left/Experience/Level"));
+		Assert.Equal("0 / 20", Text("GUID/HUD/Left/Experience/Label"));
 		Assert.False(bar.Fill.enabled);
 	}, true);
 
@@ -88,8 +87,8 @@ public class HudTests
 		int coins = Coins(), bonus = PlayerExperience.getBonus(2).Single(b => b.typeName == PlayerItems.coinName).count;
 		ToLevel(2, false);
 		Assert.True(Shown("GUID/LevelUp"));
-		Assert.Equal("Level 2", Label("GUID/LevelUp/Level"));
-		Assert.Equal("+" + bonus, Label("GUID/LevelUp/Coins"));
+		Assert.Equal("Level 2", Text("GUID/LevelUp/Level"));
+		Assert.Equal("+" + bonus, Text("GUID/LevelUp/Coins"));
 		LUItem[] cells = Scene.Find("GUID/LevelUp/Items").GetComponentsInChildren<LUItem>();
 		var news = ShopTable.nowAvail(2).Keys.Concat(Entities.getNewProduction(2));
 		Assert.Equal(news.OrderBy(n => n), cells.Select(c => c.sprite.spriteName).OrderBy(n => n));
@@ -109,7 +108,7 @@ public class HudTests
 		Play.Restart(save);
 		DailyBonus window = GUID.instance.bonusWindow;
 		Assert.True(window.Visible);
-		Assert.Equal(window.rewards[0].count.ToString(), Label("GUID/DailyBonus/Bonus/Count"));
+		Assert.Equal(window.rewards[0].count.ToString(), Text("GUID/DailyBonus/Bonus/Count"));
 		Assert.True(Shown("GUID/DailyBonus/Days/Day1/Ok"));
 		Assert.False(Shown("GUID/DailyBonus/Days/Day2/Ok"));
 		Commands.Run("pause");
@@ -123,7 +122,7 @@ public class HudTests
 		Player.lastBonusDay = Yesterday();
 		Play.Restart(save);
 		window = GUID.instance.bonusWindow;
-		Assert.Equal(window.rewards[1].count.ToString(), Label("GUID/DailyBonus/Bonus/Count"));
+		Assert.Equal(window.rewards[1].count.ToString(), Text("GUID/DailyBonus/Bonus/Count"));
 		Assert.True(Shown("GUID/DailyBonus/Days/Day2/Ok"));
 		coins = Coins() + window.rewards[1].count + Friends.instance.countReal();
 		Commands.Run("click GUID/DailyBonus/Get");
@@ -147,7 +146,7 @@ public class HudTests
 			Assert.Equal(day < 2, Shown("GUID/Rate"));
 			if (day == 0)
 			{
-				Assert.Equal("Do you like the game? Please rate it.", Label("GUID/Rate/Text"));
+				Assert.Equal("Do you like the game? Please rate it.", Text("GUID/Rate/Text"));
 				Commands.Run("click GUID/Rate/CloseButton");
 				Assert.True(Player.needLike);
 			}
@@ -180,7 +179,7 @@ public class HudTests
 		int rubies = PlayerItems.itemCount(PlayerItems.rubyName);
 		Sow(bed);
 		Assert.True(Shown("GUID/NotEnough"));
-		Assert.Equal(Language.GetValue("RUBY_SEEDS"), Label("GUID/NotEnough/Comment"));
+		Assert.Equal(Language.GetValue("RUBY_SEEDS"), Text("GUID/NotEnough/Comment"));
 		NAItem row = GUID.instance.naw.NAItems.getItems().Single();
 		Assert.Equal(("wheat", "1"), (row.sprite.spriteName, row.label.text));
 		Commands.Run("click GUID/NotEnough/Close");

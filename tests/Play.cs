@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using Example;
 using Xunit;
 
@@ -43,5 +44,36 @@ static class Play
 	{
 		Assert.StartsWith("quit", Commands.Run("quit"));
 		Load(save);
+	}
+
+	public static bool Shown(string path) => Scene.Find(path).activeInHierarchy;
+
+	public static string Text(string path) => Scene.Find(path).GetComponent<UILabel>().text;
+
+	// a player who has come to the level, its level-up window closed and today's bonus taken, so a restart opens no
+	// bonus window
+	public static void Reach(int level)
+	{
+		Player.AddExperience(PlayerExperience.instance.types[level - 1].experience - Player.instance.experience);
+		Scene.Frames(10);
+		Commands.Run("click GUID/LevelUp/Close");
+		Player.lastBonusDay = DateTime.Now.ToString("yyyy-MM-dd");
+	}
+
+	public static void SetCount(string item, int count)
+	{
+		PlayerItems.RemoveItem(item, PlayerItems.itemCount(item), null, "test");
+		PlayerItems.AddItem(item, count, null, false, false);
+	}
+
+	// Frames in real time too, while the server answers.
+	public static void Until(Func<bool> done)
+	{
+		for (int i = 0; i < 300 && !done(); i++)
+		{
+			Scene.Frames(1);
+			Thread.Sleep(20);
+		}
+		Scene.Frames(5);
 	}
 }

@@ -3,31 +3,12 @@ using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Issue 13: the shop, the land zones, the town shop's repair and the storehouse (J17-J21), played through the example.
 public class ShopTests
 {
-	static bool Shown(string path) => Scene.Find(path).activeInHierarchy;
-
-	static string Text(string path) => Scene.Find(path).GetComponent<UILabel>().text;
-
 	static EntityBase Entity(string id) => PlayerEntities.getEnteties().Single(e => e.ID == id);
-
-	// a player who has come to the level, its level-up window closed
-	static void Reach(int level)
-	{
-		Player.AddExperience(PlayerExperience.instance.types[level - 1].experience - Player.instance.experience);
-		Scene.Frames(10);
-		Commands.Run("click GUID/LevelUp/Close");
-		// today's bonus taken, so a restart opens no bonus window
-		Player.lastBonusDay = DateTime.Now.ToString("yyyy-MM-dd");
-	}
-
-	static void SetCoins(int coins)
-	{
-		PlayerItems.RemoveItem(PlayerItems.coinName, PlayerItems.itemCount(PlayerItems.coinName), null, "test");
-		PlayerItems.AddItem(PlayerItems.coinName, coins, null, false, false);
-	}
 
 	static string[] Cells(string path, Func<Transform, string> what)
 	{
@@ -55,7 +36,7 @@ public class ShopTests
 		Play.NewGame(save =>
 		{
 			Reach(2);
-			SetCoins(160);
+			SetCount(PlayerItems.coinName, 160);
 			Commands.Run("click GUID/HUD/Right/ShopPanel/ShopButton");
 			Assert.True(Shop.instance.visible);
 			foreach (string page in new[] { "FARM", "ANIMAL", "DECOR", "FACTORY" })
@@ -82,7 +63,7 @@ public class ShopTests
 			Assert.True(Shown("GUID/NotEnough"));
 			Assert.Equal(10, PlayerItems.itemCount(PlayerItems.coinName));
 			// as the window's close button does
-			GUID.instance.closeNAW();
+			Commands.Run("click GUID/NotEnough/Close");
 			Scene.Frames(2);
 			Assert.Equal(benches, PlayerEntities.getEnteties("bench").Length);
 			Assert.True(Control.enableControl);
@@ -106,16 +87,16 @@ public class ShopTests
 			Assert.False(Shown("GUID/TerrainBuy"));
 
 			Reach(4);
-			SetCoins(150);
+			SetCount(PlayerItems.coinName, 150);
 			Commands.Run("tap Zone1");
 			Assert.Equal("200", Text("GUID/TerrainBuy/Price"));
 			Commands.Run("click GUID/TerrainBuy/OkButton");
 			Assert.True(Shown("GUID/NotEnough"));
 			Assert.False(Terrains.instance.enTerrs[1]);
 			Assert.Equal(150, PlayerItems.itemCount(PlayerItems.coinName));
-			GUID.instance.closeNAW();
+			Commands.Run("click GUID/NotEnough/Close");
 
-			SetCoins(250);
+			SetCount(PlayerItems.coinName, 250);
 			Commands.Run("tap Zone1");
 			Commands.Run("click GUID/TerrainBuy/OkButton");
 			Assert.False(Shown("GUID/TerrainBuy"));
@@ -138,15 +119,15 @@ public class ShopTests
 		{
 			Reach(5);
 			EntityBase shop = UnityEngine.Object.FindObjectsOfType<EntityShop>().Single();
-			SetCoins(150);
+			SetCount(PlayerItems.coinName, 150);
 			Commands.Run("tap shop");
 			Assert.Equal("200", Text("GUID/Repair/Coins"));
 			Commands.Run("click GUID/Repair/OkButton");
 			Assert.True(Shown("GUID/NotEnough"));
 			Assert.Equal(PlaintState.BROKEN, shop.ActionState());
-			GUID.instance.closeNAW();
+			Commands.Run("click GUID/NotEnough/Close");
 
-			SetCoins(300);
+			SetCount(PlayerItems.coinName, 300);
 			Commands.Run("tap shop");
 			Commands.Run("click GUID/Repair/OkButton");
 			Assert.False(Shown("GUID/Repair"));
@@ -200,7 +181,7 @@ public class ShopTests
 			Commands.Run("click GUID/StoreInc/UpIncButton");
 			Assert.True(Shown("GUID/NotEnough"));
 			Assert.Equal(100, EntityStorage.instance.capacity);
-			GUID.instance.closeNAW();
+			Commands.Run("click GUID/NotEnough/Close");
 
 			PlayerItems.AddItem(PlayerItems.rubyName, 30, null, false, false);
 			int rubies = PlayerItems.itemCount(PlayerItems.rubyName);

@@ -3,31 +3,13 @@ using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Issue 16: the town's mob quests, wharf and ship, tourists, truck board, truck upgrade and trade shop (J35-J40),
 // played through the example.
 public class TownTests
 {
-	static bool Shown(string path) => Scene.Find(path).activeInHierarchy;
-
-	static string Text(string path) => Scene.Find(path).GetComponent<UILabel>().text;
-
 	static string Sprite(string path) => Scene.Find(path).GetComponent<UISprite>().spriteName;
-
-	// a player who has come to the level, its level-up window closed
-	static void Reach(int level)
-	{
-		Player.AddExperience(PlayerExperience.instance.types[level - 1].experience - Player.instance.experience);
-		Scene.Frames(10);
-		Commands.Run("click GUID/LevelUp/Close");
-		Player.lastBonusDay = DateTime.Now.ToString("yyyy-MM-dd");
-	}
-
-	static void SetCount(string item, int count)
-	{
-		PlayerItems.RemoveItem(item, PlayerItems.itemCount(item), null, "test");
-		PlayerItems.AddItem(item, count, null, false, false);
-	}
 
 	// the NotEnough window's buy button (its scene parts are the NotEnough issue's)
 	static void BuyInNotEnough() => Commands.Run("click " + Scene.PathOf(GUID.instance.naw.buyButton.gameObject));
@@ -221,7 +203,7 @@ public class TownTests
 					// too few goods: NotEnough, closed unbought
 					Commands.Run("click GUID/MobQuest/SellButton");
 					Assert.True(Shown("GUID/NotEnough"));
-					GUID.instance.closeNAW();
+					Commands.Run("click GUID/NotEnough/Close");
 					Assert.Equal("wait", Tourist(seat).currentState.name);
 					Commands.Run("tap " + tourist);
 				}

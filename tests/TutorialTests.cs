@@ -4,17 +4,13 @@ using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Issue 5: the tutorial's gating and steps in a new game, the hidden-object taps, the ruby button of the
 // not-enough window.
 public class TutorialTests
 {
 	const string Cell = "GUID/SeedMenu/ItemContainer/SeedCell";
-
-	static bool Shown(string path)
-	{
-		return Scene.Find(path).activeInHierarchy;
-	}
 
 	// Runs the command and checks that the tutorial moved on to another step, or stayed.
 	static void Step(string command, bool moves)

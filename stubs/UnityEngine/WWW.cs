@@ -12,6 +12,10 @@ namespace UnityEngine
 	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient();
+		static int inFlight;
+
+		/// <summary>Requests sent and not answered yet: the host may let them finish between its frames.</summary>
+		public static int InFlight { get { return inFlight; } }
 
 		volatile bool done;
 		byte[] data = new byte[0];
@@ -34,6 +38,7 @@ namespace UnityEngine
 						if (!req.Headers.TryAddWithoutValidation(key, value) && req.Content != null)
 							req.Content.Headers.TryAddWithoutValidation(key, value);
 					}
+				System.Threading.Interlocked.Increment(ref inFlight);
 				_ = Send(req);
 			}
 			catch (Exception e)
@@ -59,6 +64,7 @@ namespace UnityEngine
 				err = e.Message;
 			}
 			done = true;
+			System.Threading.Interlocked.Decrement(ref inFlight);
 		}
 
 		public bool isDone { get { return done; } }
