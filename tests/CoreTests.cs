@@ -1,10 +1,7 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Net.Sockets;
-using System.Threading;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -17,7 +14,7 @@ public class CoreTests : IDisposable
 
 	public void Dispose()
 	{
-		foreach (string d in new[] { save, save + "-new", save + "-server" })
+		foreach (string d in new[] { save, save + "-new" })
 			if (Directory.Exists(d))
 				Directory.Delete(d, true);
 	}
@@ -110,18 +107,9 @@ public class CoreTests : IDisposable
 	[Fact]
 	public void ServerGivesTheProfilePathGiftsAndTheProfile()
 	{
-		string data = save + "-server", fresh = save + "-new", root = AppContext.BaseDirectory;
-		while (!File.Exists(Path.Combine(root, "stubs", "server", "Server.csproj")))
-			root = Path.GetDirectoryName(root.TrimEnd('/'));
-		var free = new TcpListener(System.Net.IPAddress.Loopback, 0);
-		free.Start();
-		int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
-		var info = new ProcessStartInfo("dotnet") { UseShellExecute = false, RedirectStandardOutput = true };
-		foreach (string a in new[] { "run", "--project", Path.Combine(root, "stubs", "server"), "--", port.ToString(), data })
-			info.ArgumentList.Add(a);
-		Process server = Process.Start(info);
-		server.BeginOutputReadLine();
+		string fresh = save + "-new";
+		var server = new Server(false);
+		string data = server.Data;
 		try
 		{
 			// two profiles of an offline game: at level 2 zipped, at level 3 part by part
@@ -141,11 +129,9 @@ public class CoreTests : IDisposable
 				File.WriteAllText(Path.Combine(dir, "user_" + k + ".txt"), PlayerPrefs.GetString(k));
 			Directory.CreateDirectory(Path.Combine(data, "gifts"));
 			File.WriteAllText(Path.Combine(data, "gifts", "1001.txt"), "[[\"1002\",\"wheat:3\"]]");
-			for (int i = 0; i < 600; i++)
-				try { using (new TcpClient("127.0.0.1", port)) break; } catch (SocketException) { Thread.Sleep(200); }
 
 			// a new player online
-			Play.Load(fresh, "http://127.0.0.1:" + port + "/");
+			Play.Load(fresh, server.Url);
 			Assert.Equal(1, Player.instance.level);
 			NetworkProfile np = NetworkProfile.instance;
 			NetworkProfile.profURI = "x";
@@ -189,8 +175,7 @@ public class CoreTests : IDisposable
 		}
 		finally
 		{
-			server.Kill(true);
-			server.WaitForExit();
+			server.Dispose();
 		}
 	}
 }

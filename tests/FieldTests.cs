@@ -23,15 +23,8 @@ public class FieldTests
 	}
 
 	// The shop's cell for a good, by its path (the n-th of its name among its siblings).
-	static string ShopCell(string good)
-	{
-		Transform t = Shop.instance.GetComponentsInChildren<ShopItem>().First(i => i.type != null && i.type.name == good).transform;
-		int n = 0;
-		for (int i = 0; i < t.parent.childCount && t.parent.GetChild(i) != t; i++)
-			if (t.parent.GetChild(i).name == t.name)
-				n++;
-		return Scene.PathOf(t.gameObject) + "[" + n + "]";
-	}
+	static string ShopCell(string good) =>
+		ClickPath(Shop.instance.GetComponentsInChildren<ShopItem>().First(i => i.type != null && i.type.name == good).gameObject);
 
 	// J5: a drag over the field pans the camera, unless it is under 40 px or a menu is open; a pinch zooms
 	// within the camera's bounds.

@@ -1,9 +1,6 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net.Sockets;
-using System.Threading;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -11,47 +8,8 @@ using static Play;
 
 // Issue 17: social quests, the friends strip and visits, help on a friend's farm, invites, gifts and the restore of
 // a farm, played against the server stand-in on a copy of its shipped data (stubs/server/data).
-public class FriendsTests : IClassFixture<FriendsTests.Server>
+public class FriendsTests : IClassFixture<Server>
 {
-	// The server stand-in on a free port, started as CoreTests starts it.
-	public class Server : IDisposable
-	{
-		public readonly string Root, Data = Path.Combine(Path.GetTempPath(), "friends-server-" + Guid.NewGuid().ToString("N")), Url;
-		readonly Process process;
-
-		public Server()
-		{
-			Root = AppContext.BaseDirectory;
-			while (!File.Exists(Path.Combine(Root, "stubs", "server", "Server.csproj")))
-				Root = Path.GetDirectoryName(Root.TrimEnd('/'));
-			foreach (string f in Directory.GetFiles(Path.Combine(Root, "stubs", "server", "data"), "*", SearchOption.AllDirectories))
-			{
-				string to = Path.Combine(Data, Path.GetRelativePath(Path.Combine(Root, "stubs", "server", "data"), f));
-				Directory.CreateDirectory(Path.GetDirectoryName(to));
-				File.Copy(f, to);
-			}
-			var free = new TcpListener(System.Net.IPAddress.Loopback, 0);
-			free.Start();
-			int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
-			free.Stop();
-			var info = new ProcessStartInfo("dotnet") { UseShellExecute = false, RedirectStandardOutput = true };
-			foreach (string a in new[] { "run", "--project", Path.Combine(Root, "stubs", "server"), "--", port.ToString(), Data })
-				info.ArgumentList.Add(a);
-			process = Process.Start(info);
-			process.BeginOutputReadLine();
-			for (int i = 0; i < 600; i++)
-				try { using (new TcpClient("127.0.0.1", port)) break; } catch (SocketException) { Thread.Sleep(200); }
-			Url = "http://127.0.0.1:" + port + "/";
-		}
-
-		public void Dispose()
-		{
-			process.Kill(true);
-			process.WaitForExit();
-			Directory.Delete(Data, true);
-		}
-	}
-
 	readonly Server server;
 
 	public FriendsTests(Server server)
@@ -60,43 +18,11 @@ public class FriendsTests : IClassFixture<FriendsTests.Server>
 	}
 
 	// A new game online, past the tutorial or not.
-	void Online(Action<string> play, bool pastTutorial)
-	{
-		string save = Path.Combine(Path.GetTempPath(), "friends-test-" + Guid.NewGuid().ToString("N"));
-		try
-		{
-			Play.Load(save, server.Url);
-			Assert.True(Scene.Started);
-			if (pastTutorial)
-			{
-				Traning.Stop();
-				Scene.Frames(30);
-				Control.Enable();
-				Scene.Frames(5);
-			}
-			play(save);
-		}
-		finally
-		{
-			if (Directory.Exists(save))
-				Directory.Delete(save, true);
-		}
-	}
+	void Online(Action<string> play, bool pastTutorial) => Play.NewGame(play, pastTutorial, server.Url);
 
 	static void Click(string path)
 	{
 		Assert.StartsWith("clicked", Commands.Run("click " + path));
-	}
-
-	// The click path of a row: "Name[k]" among the siblings of the same name.
-	static string PathOf(Component c)
-	{
-		Transform t = c.transform, p = t.parent;
-		int k = 0;
-		for (int i = 0; i < p.childCount && p.GetChild(i) != t; i++)
-			if (p.GetChild(i).name == t.name)
-				k++;
-		return Scene.PathOf(p.gameObject) + "/" + t.name + "[" + k + "]";
 	}
 
 	static int Count(string item) => PlayerItems.itemCount(item);
@@ -114,7 +40,7 @@ public class FriendsTests : IClassFixture<FriendsTests.Server>
 	static void Visit(string id)
 	{
 		Click("GUID/HUD/Right/Friends/FriendsButton");
-		Click(PathOf(GUID.instance.friendsMenu.friendsContainer.getItems().Single(c => c.friend.FBid == id).vb));
+		Click(ClickPath(GUID.instance.friendsMenu.friendsContainer.getItems().Single(c => c.friend.FBid == id).vb.gameObject));
 		Until(() => !Profile.MyFarm && Profile.loaded && !NetworkProfile.loading);
 		Scene.Advance(1);
 	}
@@ -255,12 +181,12 @@ public class FriendsTests : IClassFixture<FriendsTests.Server>
 		Assert.Equal("full", Gifts.mailBoxObject.currentState.name);
 		Assert.Equal("Anna Brown", GUID.instance.presents.itemsContainer.getItems()[0].nick.text);
 
-		Click(PathOf(GUID.instance.presents.itemsContainer.getItems()[0]) + "/PresentOk");
+		Click(ClickPath(GUID.instance.presents.itemsContainer.getItems()[0].gameObject) + "/PresentOk");
 		Assert.Equal(coins + 5, Count("coin"));
 		Assert.False(GUID.instance.presents.visible);
 		Commands.Run("tap mailbox");
 		Assert.Single(GUID.instance.presents.itemsContainer.getItems());
-		Click(PathOf(GUID.instance.presents.itemsContainer.getItems()[0]) + "/PresentOk");
+		Click(ClickPath(GUID.instance.presents.itemsContainer.getItems()[0].gameObject) + "/PresentOk");
 		Assert.Equal((coins + 5, wheat + 3), (Count("coin"), Count("wheat")));
 		Assert.Equal("empty", Gifts.mailBoxObject.currentState.name);
 

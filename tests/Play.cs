@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Threading;
 using Example;
+using UnityEngine;
 using Xunit;
 
 // The tests' start: a new game in a fresh save folder (deleted after), through the example's scene loading.
@@ -15,12 +16,12 @@ static class Play
 		Scene.Load(save, server);
 	}
 
-	public static void NewGame(Action<string> play, bool pastTutorial = false)
+	public static void NewGame(Action<string> play, bool pastTutorial = false, string server = "")
 	{
 		string save = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		try
 		{
-			Load(save);
+			Load(save, server);
 			Assert.True(Scene.Started);
 			if (pastTutorial)
 			{
@@ -44,6 +45,17 @@ static class Play
 	{
 		Assert.StartsWith("quit", Commands.Run("quit"));
 		Load(save);
+	}
+
+	// The click path of an object: "Name[k]", the k-th among its siblings of that name.
+	public static string ClickPath(GameObject go)
+	{
+		Transform t = go.transform, p = t.parent;
+		int k = 0;
+		for (int i = 0; i < p.childCount && p.GetChild(i) != t; i++)
+			if (p.GetChild(i).name == t.name)
+				k++;
+		return Scene.PathOf(p.gameObject) + "/" + t.name + "[" + k + "]";
 	}
 
 	public static bool Shown(string path) => Scene.Find(path).activeInHierarchy;

@@ -4,20 +4,12 @@ using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // J7 rules: bank purchases through the billing store, the truck orders on the board, story quests, sign-in.
 public class SocialTests
 {
-	// The click path of an object, "Name[k]" among siblings of the same name.
-	static string Click(GameObject go)
-	{
-		Transform t = go.transform, p = t.parent;
-		int k = 0;
-		for (int i = 0; i < p.childCount && p.GetChild(i) != t; i++)
-			if (p.GetChild(i).name == t.name)
-				k++;
-		return Commands.Run("click " + Scene.PathOf(p.gameObject) + "/" + t.name + "[" + k + "]");
-	}
+	static string Click(GameObject go) => Commands.Run("click " + ClickPath(go));
 
 	static int Rubies()
 	{
