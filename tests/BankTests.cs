@@ -145,7 +145,7 @@ public class BankTests
 	}, true);
 
 	// J29: a signed-in player finds a chest; rubies reveal one more slot (too few open the bank), taking pays the
-	// revealed slots and removes the chest, which does not come back before its time.
+	// revealed slots and removes the chest, which comes back only after its time.
 	[Fact]
 	public void ChestRevealsSlotsForRubiesAndPaysThemWhenTaken() => Play.NewGame(save =>
 	{
@@ -178,5 +178,10 @@ public class BankTests
 		Assert.Null(Scene.Find("chest"));
 		Play.Restart(save);
 		Assert.Null(Scene.Find("chest"));
+		// six hours on, the farm loaded again (as on coming home from a visit) has a new chest
+		Scene.Advance(6 * 3600 + 5);
+		Profile.instance.goHome();
+		Scene.Frames(30);
+		Assert.NotNull(Scene.Find("chest"));
 	}, true);
 }
