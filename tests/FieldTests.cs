@@ -13,15 +13,6 @@ public class FieldTests
 
 	static EntityBase Entity(string name) => PlayerEntities.getEnteties().First(e => e.name == name || e.ID == name);
 
-	// Reaches the level as play would, and closes the level-up window.
-	static void Level(int level)
-	{
-		Player.AddExperience(PlayerExperience.instance.types[level - 1].experience - Player.instance.experience);
-		Scene.Frames(30);
-		if (Shown("GUID/LevelUp"))
-			Commands.Run("click GUID/LevelUp/Close");
-	}
-
 	// The shop's cell for a good, by its path (the n-th of its name among its siblings).
 	static string ShopCell(string good) =>
 		ClickPath(Shop.instance.GetComponentsInChildren<ShopItem>().First(i => i.type != null && i.type.name == good).gameObject);
@@ -61,7 +52,7 @@ public class FieldTests
 	{
 		Play.NewGame(save =>
 		{
-			Level(2);
+			Reach(2);
 			Commands.Run("tap feed_mill");
 			Assert.True(Shown(Cell));
 			Assert.Equal("feed_chicken", Scene.Find(Cell).GetComponent<GardenBedItem>().sowName);
@@ -101,7 +92,7 @@ public class FieldTests
 	{
 		Play.NewGame(save =>
 		{
-			Level(3);
+			Reach(3);
 			EntityBase[] beds = PlayerEntities.getEnteties("gardenbed");
 			foreach (EntityBase b in beds.Take(2))
 			{
@@ -142,7 +133,7 @@ public class FieldTests
 	{
 		Play.NewGame(save =>
 		{
-			Level(2);
+			Reach(2);
 			PlayerItems.AddItem("corn", 10);
 			Play.Restart(save);
 			Scene.Advance(70);
@@ -173,7 +164,7 @@ public class FieldTests
 			Assert.Equal(feed + 3, PlayerItems.itemCount("feed_chicken"));
 
 			// the bakery, bought and carried to a free spot
-			Level(4);
+			Reach(4);
 			PlayerItems.AddItem(PlayerItems.coinName, 100);
 			GUID.instance.OpenShop("FACTORY");
 			int coins = PlayerItems.itemCount(PlayerItems.coinName);
@@ -198,7 +189,7 @@ public class FieldTests
 			EntityBase mine = Entity("mine");
 			Commands.Run("tap mine");
 			Assert.False(Shown("GUID/Repair"));
-			Level(5);
+			Reach(5);
 			int coins = PlayerItems.itemCount(PlayerItems.coinName);
 			Commands.Run("tap mine");
 			Assert.Equal("100", Text("GUID/Repair/Coins"));
@@ -235,7 +226,7 @@ public class FieldTests
 	{
 		Play.NewGame(save =>
 		{
-			Level(2);
+			Reach(2);
 			EntityYard coop = (EntityYard)Entity("coop");
 			Commands.Run("tap coop");
 			Assert.True(Shop.instance.visible);
@@ -272,7 +263,7 @@ public class FieldTests
 	{
 		Play.NewGame(save =>
 		{
-			Level(2);
+			Reach(2);
 			PlayerItems.RemoveItem("corn", PlayerItems.itemCount("corn") - 2);
 			Commands.Run("tap feed_mill");
 			Commands.Run("dropon " + Cell + " feed_mill");
