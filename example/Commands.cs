@@ -95,11 +95,21 @@ namespace Example
 			Control.GUIClick = false;
 		}
 
+		// NGUI's camera reaches only a shown object whose collider is on; any other press is missed.
+		static string Missed(GameObject go, string path)
+		{
+			if (!go.activeInHierarchy)
+				return "error: " + path + " is not shown";
+			Collider c = go.GetComponent<Collider>();
+			return c != null && c.enabled ? null : "missed: " + path + " takes no press (no collider on)";
+		}
+
 		static string Click(string[] a)
 		{
 			GameObject go = Path(a[1]);
-			if (!go.activeInHierarchy)
-				return "error: " + a[1] + " is not shown";
+			string missed = Missed(go, a[1]);
+			if (missed != null)
+				return missed;
 			Ui(go, "OnPress", true);
 			Scene.Frames(1);
 			Ui(go, "OnPress", false);
@@ -112,8 +122,9 @@ namespace Example
 		static string Drag(string[] a, float dx, float dy)
 		{
 			GameObject go = Path(a[1]);
-			if (!go.activeInHierarchy)
-				return "error: " + a[1] + " is not shown";
+			string missed = Missed(go, a[1]);
+			if (missed != null)
+				return missed;
 			const int steps = 5;
 			Ui(go, "OnPress", true);
 			Scene.Frames(1);

@@ -117,6 +117,7 @@ public class BankTests
 		PlayerItems.AddItem("experience", 30);
 		if (Shown("GUID/LevelUp"))
 			Commands.Run("click GUID/LevelUp/Close");
+		Commands.Run("wait 1");
 
 		Commands.Run("tap casino");
 		Assert.Equal("Free spin", Scene.Find("GUID/Casino/Spin/Label").GetComponent<UILabel>().text);

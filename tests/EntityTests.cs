@@ -100,6 +100,7 @@ public class EntityTests
 			PlayerItems.RemoveItem(PlayerItems.rubyName, PlayerItems.itemCount(PlayerItems.rubyName), null, "test");
 			Pick(rock);
 			Commands.Run("click GUID/NotEnough/Close");
+			Commands.Run("wait 1");
 			Scene.Frames(30);
 			Assert.Equal(1, Count("rock"));
 

@@ -243,6 +243,8 @@ public class FieldTests
 			Commands.Run("tap coop");
 			Commands.Run("dropon " + Cell + " " + chicken.ID);
 			Assert.Equal(("feed", feed - 1), (chicken.currentState.name, PlayerItems.itemCount("feed_chicken")));
+			Commands.Run("tap " + chicken.ID);
+			Assert.Equal("Eating", Text("GUID/TimerBar/Name"));
 			Scene.Advance(91);
 			Commands.Run("tap coop");
 			Commands.Run("dropon " + Cell + " " + chicken.ID);

@@ -59,7 +59,7 @@ public class FriendsTests : IClassFixture<Server>
 		Click("GUID/FBQuest/Login");
 		Assert.Equal("1001", WrapperBase.myAcc?.FBid);
 		Assert.Contains("1002", Friends.instance.friends.Keys);
-		Click("GUID/FBQuest/Login");
+		Assert.StartsWith("missed", Commands.Run("click GUID/FBQuest/Login"));
 		Click("GUID/FBQuest/Like");
 		Assert.Equal(rubies + 2 * reward, Count(PlayerItems.rubyName));
 		Assert.True(Scene.Find("GUID/FBQuest/Like/Done").activeSelf);

@@ -26,7 +26,10 @@ public class HudTests
 	{
 		Player.AddExperience(PlayerExperience.instance.types[level - 1].experience - Player.instance.experience);
 		if (close)
+		{
 			Commands.Run("click GUID/LevelUp/Close");
+			Commands.Run("wait 1");
+		}
 	}
 
 	static void Sow(string bed)
@@ -94,6 +97,7 @@ public class HudTests
 		Assert.Equal(news.OrderBy(n => n), cells.Select(c => c.sprite.spriteName).OrderBy(n => n));
 		Assert.Equal(cells.Length, Scene.Find("GUID/LevelUp/Items/Part1").transform.childCount + Scene.Find("GUID/LevelUp/Items/Part2").transform.childCount);
 		Commands.Run("click GUID/LevelUp/Close");
+		Commands.Run("wait 1");
 		Assert.False(Shown("GUID/LevelUp"));
 		Assert.True(Control.enableControl);
 		Assert.Equal(coins + bonus, Coins());
@@ -170,7 +174,7 @@ public class HudTests
 		}
 	}, true);
 
-	// J16: the window closes without paying; with too few rubies the buy button opens the bank
+	// J16: the window holds the screen and closes without paying; with too few rubies the buy button opens the bank
 	[Fact]
 	public void NotEnoughClosesAndTooFewRubiesOpenTheBank() => Play.NewGame(save =>
 	{
@@ -182,7 +186,11 @@ public class HudTests
 		Assert.Equal(Language.GetValue("RUBY_SEEDS"), Text("GUID/NotEnough/Comment"));
 		NAItem row = GUID.instance.naw.NAItems.getItems().Single();
 		Assert.Equal(("wheat", "1"), (row.sprite.spriteName, row.label.text));
+		// the HUD behind the window takes no press, and Back does not quit
+		Assert.StartsWith("missed", Commands.Run("click GUID/HUD/Left/RubyBank"));
+		Assert.Equal("escape", Commands.Run("key escape"));
 		Commands.Run("click GUID/NotEnough/Close");
+		Commands.Run("wait 1");
 		Assert.False(Shown("GUID/NotEnough"));
 		Assert.True(Control.enableControl);
 		Assert.Equal(rubies, PlayerItems.itemCount(PlayerItems.rubyName));

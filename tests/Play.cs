@@ -69,6 +69,7 @@ static class Play
 		Player.AddExperience(PlayerExperience.instance.types[level - 1].experience - Player.instance.experience);
 		Scene.Frames(10);
 		Commands.Run("click GUID/LevelUp/Close");
+		Commands.Run("wait 1");
 		Player.lastBonusDay = DateTime.Now.ToString("yyyy-MM-dd");
 	}
 

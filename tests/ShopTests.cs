@@ -37,6 +37,7 @@ public class ShopTests
 		{
 			Reach(2);
 			SetCount(PlayerItems.coinName, 160);
+			Assert.Equal("but_ico_shop", Scene.Find("GUID/HUD/Right/ShopPanel/ShopButton/Icon").GetComponent<UISprite>().spriteName);
 			Commands.Run("click GUID/HUD/Right/ShopPanel/ShopButton");
 			Assert.True(Shop.instance.visible);
 			foreach (string page in new[] { "FARM", "ANIMAL", "DECOR", "FACTORY" })
@@ -64,7 +65,7 @@ public class ShopTests
 			Assert.Equal(10, PlayerItems.itemCount(PlayerItems.coinName));
 			// as the window's close button does
 			Commands.Run("click GUID/NotEnough/Close");
-			Scene.Frames(2);
+			Commands.Run("wait 1");
 			Assert.Equal(benches, PlayerEntities.getEnteties("bench").Length);
 			Assert.True(Control.enableControl);
 
@@ -95,6 +96,7 @@ public class ShopTests
 			Assert.False(Terrains.instance.enTerrs[1]);
 			Assert.Equal(150, PlayerItems.itemCount(PlayerItems.coinName));
 			Commands.Run("click GUID/NotEnough/Close");
+			Commands.Run("wait 1");
 
 			SetCount(PlayerItems.coinName, 250);
 			Commands.Run("tap Zone1");
@@ -126,6 +128,7 @@ public class ShopTests
 			Assert.True(Shown("GUID/NotEnough"));
 			Assert.Equal(PlaintState.BROKEN, shop.ActionState());
 			Commands.Run("click GUID/NotEnough/Close");
+			Commands.Run("wait 1");
 
 			SetCount(PlayerItems.coinName, 300);
 			Commands.Run("tap shop");
@@ -160,6 +163,7 @@ public class ShopTests
 				Assert.Equal(page == ItemCategory.TOOL, held.Length == 0);
 			}
 			Commands.Run("click GUID/Store/CloseButton");
+			Commands.Run("wait 1");
 			Assert.False(Store.instance.visible);
 			Assert.True(Control.enableControl);
 		}, true);
@@ -182,6 +186,7 @@ public class ShopTests
 			Assert.True(Shown("GUID/NotEnough"));
 			Assert.Equal(100, EntityStorage.instance.capacity);
 			Commands.Run("click GUID/NotEnough/Close");
+			Commands.Run("wait 1");
 
 			PlayerItems.AddItem(PlayerItems.rubyName, 30, null, false, false);
 			int rubies = PlayerItems.itemCount(PlayerItems.rubyName);

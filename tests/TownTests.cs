@@ -12,7 +12,11 @@ public class TownTests
 	static string Sprite(string path) => Scene.Find(path).GetComponent<UISprite>().spriteName;
 
 	// the NotEnough window's buy button (its scene parts are the NotEnough issue's)
-	static void BuyInNotEnough() => Commands.Run("click " + Scene.PathOf(GUID.instance.naw.buyButton.gameObject));
+	static void BuyInNotEnough()
+	{
+		Commands.Run("click " + Scene.PathOf(GUID.instance.naw.buyButton.gameObject));
+		Scene.Advance(1);
+	}
 
 	// J35: after the level-up the granny walks in; a tap shows her request, Back (b.31) and Wait close it; with too few
 	// goods Sell opens NotEnough, whose purchase completes the trade for coins and XP; No sends the teacher away.
@@ -37,9 +41,11 @@ public class TownTests
 			Assert.True(Shown("GUID/MobQuest/NoButton"));
 			Assert.False(Shown("GUID/MobQuest/Timer"));
 			Assert.Equal("escape", Commands.Run("key escape"));
+			Scene.Advance(1);
 			Assert.False(Shown("GUID/MobQuest"));
 			Commands.Run("tap granny");
 			Commands.Run("click GUID/MobQuest/WaitButton");
+			Scene.Advance(1);
 			Assert.False(Shown("GUID/MobQuest"));
 			Assert.Equal("wait", granny.currentState.name);
 
@@ -64,6 +70,7 @@ public class TownTests
 			Assert.Equal("wait", teacher.currentState.name);
 			Commands.Run("tap teacher");
 			Commands.Run("click GUID/MobQuest/NoButton");
+			Scene.Advance(1);
 			Assert.False(Shown("GUID/MobQuest"));
 			Assert.Equal("back", teacher.currentState.name);
 			Assert.True(Control.enableControl);
@@ -204,11 +211,13 @@ public class TownTests
 					Commands.Run("click GUID/MobQuest/SellButton");
 					Assert.True(Shown("GUID/NotEnough"));
 					Commands.Run("click GUID/NotEnough/Close");
+					Scene.Advance(1);
 					Assert.Equal("wait", Tourist(seat).currentState.name);
 					Commands.Run("tap " + tourist);
 				}
 				SetCount(want.typeName, want.count + 1);
 				Commands.Run("click GUID/MobQuest/SellButton");
+				Scene.Advance(1);
 				Assert.Equal(1, PlayerItems.itemCount(want.typeName));
 				Assert.Equal(coins += pay, PlayerItems.itemCount(PlayerItems.coinName));
 				Assert.Equal("back", Tourist(seat).currentState.name);
@@ -230,8 +239,8 @@ public class TownTests
 	static string Desk(int k) => Scene.Find("Sections/Square/Desk/Job" + k).GetComponent<SpriteRenderer>().sprite.name;
 
 	// J38: the desk shows which orders can go and opens the board, whose stickers show each order's buyer and rewards;
-	// a sticker switches the order shown, Cancel replaces it; with too few goods Send opens NotEnough, whose purchase
-	// sends the truck and takes the order off the board; the truck pays after its trip.
+	// a sticker switches the order shown, Cancel replaces it, Close closes the board; with too few goods Send opens
+	// NotEnough, whose purchase sends the truck and takes the order off the board; the truck pays after its trip.
 	[Fact]
 	public void BoardOrderBoughtThroughNotEnoughLeavesTheBoardAndPays()
 	{
@@ -253,6 +262,10 @@ public class TownTests
 			Commands.Run("click GUID/Board/Order/CancelButton");
 			Assert.DoesNotContain(cancelled, Quests.quests);
 			Assert.Equal(Quests.maxQuests, Quests.quests.Count);
+			Commands.Run("click GUID/Board/Close");
+			Commands.Run("wait 1");
+			Assert.False(GUID.instance.boardObject.visible);
+			Commands.Run("tap Desk");
 
 			QuestType q = Quests.quests[0];
 			foreach (QuestItem i in q.requiredItems)
