@@ -307,6 +307,7 @@ public class EntityTree : EntityBase {
         item.name       = item.name.Replace("(Clone)",string.Empty);
         item.GetComponent<EntityBase>().ChangeState("fruit");
         firstInit(item);
+        Entities.collectEnteties();
         return true;
     }
     //------------------------------------------------------------------------

@@ -17,6 +17,7 @@ public class PlayerEntities : MonoBehaviour {
     public static GameObject AddEntity(MonoBehaviour sender, JSONObject entityData)
     {
         GameObject go = Entities.LoadEntity(entityData);
+        Entities.collectEnteties();
         if (sender)
            sender.SendMessage("OnAddEntity", go, SendMessageOptions.DontRequireReceiver);
         return go;

@@ -127,4 +127,23 @@ public class ProgressTests
 		Scene.Frames(2);
 		Assert.True(bed.texturedObject.activeSelf);
 	}, true);
+
+	// Issue 21.1: the apples grown since the load, and a bench bought and placed, come back into view as well.
+	[Fact]
+	public void GrownAndBoughtEntitiesComeBackIntoView() => Play.NewGame(save =>
+	{
+		void PanAwayAndBack(EntityBase e)
+		{
+			Commands.Run("pan 1500 0");
+			Assert.False(e.texturedObject.activeSelf);
+			Commands.Run("pan -1500 0");
+			Assert.True(e.texturedObject.activeSelf);
+		}
+		PanAwayAndBack(PlayerEntities.getEnteties("apple")[0]);
+		Commands.Run("click GUID/HUD/Right/ShopPanel/ShopButton");
+		Commands.Run("click GUID/Shop/DECOR");
+		Commands.Run("drag GUID/Shop/ShopItem(Clone) -300 0");
+		Commands.Run("pan -72 -250");
+		PanAwayAndBack(PlayerEntities.getEnteties("bench")[1]);
+	}, true);
 }
