@@ -152,6 +152,8 @@ public class ControlMoveTarget : MonoBehaviour
                     return;
                 }
 
+                if (Shop.instance && Shop.instance.visible)
+                    Shop.instance.changePage(Shop.instance.page);
             }
             Control.currentTargetEntity.placed();
         }

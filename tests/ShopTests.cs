@@ -51,6 +51,10 @@ public class ShopTests
 			Assert.Equal(160, PlayerItems.itemCount(PlayerItems.coinName));
 			ReleaseAt(8, -6);
 			Assert.Equal(10, PlayerItems.itemCount(PlayerItems.coinName));
+			// the open page counts it (issue 21.2): the offer is at its limit, and a drag buys no third
+			Assert.Equal("You have the most you can own (2)", Text("GUID/Shop/ShopItem(Clone)/Text"));
+			Commands.Run("drag GUID/Shop/ShopItem(Clone) -300 0");
+			Assert.Equal(2, PlayerEntities.getEnteties("feed_mill").Length);
 			EntityBase mill = PlayerEntities.getEnteties("feed_mill").Last();
 			Assert.Equal("build", mill.currentState.name);
 			Scene.Advance(mill.currentState.timer + 2);
