@@ -93,6 +93,12 @@ public class EntityShop : EntityHouse
 		{
 			GUID.instance.showRepairWindow(this, "repair");
 		}
+		else if (currentTimer > 0)
+		{
+			// the repair or a sale runs: its timer, as for any growing entity
+			NGUITools.SetActive(Control.instance.timerBar.gameObject, true);
+			Control.instance.timerBar.init(this);
+		}
 		else
 		{
 			GUID.instance.showTownShop(this);

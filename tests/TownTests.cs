@@ -325,6 +325,10 @@ public class TownTests
 			SetCount(PlayerItems.coinName, 200);
 			Commands.Run("tap shop");
 			Commands.Run("click GUID/Repair/OkButton");
+			// a tap while the repair runs shows its timer, not the trade window (issue 21.3)
+			Commands.Run("tap shop");
+			Assert.Equal((true, false), (Shown("GUID/TimerBar"), Shown("GUID/TownShop")));
+			Commands.Run("key escape");
 			EntityShop shop = UnityEngine.Object.FindObjectsOfType<EntityShop>().Single();
 			Scene.Advance(shop.currentState.timer + 2);
 			SetCount("wheat", 10);
@@ -361,6 +365,9 @@ public class TownTests
 			Assert.False(Shown("GUID/TownShop"));
 			Assert.Equal(("recipe_1", carStateEnum.DELIVER), (shop.currentState.name, GUID.instance.Car.carState));
 			Assert.Equal((9, 2), (PlayerItems.itemCount("wheat"), PlayerItems.itemCount("egg")));
+			// and so does a tap while the sale runs
+			Commands.Run("tap shop");
+			Assert.Equal((true, false), (Shown("GUID/TimerBar"), Shown("GUID/TownShop")));
 
 			Scene.Advance(3 * 3600);
 			Play.Restart(save);
