@@ -150,6 +150,8 @@ public class BankTests
 	public void ChestRevealsSlotsForRubiesAndPaysThemWhenTaken() => Play.NewGame(save =>
 	{
 		WrapperBase.instance.login();
+		// the mill moved: the next chest lands beside it, on a free cell
+		Commands.Run("hold feed_mill 72 72");
 		Play.Restart(save);
 		Commands.Run("tap chest");
 		Assert.True(Shown("GUID/Chest"));

@@ -71,12 +71,12 @@ public class FieldTests
 		{
 			EntityBase mill = Entity("feed_mill"), bed = PlayerEntities.getEnteties("gardenbed").Last();
 			Vector3 home = mill.transform.position;
-			// 36 px a unit: onto the bed at (2, 2)
-			Commands.Run("hold feed_mill -100 -100");
+			// pressed on the middle of its box, (7, 5), at 36 px a unit: onto the bed at (2, 2)
+			Commands.Run("hold feed_mill -170 -130");
 			Assert.Equal(home, mill.transform.position);
 			Commands.Run("hold feed_mill 160 0");
 			Vector3 moved = mill.transform.position;
-			Assert.Equal((home.x + 5, home.z + 1), (moved.x, moved.z));
+			Assert.Equal((home.x + 6, home.z + 2), (moved.x, moved.z));
 			Commands.Run("hold " + bed.ID + " 0 150");
 			Assert.NotEqual(2f, bed.transform.position.z);
 
