@@ -67,6 +67,12 @@ public class ProgressTests
 
 		Commands.Run("click GUID/HUD/Left/AchievesButton");
 		Assert.True(Achives.Connected);
+		// signed in, the same button shows the achievements
+		var log = new System.Collections.Generic.List<string>();
+		Debug.logged += log.Add;
+		Commands.Run("click GUID/HUD/Left/AchievesButton");
+		Debug.logged -= log.Add;
+		Assert.Contains("GPG: achievements shown", log);
 		// the story quest's experience brings level 2
 		Commands.Run("click " + Face);
 		Commands.Run("click GUID/Story");
