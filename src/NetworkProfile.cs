@@ -144,6 +144,7 @@ public class NetworkProfile : MonoBehaviour
         EntityCar.Unserialize();
         Friends.instance.unSerialize();
         Gifts.Unserialize();
+        Gifts.instance.checkBoxState();
 
         EntityStorage.instance.lounch(false);
         Mobs.Unserialize();

@@ -226,6 +226,7 @@ public class FriendsTests : IClassFixture<Server>
 			Assert.False(Traning.Active);
 		};
 		restored();
+		Assert.Equal("full", Gifts.mailBoxObject.currentState.name);
 
 		Play.Restart(save);
 		restored();
