@@ -99,8 +99,7 @@ public class EntityTests
 			string tool = rock.GetStateByName(rock.currentState.nextState).requiredItems[0].typeName;
 			PlayerItems.RemoveItem(PlayerItems.rubyName, PlayerItems.itemCount(PlayerItems.rubyName), null, "test");
 			Pick(rock);
-			Commands.Run("click GUID/NotEnough/Close");
-			Commands.Run("wait 1");
+			Play.ClickAndWait("GUID/NotEnough/Close");
 			Scene.Frames(30);
 			Assert.Equal(1, Count("rock"));
 

@@ -26,10 +26,7 @@ public class HudTests
 	{
 		Player.AddExperience(PlayerExperience.instance.types[level - 1].experience - Player.instance.experience);
 		if (close)
-		{
-			Commands.Run("click GUID/LevelUp/Close");
-			Commands.Run("wait 1");
-		}
+			ClickAndWait("GUID/LevelUp/Close");
 	}
 
 	static void Sow(string bed)
@@ -96,8 +93,7 @@ public class HudTests
 		var news = ShopTable.nowAvail(2).Keys.Concat(Entities.getNewProduction(2));
 		Assert.Equal(news.OrderBy(n => n), cells.Select(c => c.sprite.spriteName).OrderBy(n => n));
 		Assert.Equal(cells.Length, Scene.Find("GUID/LevelUp/Items/Part1").transform.childCount + Scene.Find("GUID/LevelUp/Items/Part2").transform.childCount);
-		Commands.Run("click GUID/LevelUp/Close");
-		Commands.Run("wait 1");
+		ClickAndWait("GUID/LevelUp/Close");
 		Assert.False(Shown("GUID/LevelUp"));
 		Assert.True(Control.enableControl);
 		Assert.Equal(coins + bonus, Coins());
@@ -189,16 +185,14 @@ public class HudTests
 		// the HUD behind the window takes no press, and Back does not quit
 		Assert.StartsWith("missed", Commands.Run("click GUID/HUD/Left/RubyBank"));
 		Assert.Equal("escape", Commands.Run("key escape"));
-		Commands.Run("click GUID/NotEnough/Close");
-		Commands.Run("wait 1");
+		ClickAndWait("GUID/NotEnough/Close");
 		Assert.False(Shown("GUID/NotEnough"));
 		Assert.True(Control.enableControl);
 		Assert.Equal(rubies, PlayerItems.itemCount(PlayerItems.rubyName));
 
 		PlayerItems.RemoveItem(PlayerItems.rubyName, rubies, null, "test");
 		Sow(bed);
-		Commands.Run("click GUID/NotEnough/buyButton");
-		Commands.Run("wait 1");
+		ClickAndWait("GUID/NotEnough/buyButton");
 		Assert.False(Shown("GUID/NotEnough"));
 		Assert.True(GUID.instance.Bank.visible);
 		Assert.Equal(PlaintState.EMPTY, PlayerEntities.getEnteties().First(e => e.ID == bed).ActionState());

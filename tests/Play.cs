@@ -58,6 +58,13 @@ static class Play
 		return Scene.PathOf(p.gameObject) + "/" + t.name + "[" + k + "]";
 	}
 
+	// a click that closes a window: its hide tween ends within the second after
+	public static void ClickAndWait(string path)
+	{
+		Commands.Run("click " + path);
+		Commands.Run("wait 1");
+	}
+
 	public static bool Shown(string path) => Scene.Find(path).activeInHierarchy;
 
 	public static string Text(string path) => Scene.Find(path).GetComponent<UILabel>().text;
@@ -68,8 +75,7 @@ static class Play
 	{
 		Player.AddExperience(PlayerExperience.instance.types[level - 1].experience - Player.instance.experience);
 		Scene.Frames(10);
-		Commands.Run("click GUID/LevelUp/Close");
-		Commands.Run("wait 1");
+		ClickAndWait("GUID/LevelUp/Close");
 		Player.lastBonusDay = DateTime.Now.ToString("yyyy-MM-dd");
 	}
 

@@ -68,8 +68,7 @@ public class ShopTests
 			Assert.True(Shown("GUID/NotEnough"));
 			Assert.Equal(10, PlayerItems.itemCount(PlayerItems.coinName));
 			// as the window's close button does
-			Commands.Run("click GUID/NotEnough/Close");
-			Commands.Run("wait 1");
+			ClickAndWait("GUID/NotEnough/Close");
 			Assert.Equal(benches, PlayerEntities.getEnteties("bench").Length);
 			Assert.True(Control.enableControl);
 
@@ -99,8 +98,7 @@ public class ShopTests
 			Assert.True(Shown("GUID/NotEnough"));
 			Assert.False(Terrains.instance.enTerrs[1]);
 			Assert.Equal(150, PlayerItems.itemCount(PlayerItems.coinName));
-			Commands.Run("click GUID/NotEnough/Close");
-			Commands.Run("wait 1");
+			ClickAndWait("GUID/NotEnough/Close");
 
 			SetCount(PlayerItems.coinName, 250);
 			Commands.Run("tap Zone1");
@@ -131,8 +129,7 @@ public class ShopTests
 			Commands.Run("click GUID/Repair/OkButton");
 			Assert.True(Shown("GUID/NotEnough"));
 			Assert.Equal(PlaintState.BROKEN, shop.ActionState());
-			Commands.Run("click GUID/NotEnough/Close");
-			Commands.Run("wait 1");
+			ClickAndWait("GUID/NotEnough/Close");
 
 			SetCount(PlayerItems.coinName, 300);
 			Commands.Run("tap shop");
@@ -166,8 +163,7 @@ public class ShopTests
 				Assert.Equal(held.Select(i => i + " " + PlayerItems.itemCount(i)), Cells("GUID/Store/Panel/Grid", c => Sprite(c) + " " + c.FindChild("countLabel").GetComponent<UILabel>().text));
 				Assert.Equal(page == ItemCategory.TOOL, held.Length == 0);
 			}
-			Commands.Run("click GUID/Store/CloseButton");
-			Commands.Run("wait 1");
+			ClickAndWait("GUID/Store/CloseButton");
 			Assert.False(Store.instance.visible);
 			Assert.True(Control.enableControl);
 		}, true);
@@ -189,8 +185,7 @@ public class ShopTests
 			Commands.Run("click GUID/StoreInc/UpIncButton");
 			Assert.True(Shown("GUID/NotEnough"));
 			Assert.Equal(100, EntityStorage.instance.capacity);
-			Commands.Run("click GUID/NotEnough/Close");
-			Commands.Run("wait 1");
+			ClickAndWait("GUID/NotEnough/Close");
 
 			PlayerItems.AddItem(PlayerItems.rubyName, 30, null, false, false);
 			int rubies = PlayerItems.itemCount(PlayerItems.rubyName);

@@ -97,8 +97,7 @@ public class SocialTests
 		GUID.instance.OpenBoard();
 		Scene.Frames(10);
 		Click(GUID.instance.boardObject.StickerItems.itemsList.First(s => s.myQuest == q).gameObject);
-		Commands.Run("click GUID/Board/Order/OkButton");
-		Commands.Run("wait 1");
+		ClickAndWait("GUID/Board/Order/OkButton");
 		Assert.NotEqual(carStateEnum.IDLE, GUID.instance.Car.carState);
 		Assert.Equal(left, q.requiredItems.Select(i => PlayerItems.itemCount(i.itemName)));
 		Assert.DoesNotContain(q, Quests.quests);
@@ -110,8 +109,7 @@ public class SocialTests
 		items = PlayerItems.Serialize();
 		GUID.instance.OpenBoard();
 		Scene.Frames(10);
-		Commands.Run("click GUID/Board/Order/OkButton");
-		Commands.Run("wait 1");
+		ClickAndWait("GUID/Board/Order/OkButton");
 		Assert.Equal(orders, Quests.serializedQuests);
 		Assert.Equal(items, PlayerItems.Serialize());
 		Assert.False(GUID.instance.boardObject.gameObject.activeSelf);

@@ -12,11 +12,7 @@ public class TownTests
 	static string Sprite(string path) => Scene.Find(path).GetComponent<UISprite>().spriteName;
 
 	// the NotEnough window's buy button (its scene parts are the NotEnough issue's)
-	static void BuyInNotEnough()
-	{
-		Commands.Run("click " + Scene.PathOf(GUID.instance.naw.buyButton.gameObject));
-		Scene.Advance(1);
-	}
+	static void BuyInNotEnough() => ClickAndWait(Scene.PathOf(GUID.instance.naw.buyButton.gameObject));
 
 	// J35: after the level-up the granny walks in; a tap shows her request, Back (b.31) and Wait close it; with too few
 	// goods Sell opens NotEnough, whose purchase completes the trade for coins and XP; No sends the teacher away.
@@ -44,8 +40,7 @@ public class TownTests
 			Scene.Advance(1);
 			Assert.False(Shown("GUID/MobQuest"));
 			Commands.Run("tap granny");
-			Commands.Run("click GUID/MobQuest/WaitButton");
-			Scene.Advance(1);
+			ClickAndWait("GUID/MobQuest/WaitButton");
 			Assert.False(Shown("GUID/MobQuest"));
 			Assert.Equal("wait", granny.currentState.name);
 
@@ -69,8 +64,7 @@ public class TownTests
 			Scene.Advance(10);
 			Assert.Equal("wait", teacher.currentState.name);
 			Commands.Run("tap teacher");
-			Commands.Run("click GUID/MobQuest/NoButton");
-			Scene.Advance(1);
+			ClickAndWait("GUID/MobQuest/NoButton");
 			Assert.False(Shown("GUID/MobQuest"));
 			Assert.Equal("back", teacher.currentState.name);
 			Assert.True(Control.enableControl);
@@ -210,14 +204,12 @@ public class TownTests
 					// too few goods: NotEnough, closed unbought
 					Commands.Run("click GUID/MobQuest/SellButton");
 					Assert.True(Shown("GUID/NotEnough"));
-					Commands.Run("click GUID/NotEnough/Close");
-					Scene.Advance(1);
+					ClickAndWait("GUID/NotEnough/Close");
 					Assert.Equal("wait", Tourist(seat).currentState.name);
 					Commands.Run("tap " + tourist);
 				}
 				SetCount(want.typeName, want.count + 1);
-				Commands.Run("click GUID/MobQuest/SellButton");
-				Scene.Advance(1);
+				ClickAndWait("GUID/MobQuest/SellButton");
 				Assert.Equal(1, PlayerItems.itemCount(want.typeName));
 				Assert.Equal(coins += pay, PlayerItems.itemCount(PlayerItems.coinName));
 				Assert.Equal("back", Tourist(seat).currentState.name);
@@ -262,8 +254,7 @@ public class TownTests
 			Commands.Run("click GUID/Board/Order/CancelButton");
 			Assert.DoesNotContain(cancelled, Quests.quests);
 			Assert.Equal(Quests.maxQuests, Quests.quests.Count);
-			Commands.Run("click GUID/Board/Close");
-			Commands.Run("wait 1");
+			ClickAndWait("GUID/Board/Close");
 			Assert.False(GUID.instance.boardObject.visible);
 			Commands.Run("tap Desk");
 

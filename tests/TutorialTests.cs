@@ -135,8 +135,7 @@ public class TutorialTests
 			int rubies = PlayerItems.itemCount(PlayerItems.rubyName);
 			int price = int.Parse(Scene.Find("GUID/NotEnough/buyButton/label").GetComponent<UILabel>().text);
 			Assert.InRange(price, 1, rubies);
-			Commands.Run("click GUID/NotEnough/buyButton");
-			Commands.Run("wait 1");
+			ClickAndWait("GUID/NotEnough/buyButton");
 			Assert.Equal(rubies - price, PlayerItems.itemCount(PlayerItems.rubyName));
 			Assert.Equal(PlaintState.GROW, bed.ActionState());
 			Assert.False(Shown("GUID/NotEnough"));
