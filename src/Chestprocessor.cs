@@ -253,7 +253,8 @@ public class Chestprocessor : MonoBehaviour {
                 rndI = rubyPercents[rndI];
             else
                 rndI = 0;
-            if ((chest.data.opened.Contains(rubyNumber.ToString()) == false) && (rndI>rnd))
+            // Once every slot below rubyNumber is open, the ruby slot is the one left to reveal.
+            if ((chest.data.opened.Contains(rubyNumber.ToString()) == false) && (rndI>rnd || chest.data.opened.Length >= rubyNumber))
                 chest.data.opened += rubyNumber.ToString();
             else
             {
@@ -261,7 +262,7 @@ public class Chestprocessor : MonoBehaviour {
                 // example, with 2 and 3 open and a step count of 2, slot 4 is revealed.
                 int rnd2 = Random.Range(1, 10);
                 int rem = 1;
-                // Loops forever when every slot from 2 to rubyNumber - 1 is already open.
+                // Loops forever only when every slot, the ruby one too, is already open.
                 while (rnd2 > 0)
                 {
                     rem++;
