@@ -77,7 +77,11 @@ public class ControlMoveTarget : MonoBehaviour
                 enable = true;
             }
             else
-                target = null;
+            {
+                // What was set up above is undone, as a cancelled move does.
+                Control.currentTargetEntity.destroyRigidbody = true;
+                Disable();
+            }
         }
         return enable;
 
