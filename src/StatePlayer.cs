@@ -10,7 +10,8 @@ public abstract class StatePlayer : MonoBehaviour
   private bool isRevert = false;
   public string symbolName;  // used in generated animations where animation name has to match symbol
 
-  void Awake() {
+  // Each player's own Awake is the one Unity calls, so each calls this first.
+  protected void Awake() {
     angler = GetComponent<CorrectAngle>();
   }
 

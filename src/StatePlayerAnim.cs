@@ -8,6 +8,7 @@ public class StatePlayerAnim : StatePlayer
 
   void Awake ()
   {
+    base.Awake();
     animator = GetComponent<Animator>();
   }
 

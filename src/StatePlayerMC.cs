@@ -28,6 +28,7 @@ public class StatePlayerMC :  StatePlayer
 	
 	void Awake()
 	{
+		base.Awake();
         mc = (SpriteSheetMovieClipBehaviour)GetComponent<SpriteSheetMovieClipBehaviour>();
 		if(!mc)
 		{

@@ -13,6 +13,7 @@ public class StatePlayerStatic : StatePlayer
 	
 	public void Awake()
 	{
+		base.Awake();
         staticClip = (StaticMovieClipBehaviour)GetComponent<StaticMovieClipBehaviour>();
 		if(staticClip == null)
 		{
