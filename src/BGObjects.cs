@@ -41,7 +41,7 @@ public class BGObjects : MonoBehaviour
     public static void resetSmoke()
     {
         //если игра уже закончилась
-        if (instance == null)
+        if (instance == null || Player.instance == null)
             return;
 
         int terrid;
