@@ -68,7 +68,7 @@ public class PlayerEntities : MonoBehaviour {
     // For finding enteties in Tearitory
     public static EntityBase[] getEnteties(string pName = "", string pState = "", int pTerrID = -1, float pX = 0, float pZ = 0, bool first = false)
     {
-        if (pName == string.Empty && pState == string.Empty)
+        if (pName == string.Empty && pState == string.Empty && pTerrID < 0 && !first)
             return instance.gameObject.GetComponentsInChildren<EntityBase>(true);
         List<EntityBase> list = new List<EntityBase>();
         EntityBase[] ents = getEnteties();
