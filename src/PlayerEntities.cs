@@ -129,7 +129,7 @@ public class PlayerEntities : MonoBehaviour {
                         bool watered = true;
                         EntityBase[] objs = Player.instance.GetComponentsInChildren<EntityBase>();
                         foreach (EntityBase eb in objs)
-                            if (eb.WhoAmI == EntityTypes.GARDENBED && eb.currentState.name == r.typeName) {                              
+                            if (eb.WhoAmI == EntityTypes.GARDENBED && eb.currentState != null && eb.currentState.name == r.typeName) {                              
                                 watered = false;
                                 break;
                             }
