@@ -122,9 +122,8 @@ public class Chestprocessor : MonoBehaviour {
     {
         if (pPlaces.Count > 0)
         {
-            // The int Random.Range excludes its upper bound, so the last entry is never picked,
-            // and with a single entry index 0 is always used.
-            int ind = Random.Range(0, pPlaces.Count - 1);
+            // The int Random.Range excludes its upper bound, so any entry may be picked.
+            int ind = Random.Range(0, pPlaces.Count);
             string str = pPlaces[ind];
             pPlaces.RemoveAt(ind);
             string[] pars = str.Split('_');
@@ -152,9 +151,8 @@ public class Chestprocessor : MonoBehaviour {
 				}
 			hor += EntityBase.cellW;
 		}
-        // This also finds colliders on inactive objects and assets, not only on objects in the
-        // scene.
-        Collider[] itemsColliders = Resources.FindObjectsOfTypeAll(typeof(Collider)) as Collider[];
+        // Only the colliders of active objects in the scene block cells.
+        Collider[] itemsColliders = Object.FindObjectsOfType(typeof(Collider)) as Collider[];
         foreach (Collider item in itemsColliders)
         {
             // Snaps the collider to the grid, one cell before its position.

@@ -46,11 +46,11 @@ public class chestData  {
 		this.nextGenTime = pNext;
 		
 		List<string> allowed = Entities.canMake(10);
-		// Random drops need more than three craftable entries; the upper bound Count-1 is
-		// exclusive, so the last entry is never chosen.
+		// Random drops need more than three craftable entries; the upper bound Count is
+		// exclusive, so any entry may be chosen.
 		if (allowed.Count > 3) {
 			for (int i=0;i<2;i++) {
-				string tID = allowed[ UnityEngine.Random.Range(0, allowed.Count-1) ];
+				string tID = allowed[ UnityEngine.Random.Range(0, allowed.Count) ];
 				dropItems[i] = new ItemPrice(tID,1);
 			}
 		}
