@@ -53,6 +53,11 @@ public class Control : MonoBehaviour
         IsoCameraMove.cameraAtPosition += this.camAtPos;
     }
 
+    private void OnDestroy()
+    {
+        IsoCameraMove.cameraAtPosition -= this.camAtPos;
+    }
+
     public static void Enable()
     {
         if (Traning.isEnabled(EnableAction.CONTROL, string.Empty))

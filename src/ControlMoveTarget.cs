@@ -105,6 +105,9 @@ public class ControlMoveTarget : MonoBehaviour
                 string matName = r.sharedMaterial.name.Replace(" (Instance)", string.Empty);
                 if (pumpkin.swf.TextureManager.instance.materials.ContainsKey(matName))
                 {
+                    // The instance made for the move is freed, as nothing else holds it.
+                    if (r.sharedMaterial != pumpkin.swf.TextureManager.instance.materials[matName])
+                        Destroy(r.sharedMaterial);
                     r.sharedMaterial = pumpkin.swf.TextureManager.instance.materials[matName];
                 }
             }
