@@ -183,7 +183,7 @@ public class EntityGarbage : EntityBase
 				{
 					if (UnityEngine.Random.Range(0, 100) < edi.chance)
 					{
-						int count = UnityEngine.Random.Range(edi.minCount, edi.maxCount);
+						int count = UnityEngine.Random.Range(edi.minCount, edi.maxCount + 1);
 						dropItem(edi.itemType, count, "Harvest");
 					}
 				}

@@ -104,10 +104,14 @@ public class EntityTests
 			Assert.Equal(1, Count("rock"));
 
 			PlayerItems.AddItem(tool, 1);
-			int exp = Player.instance.experience;
+			int exp = Player.instance.experience, stones = PlayerItems.itemCount("stone");
+			// a drop of two to three stones can give three (issue 28.7)
+			EntityDropItem stone = rock.currentState.dropItems.First(d => d.itemType == "stone");
+			stone.minCount = stone.maxCount - 1;
 			Pick(rock);
 			Scene.Advance(3);
 			Assert.Equal(0, PlayerItems.itemCount(tool));
+			Assert.Equal(stones + stone.maxCount, PlayerItems.itemCount("stone"));
 			Assert.True(Player.instance.experience > exp);
 			Assert.Equal(0, Count("rock"));
 			Play.Restart(save);
