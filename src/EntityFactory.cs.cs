@@ -467,9 +467,9 @@ public class EntityFactory: EntityBase {
 		if (currentState.dropItems != null && currentState.dropItems.Length > 0){
 			foreach(EntityDropItem it in currentState.dropItems){
 				if (UnityEngine.Random.Range(0,100) < it.chance){
-					// Random.Range with ints never returns the upper bound, so maxCount itself is
-					// never rolled.
-					int cnt = UnityEngine.Random.Range(it.minCount, it.maxCount);
+					// Random.Range with ints never returns the upper bound, hence the + 1 for
+					// maxCount itself to be rolled.
+					int cnt = UnityEngine.Random.Range(it.minCount, it.maxCount + 1);
 					for(int i=0;i<cnt;i++){
 						table.Add(it.itemType);
 					}

@@ -560,9 +560,9 @@ public class EntityFruit : EntityBase
 					// The roll is 0..99, so a chance of 100 always drops.
 					if (UnityEngine.Random.Range(0, 100) < edi.chance)
 					{
-						// The integer Range excludes its maximum: min 1 and max 3 give 1 or 2.
-						// Equal bounds give that value.
-						int count = UnityEngine.Random.Range(edi.minCount, edi.maxCount);
+						// The integer Range excludes its maximum, hence the + 1: min 1 and max 3
+						// give 1, 2 or 3. Equal bounds give that value.
+						int count = UnityEngine.Random.Range(edi.minCount, edi.maxCount + 1);
 						dropItem(edi.itemType, count, "Harvest");
 					}
 				}

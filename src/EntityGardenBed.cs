@@ -296,14 +296,14 @@ public class EntityGardenBed : EntityBase {
 	public override void ChangeState(string stateName){
 		if (states.Length==0){ return; }
 		// Leaving a state with drops rolls each drop. The chance roll is 0..99, so a chance of 100
-		// always drops, and the count runs from minCount to maxCount-1.
+		// always drops, and the count runs from minCount to maxCount.
 		if (currentState!=null && currentState.dropItems!=null && currentState.dropItems.Length>0){
 			Traning.changeState(EnableAction.ENTITY_DROP, this.gameObject);
 			Traning.changeState(EnableAction.ENTITY_HARVEST, this.gameObject);
 			foreach(EntityDropItem drop in currentState.dropItems){
 				var chance = UnityEngine.Random.Range(0, 100);
 				if (chance < drop.chance){
-					int count = UnityEngine.Random.Range(drop.minCount, drop.maxCount);
+					int count = UnityEngine.Random.Range(drop.minCount, drop.maxCount + 1);
 					dropItem(drop.itemType, count, "Harvest");
 
 				}

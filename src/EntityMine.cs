@@ -498,11 +498,11 @@ public class EntityMine : EntityBase
         foreach (EntityDropItem ei in currentState.dropItems)
         {
             // The roll is 0..99, so a chance of 100 always drops. The count is minCount up to
-            // maxCount-1, the int maximum being exclusive.
+            // maxCount, the int maximum being exclusive.
             int col = Random.Range(0, 100);
             if (col < ei.chance)
             {
-                int pDC = Random.Range(ei.minCount, ei.maxCount);
+                int pDC = Random.Range(ei.minCount, ei.maxCount + 1);
                 for (int u = 0; u < pDC; u++)
 					table.Add(ei.itemType);
             }

@@ -477,7 +477,7 @@ public class EntityTourist : EntityBase {
         foreach(EntityDropItem bPS in currentState.dropItems) {
             // Each drop rolls on its own. A chance of 100 always pays.
             if(UnityEngine.Random.Range(0,100) < bPS.chance) {
-                int itemsCount = UnityEngine.Random.Range(bPS.minCount, bPS.maxCount);
+                int itemsCount = UnityEngine.Random.Range(bPS.minCount, bPS.maxCount + 1);
                 dropItem(bPS.itemType, itemsCount, "Harvest");
             }
         }

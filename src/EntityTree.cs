@@ -65,7 +65,7 @@ public class EntityTree : EntityBase {
                                 
                 foreach(EntityDropItem bPS in currentState.dropItems) {
                     if(UnityEngine.Random.Range(0,100) < bPS.chance) {
-                        int itemsCount = UnityEngine.Random.Range(bPS.minCount, bPS.maxCount);
+                        int itemsCount = UnityEngine.Random.Range(bPS.minCount, bPS.maxCount + 1);
                         dropItem(bPS.itemType, itemsCount, "Harvest");
                     }
                 }
