@@ -400,7 +400,6 @@ public class EntityFruit : EntityBase
 			destroyMe();
 			return;
 		}
-		OnStateUpdate(AnimationSituation.NONE);
 		if (currentState.timer > 0)
 		{
 			currentTimer = Clocks.time + currentState.timer;
@@ -410,10 +409,12 @@ public class EntityFruit : EntityBase
 			currentTimer = -1;
 		}
 		percent = 0f;
-		// Clearing the view and situation makes the next view update start from the new state's
+		nextPercent = -1;
+		// Clearing the view and situation makes the view update below start from the new state's
 		// situations.
 		currentView = null;
 		currentSituation = null;
+		OnStateUpdate(AnimationSituation.NONE);
 		if (Profile.loaded && GUID.instance != null && Traning.isEnabled(EnableAction.QUEST_CHECK, string.Empty))
 		    GUID.instance.facedQList.checkAll();
     }
