@@ -242,7 +242,7 @@ public class EntityTree : EntityBase {
         if(currentState != null && currentState.plaintState == PlaintState.HARVEST) {
             StartCoroutine(destroyer());
         }
-        if(currentState.situations != null && currentState.situations.Length > 0 &&
+        if(currentState != null && currentState.situations != null && currentState.situations.Length > 0 &&
            currentState.situations[0].views != null && currentState.situations[0].views.Length > 0) {
             player.playAnimation(currentState.situations[0].views[0]);
         }
