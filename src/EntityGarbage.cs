@@ -51,10 +51,10 @@ public class EntityGarbage : EntityBase
     
 	private IEnumerator destroyer()
 	{
-		GameObject destroyEffect = Effects.Spawn("destroy", this.transform.position);
+		GameObject destroyEffect = Effects.Spawn("destroy", this.transform.position, 0.75f);
         yield return new WaitForSeconds(0.75f);
         // Both the harvest timer path and the animation path can start a destroyer. The first one
-        // to finish stops the others.
+        // to finish stops the others; each effect removes itself after its 0.75 s all the same.
         this.StopAllCoroutines();
  	   	Entities.DestroyEntity(this.gameObject);
         GameObject.Destroy(destroyEffect);
