@@ -106,6 +106,7 @@ public class EntityFactory: EntityBase {
 		}
 		
 
+		table.Clear();
 		if (data.HasField("table")){
 			// The list is saved as one ';'-joined string (see Serialize). Blank entries are
 			// skipped, so a trailing ';' adds nothing.
@@ -117,6 +118,7 @@ public class EntityFactory: EntityBase {
 			}
 		}
 		 
+		jobStack.Clear();
 		if (data.HasField("jobs")){
 			string[] tab = data.GetField("jobs").str.Split(new char[]{';'});
 			foreach(string item in tab){

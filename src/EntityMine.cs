@@ -80,6 +80,7 @@ public class EntityMine : EntityBase
         if (data.HasField("terrID"))
             this.territory_id = (int)data.GetField("terrID").n;
 		
+		table.Clear();
 		if (data.HasField("table"))
 		{
 			string[] pT = data.GetField("table").str.Split(';');
