@@ -228,7 +228,7 @@ public class EntityFactory: EntityBase {
 			// If more time is left than the stage lasts, it restarts at the full length. Example:
 			// timer 60 with 15 left gives 75 percent.
 			float tmDelta = currentTimer - Clocks.time;
-			if (tmDelta > currentState.timer){
+			if (currentState != null && tmDelta > currentState.timer){
 				currentTimer = Clocks.time + currentState.timer;	
 				tmDelta = currentState.timer;
 			}
