@@ -127,8 +127,10 @@ public class EntityMine : EntityBase
         if (pStateName != string.Empty)
             Res.AddField("state", pStateName);
 		
-		// Saved as a string so the long survives and can be read back with long.Parse.
-		if (currentTimer > 0) Res.AddField("timer", currentTimer.ToString());
+		// Saved as a string so the long survives and can be read back with long.Parse. An ended
+		// timer (-1) is saved too, so the fresh timer of the ChangeState in LoadParameters does
+		// not replace it.
+		if (currentTimer != 0) Res.AddField("timer", currentTimer.ToString());
 		
         return Res;
     }
