@@ -286,10 +286,12 @@ public class EntityTourist : EntityBase {
         if(canAsk == null ||  canAsk.Count < 1)
             calcCanAsk();
         // Every EMPTY state gets a fresh single-item request. Each pick is removed from the pool,
-        // so one pass never asks for the same item twice.
+        // so one pass asks for the same item twice only once the pool has emptied and is rebuilt.
         if(canAsk.Count > 0) {
             foreach(EntityStateType eStateDataMob in states) {
                 if(eStateDataMob.plaintState == PlaintState.EMPTY) {
+                    if(canAsk.Count < 1)
+                        calcCanAsk();
                     int rand = UnityEngine.Random.Range(0 , canAsk.Count - 1);
                     eStateDataMob.requiredItems    = new ItemPrice[1];
                     // The integer Range excludes its upper bound, so the amount asked for is 4 to
