@@ -292,7 +292,7 @@ public class EntityTourist : EntityBase {
                 if(eStateDataMob.plaintState == PlaintState.EMPTY) {
                     if(canAsk.Count < 1)
                         calcCanAsk();
-                    int rand = UnityEngine.Random.Range(0 , canAsk.Count - 1);
+                    int rand = UnityEngine.Random.Range(0 , canAsk.Count);
                     eStateDataMob.requiredItems    = new ItemPrice[1];
                     // The integer Range excludes its upper bound, so the amount asked for is 4 to
                     // 6.
