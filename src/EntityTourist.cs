@@ -532,6 +532,9 @@ public class EntityTourist : EntityBase {
     }
     //------------------------------------------------------------------------
     private void OnAnimationComplete() {
+        // A situation cleared by its PlayTime or by stop is picked again by the next view update.
+        if(currentSituation == null)
+            return;
         // Move situations keep looping, and completion does not change them.
         if( currentSituation.situation == AnimationSituation.MOVEBACK ||
             currentSituation.situation == AnimationSituation.MOVEFORW ||
