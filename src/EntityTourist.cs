@@ -588,10 +588,10 @@ public class EntityTourist : EntityBase {
                     // If the random walk cannot start, or there is no mover, another situation is
                     // picked for this request.
                     if(!mover.doRandMove()) {
-                        currentSituation = getSituation(currentState, string.Empty, pSituation);
+                        currentSituation = getSituation(currentState, string.Empty);
                     }
                 }else{
-                    currentSituation = getSituation(currentState, string.Empty, pSituation);
+                    currentSituation = getSituation(currentState, string.Empty);
                 }
             }else
             if(currentSituation.animation == AnimationType.FRAME || currentSituation.animation == AnimationType.SITUATION) {
