@@ -472,10 +472,10 @@ public class EntityFruit : EntityBase
 		{
 			if (state.AutoChangeType == changeViewType.RANDOM)
 			{
-				// The roll is 0..98. With weights 30 and 70, a roll of 29 picks the first and a
+				// The roll is 0..99. With weights 30 and 70, a roll of 29 picks the first and a
 				// roll of 30 picks the second. If the weights never exceed the roll, the first
 				// weighted situation is used.
-				int chance = UnityEngine.Random.Range(0, 99);
+				int chance = UnityEngine.Random.Range(0, 100);
 				int count = 0;
 				SituationView sw = null;
 				foreach(SituationView sv in state.situations)

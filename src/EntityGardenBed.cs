@@ -374,7 +374,7 @@ public class EntityGardenBed : EntityBase {
 			if (state.AutoChangeType == changeViewType.RANDOM){
 				// Weights add up in order. With 30 and 70, a roll of 0..29 picks the first and
 				// anything else picks the second.
-				int summ = UnityEngine.Random.Range(0,99);
+				int summ = UnityEngine.Random.Range(0,100);
 				int cr = 0;
 				SituationView defaultSitView = null;
 				for(int n=0; n<state.situations.Length; n++){

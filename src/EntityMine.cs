@@ -402,10 +402,10 @@ public class EntityMine : EntityBase
 		{
 			if (state.AutoChangeType == changeViewType.RANDOM)
 			{
-				// The roll is 0..98 and is compared with a running sum of AutoUseChance. For
+				// The roll is 0..99 and is compared with a running sum of AutoUseChance. For
 				// example, chances 30 and 70 with a roll of 40 give the second one. If the sum
 				// never passes the roll, the first situation with a chance is used.
-				int pR = Random.Range(0, 99);
+				int pR = Random.Range(0, 100);
 				int i = 0;
 				SituationView pLast = null;
 				for(int s = 0; s < state.situations.Length; s++)

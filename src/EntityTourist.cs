@@ -420,10 +420,10 @@ public class EntityTourist : EntityBase {
         }
         if(def == null) {
             if(state.AutoChangeType == changeViewType.RANDOM) {
-                // This is a weighted pick. rand is 0..98 and is compared with running
+                // This is a weighted pick. rand is 0..99 and is compared with running
                 // AutoUseChance sums. With chances 30 and 70, rand below 30 picks the first and
                 // the rest pick the second.
-                int rand  = UnityEngine.Random.Range(0, 99);
+                int rand  = UnityEngine.Random.Range(0, 100);
                 int summ  = 0;
                 SituationView resultDef = null;
                 for(int i = 0; i< state.situations.Length; i++) {
