@@ -370,13 +370,14 @@ public class EntityWharf : EntityBase {
                 nextArrivalTime = nextEscapeTime + SHIP_ARRIVAL_TIMER;
                 ShipController.Instance.SetShipState(ShipController.ShipState.DEPARTURE);
                 ResetTask();
+                isUserNotifiedAdoutShipDeparture = false;
                 if (GUID.instance.wharfWindow.gameObject.activeSelf) {
                     WharfWindow.instance.visible = false;
                 }
             }
             long currentEscapeTimer = nextEscapeTime - Clocks.time;
-            // Fires once while this flag stays set, when between 60 s and 30 min remain. The
-            // message appears 60 s later.
+            // Fires once a visit, when between 60 s and 30 min remain; the flag is cleared as the
+            // ship leaves. The message appears 60 s later.
             if (!isUserNotifiedAdoutShipDeparture && currentEscapeTimer > MIN_TIME_TO_NOTIFY_USER_ABOUT_DEPARTURE && currentEscapeTimer < TIME_TO_NOTIFY) {
                 StartCoroutine(NotifyUserAboutDeparture());
                 isUserNotifiedAdoutShipDeparture = true;
