@@ -132,7 +132,7 @@ public class EntityGardenBed : EntityBase {
 				float needSeconds = (currentTimer-Clocks.time);
 				// Remaining time is capped at the state's full duration. For example, a 600 s
 				// state showing 900 s left is reset to now + 600 and shows 0%.
-				if (needSeconds > currentState.timer){
+				if (currentState != null && needSeconds > currentState.timer){
 					currentTimer = Clocks.time + currentState.timer;
 					needSeconds = currentState.timer;
 				}
