@@ -106,6 +106,7 @@ public class EntityFactory: EntityBase {
 		}
 		
 
+		table.Clear();
 		if (data.HasField("table")){
 			// The list is saved as one ';'-joined string (see Serialize). Blank entries are
 			// skipped, so a trailing ';' adds nothing.
@@ -117,6 +118,7 @@ public class EntityFactory: EntityBase {
 			}
 		}
 		 
+		jobStack.Clear();
 		if (data.HasField("jobs")){
 			string[] tab = data.GetField("jobs").str.Split(new char[]{';'});
 			foreach(string item in tab){
@@ -226,7 +228,7 @@ public class EntityFactory: EntityBase {
 			// If more time is left than the stage lasts, it restarts at the full length. Example:
 			// timer 60 with 15 left gives 75 percent.
 			float tmDelta = currentTimer - Clocks.time;
-			if (tmDelta > currentState.timer){
+			if (currentState != null && tmDelta > currentState.timer){
 				currentTimer = Clocks.time + currentState.timer;	
 				tmDelta = currentState.timer;
 			}
@@ -467,9 +469,9 @@ public class EntityFactory: EntityBase {
 		if (currentState.dropItems != null && currentState.dropItems.Length > 0){
 			foreach(EntityDropItem it in currentState.dropItems){
 				if (UnityEngine.Random.Range(0,100) < it.chance){
-					// Random.Range with ints never returns the upper bound, so maxCount itself is
-					// never rolled.
-					int cnt = UnityEngine.Random.Range(it.minCount, it.maxCount);
+					// Random.Range with ints never returns the upper bound, hence the + 1 for
+					// maxCount itself to be rolled.
+					int cnt = UnityEngine.Random.Range(it.minCount, it.maxCount + 1);
 					for(int i=0;i<cnt;i++){
 						table.Add(it.itemType);
 					}

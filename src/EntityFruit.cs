@@ -400,7 +400,6 @@ public class EntityFruit : EntityBase
 			destroyMe();
 			return;
 		}
-		OnStateUpdate(AnimationSituation.NONE);
 		if (currentState.timer > 0)
 		{
 			currentTimer = Clocks.time + currentState.timer;
@@ -410,10 +409,12 @@ public class EntityFruit : EntityBase
 			currentTimer = -1;
 		}
 		percent = 0f;
-		// Clearing the view and situation makes the next view update start from the new state's
+		nextPercent = -1;
+		// Clearing the view and situation makes the view update below start from the new state's
 		// situations.
 		currentView = null;
 		currentSituation = null;
+		OnStateUpdate(AnimationSituation.NONE);
 		if (Profile.loaded && GUID.instance != null && Traning.isEnabled(EnableAction.QUEST_CHECK, string.Empty))
 		    GUID.instance.facedQList.checkAll();
     }
@@ -471,10 +472,10 @@ public class EntityFruit : EntityBase
 		{
 			if (state.AutoChangeType == changeViewType.RANDOM)
 			{
-				// The roll is 0..98. With weights 30 and 70, a roll of 29 picks the first and a
+				// The roll is 0..99. With weights 30 and 70, a roll of 29 picks the first and a
 				// roll of 30 picks the second. If the weights never exceed the roll, the first
 				// weighted situation is used.
-				int chance = UnityEngine.Random.Range(0, 99);
+				int chance = UnityEngine.Random.Range(0, 100);
 				int count = 0;
 				SituationView sw = null;
 				foreach(SituationView sv in state.situations)
@@ -560,9 +561,9 @@ public class EntityFruit : EntityBase
 					// The roll is 0..99, so a chance of 100 always drops.
 					if (UnityEngine.Random.Range(0, 100) < edi.chance)
 					{
-						// The integer Range excludes its maximum: min 1 and max 3 give 1 or 2.
-						// Equal bounds give that value.
-						int count = UnityEngine.Random.Range(edi.minCount, edi.maxCount);
+						// The integer Range excludes its maximum, hence the + 1: min 1 and max 3
+						// give 1, 2 or 3. Equal bounds give that value.
+						int count = UnityEngine.Random.Range(edi.minCount, edi.maxCount + 1);
 						dropItem(edi.itemType, count, "Harvest");
 					}
 				}

@@ -132,7 +132,7 @@ public class EntityGardenBed : EntityBase {
 				float needSeconds = (currentTimer-Clocks.time);
 				// Remaining time is capped at the state's full duration. For example, a 600 s
 				// state showing 900 s left is reset to now + 600 and shows 0%.
-				if (needSeconds > currentState.timer){
+				if (currentState != null && needSeconds > currentState.timer){
 					currentTimer = Clocks.time + currentState.timer;
 					needSeconds = currentState.timer;
 				}
@@ -296,14 +296,14 @@ public class EntityGardenBed : EntityBase {
 	public override void ChangeState(string stateName){
 		if (states.Length==0){ return; }
 		// Leaving a state with drops rolls each drop. The chance roll is 0..99, so a chance of 100
-		// always drops, and the count runs from minCount to maxCount-1.
+		// always drops, and the count runs from minCount to maxCount.
 		if (currentState!=null && currentState.dropItems!=null && currentState.dropItems.Length>0){
 			Traning.changeState(EnableAction.ENTITY_DROP, this.gameObject);
 			Traning.changeState(EnableAction.ENTITY_HARVEST, this.gameObject);
 			foreach(EntityDropItem drop in currentState.dropItems){
 				var chance = UnityEngine.Random.Range(0, 100);
 				if (chance < drop.chance){
-					int count = UnityEngine.Random.Range(drop.minCount, drop.maxCount);
+					int count = UnityEngine.Random.Range(drop.minCount, drop.maxCount + 1);
 					dropItem(drop.itemType, count, "Harvest");
 
 				}
@@ -374,7 +374,7 @@ public class EntityGardenBed : EntityBase {
 			if (state.AutoChangeType == changeViewType.RANDOM){
 				// Weights add up in order. With 30 and 70, a roll of 0..29 picks the first and
 				// anything else picks the second.
-				int summ = UnityEngine.Random.Range(0,99);
+				int summ = UnityEngine.Random.Range(0,100);
 				int cr = 0;
 				SituationView defaultSitView = null;
 				for(int n=0; n<state.situations.Length; n++){

@@ -80,6 +80,7 @@ public class EntityMine : EntityBase
         if (data.HasField("terrID"))
             this.territory_id = (int)data.GetField("terrID").n;
 		
+		table.Clear();
 		if (data.HasField("table"))
 		{
 			string[] pT = data.GetField("table").str.Split(';');
@@ -126,8 +127,10 @@ public class EntityMine : EntityBase
         if (pStateName != string.Empty)
             Res.AddField("state", pStateName);
 		
-		// Saved as a string so the long survives and can be read back with long.Parse.
-		if (currentTimer > 0) Res.AddField("timer", currentTimer.ToString());
+		// Saved as a string so the long survives and can be read back with long.Parse. An ended
+		// timer (-1) is saved too, so the fresh timer of the ChangeState in LoadParameters does
+		// not replace it.
+		if (currentTimer != 0) Res.AddField("timer", currentTimer.ToString());
 		
         return Res;
     }
@@ -399,10 +402,10 @@ public class EntityMine : EntityBase
 		{
 			if (state.AutoChangeType == changeViewType.RANDOM)
 			{
-				// The roll is 0..98 and is compared with a running sum of AutoUseChance. For
+				// The roll is 0..99 and is compared with a running sum of AutoUseChance. For
 				// example, chances 30 and 70 with a roll of 40 give the second one. If the sum
 				// never passes the roll, the first situation with a chance is used.
-				int pR = Random.Range(0, 99);
+				int pR = Random.Range(0, 100);
 				int i = 0;
 				SituationView pLast = null;
 				for(int s = 0; s < state.situations.Length; s++)
@@ -498,11 +501,11 @@ public class EntityMine : EntityBase
         foreach (EntityDropItem ei in currentState.dropItems)
         {
             // The roll is 0..99, so a chance of 100 always drops. The count is minCount up to
-            // maxCount-1, the int maximum being exclusive.
+            // maxCount, the int maximum being exclusive.
             int col = Random.Range(0, 100);
             if (col < ei.chance)
             {
-                int pDC = Random.Range(ei.minCount, ei.maxCount);
+                int pDC = Random.Range(ei.minCount, ei.maxCount + 1);
                 for (int u = 0; u < pDC; u++)
 					table.Add(ei.itemType);
             }

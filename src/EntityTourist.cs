@@ -286,11 +286,13 @@ public class EntityTourist : EntityBase {
         if(canAsk == null ||  canAsk.Count < 1)
             calcCanAsk();
         // Every EMPTY state gets a fresh single-item request. Each pick is removed from the pool,
-        // so one pass never asks for the same item twice.
+        // so one pass asks for the same item twice only once the pool has emptied and is rebuilt.
         if(canAsk.Count > 0) {
             foreach(EntityStateType eStateDataMob in states) {
                 if(eStateDataMob.plaintState == PlaintState.EMPTY) {
-                    int rand = UnityEngine.Random.Range(0 , canAsk.Count - 1);
+                    if(canAsk.Count < 1)
+                        calcCanAsk();
+                    int rand = UnityEngine.Random.Range(0 , canAsk.Count);
                     eStateDataMob.requiredItems    = new ItemPrice[1];
                     // The integer Range excludes its upper bound, so the amount asked for is 4 to
                     // 6.
@@ -418,10 +420,10 @@ public class EntityTourist : EntityBase {
         }
         if(def == null) {
             if(state.AutoChangeType == changeViewType.RANDOM) {
-                // This is a weighted pick. rand is 0..98 and is compared with running
+                // This is a weighted pick. rand is 0..99 and is compared with running
                 // AutoUseChance sums. With chances 30 and 70, rand below 30 picks the first and
                 // the rest pick the second.
-                int rand  = UnityEngine.Random.Range(0, 99);
+                int rand  = UnityEngine.Random.Range(0, 100);
                 int summ  = 0;
                 SituationView resultDef = null;
                 for(int i = 0; i< state.situations.Length; i++) {
@@ -477,7 +479,7 @@ public class EntityTourist : EntityBase {
         foreach(EntityDropItem bPS in currentState.dropItems) {
             // Each drop rolls on its own. A chance of 100 always pays.
             if(UnityEngine.Random.Range(0,100) < bPS.chance) {
-                int itemsCount = UnityEngine.Random.Range(bPS.minCount, bPS.maxCount);
+                int itemsCount = UnityEngine.Random.Range(bPS.minCount, bPS.maxCount + 1);
                 dropItem(bPS.itemType, itemsCount, "Harvest");
             }
         }
@@ -530,6 +532,9 @@ public class EntityTourist : EntityBase {
     }
     //------------------------------------------------------------------------
     private void OnAnimationComplete() {
+        // A situation cleared by its PlayTime or by stop is picked again by the next view update.
+        if(currentSituation == null)
+            return;
         // Move situations keep looping, and completion does not change them.
         if( currentSituation.situation == AnimationSituation.MOVEBACK ||
             currentSituation.situation == AnimationSituation.MOVEFORW ||
@@ -583,10 +588,10 @@ public class EntityTourist : EntityBase {
                     // If the random walk cannot start, or there is no mover, another situation is
                     // picked for this request.
                     if(!mover.doRandMove()) {
-                        currentSituation = getSituation(currentState, string.Empty, pSituation);
+                        currentSituation = getSituation(currentState, string.Empty);
                     }
                 }else{
-                    currentSituation = getSituation(currentState, string.Empty, pSituation);
+                    currentSituation = getSituation(currentState, string.Empty);
                 }
             }else
             if(currentSituation.animation == AnimationType.FRAME || currentSituation.animation == AnimationType.SITUATION) {
