@@ -19,9 +19,8 @@ public class NAWindowTween : ShowHideTweener {
             var scrBg = GUID.instance.BgFill;
             scrBg.gameObject.SetActive(true);
             GUID.instance.blackScreen=true;
+            GUID.currentWindow = gameObject;
         }
-
-        GUID.currentWindow = gameObject;
 
         // Starts from near-zero scale rather than zero, so the scale can grow back.
         this.transform.localScale = new Vector3(0.01f,0.01f,0.01f);

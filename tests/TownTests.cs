@@ -268,9 +268,14 @@ public class TownTests
 			Commands.Run("click " + Sticker(0));
 			Commands.Run("click GUID/Board/Order/OkButton");
 			Assert.True(Shown("GUID/NotEnough"));
+			// closed, it leaves the board open over its backdrop, and the HUD behind takes no press
+			ClickAndWait("GUID/NotEnough/Close");
+			Assert.True(GUID.instance.boardObject.visible && Shown("GUID/BgFill"));
+			Assert.StartsWith("missed", Commands.Run("click GUID/HUD/Left/RubyBank"));
+			Commands.Run("click GUID/Board/Order/OkButton");
 			Assert.Equal(carStateEnum.IDLE, GUID.instance.Car.carState);
 			BuyInNotEnough();
-			Assert.False(Shown("GUID/NotEnough"));
+			Assert.False(Shown("GUID/NotEnough") || Shown("GUID/BgFill"));
 			Assert.True(PlayerItems.itemCount(PlayerItems.rubyName) < 50);
 			Assert.Equal(carStateEnum.DELIVER, GUID.instance.Car.carState);
 			Assert.All(q.requiredItems, i => Assert.Equal(0, PlayerItems.itemCount(i.itemName)));
