@@ -157,7 +157,8 @@ public class ShopType {
 	
 	/// <summary>
 	/// Checks the player's values in p against each range; a missing key counts as 0. Returns null
-	/// when every range holds, otherwise the first failing condition in dictionary order.
+	/// when every range holds, otherwise the first failing condition in dictionary order; every
+	/// condition is still read, so the own-name one always refreshes maxCount and count.
 	/// </summary>
 	public disableType checkConditions(Dictionary<string,int> p) 
 	{
@@ -178,7 +179,7 @@ public class ShopType {
 				count = v;
 			}
 
-			if ((v < myConditions[k].x) || (v > myConditions[k].y)) {
+			if ((result == null) && ((v < myConditions[k].x) || (v > myConditions[k].y))) {
 				result = new disableType();
 
 				if (k == "LEVEL") {
@@ -192,7 +193,6 @@ public class ShopType {
 					result.name = k;
 					result.count = Mathf.RoundToInt(myConditions[k].x);
 				}
-				return result;
 			}
 			
 		}

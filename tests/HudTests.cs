@@ -97,6 +97,18 @@ public class HudTests
 		Assert.False(Shown("GUID/LevelUp"));
 		Assert.True(Control.enableControl);
 		Assert.Equal(coins + bonus, Coins());
+
+		// with the beds' rows written level first, level 5 still counts the four more beds it allows
+		string[] beds = { "level:1-4;count:0-7", "level:5-;count:0-11" };
+		for (int i = 0, k = 0; i < ShopTable.types.Length; i++)
+			if (ShopTable.types[i].name == "gardenbed")
+			{
+				ShopTable.types[i] = new ShopType { name = "gardenbed", page = "FARM", price = "coin:20" };
+				ShopTable.types[i].init(beds[k++]);
+			}
+		ToLevel(5, false);
+		LUItem bed = Scene.Find("GUID/LevelUp/Items").GetComponentsInChildren<LUItem>().Single(c => c.sprite.spriteName == "gardenbed");
+		Assert.Equal("+4", bed.info.text);
 	}, true);
 
 	// J30 and b.30: from level 4 the bonus of the streak's day is paid once a day, though a resume queued it
