@@ -86,8 +86,8 @@ public class ShopType {
 
 
 	/// <summary>
-	/// Reads the number from the first ';' entry, accepting either "key:5" or plain "5"; null or
-	/// empty gives def.
+	/// Reads the number from the first ';' entry, accepting either "key:5" or plain "5"; of a range
+	/// such as "key:1-2" it reads the lower bound. Null or empty gives def.
 	/// </summary>
 	int getFirstInt(string val,int def = 0) {
 		if ((val!=null) && (val != string.Empty)) {
@@ -97,7 +97,7 @@ public class ShopType {
 
 				var keyVal = param[0].Trim().Split(':');
 				if (keyVal.Length > 1)
-					return int.Parse(keyVal[1]);
+					return int.Parse(keyVal[1].Split('-')[0]);
 				return int.Parse(param[0]);
 			}
 		}

@@ -62,7 +62,10 @@ public class ShopTests
 			Assert.Equal("idle", mill.currentState.name);
 
 			int benches = PlayerEntities.getEnteties("bench").Length;
+			// a price cell written with a range, as the shop's price field allows, asks its lower bound
+			ShopTable.types.First(t => t.name == "bench").price = "coin:15-20";
 			Commands.Run("click GUID/Shop/DECOR");
+			Assert.Equal("15", Text("GUID/Shop/ShopItem(Clone)/Price"));
 			Commands.Run("drag GUID/Shop/ShopItem(Clone) -300 0");
 			ReleaseAt(4, -7);
 			Assert.True(Shown("GUID/NotEnough"));
