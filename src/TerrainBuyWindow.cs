@@ -50,6 +50,7 @@ public class TerrainBuyWindow : MonoBehaviour {
 		icon.SetActive(false);
 		ActInfo = false;
 		Relock = false;
+		link = string.Empty;
 	}
 	
 	public void NETerrs()
@@ -61,6 +62,7 @@ public class TerrainBuyWindow : MonoBehaviour {
 		icon.SetActive(false);
 		ActInfo = false;
 		Relock = true;
+		link = string.Empty;
 	}
 	
 	public void DisabledYeld(string pName, string pText)
@@ -72,6 +74,7 @@ public class TerrainBuyWindow : MonoBehaviour {
 		icon.SetActive(false);
 		ActInfo = false;
 		Relock = false;
+		link = string.Empty;
 	}
 	
 	public void QuartLev(int pLevel)
@@ -88,6 +91,7 @@ public class TerrainBuyWindow : MonoBehaviour {
 		icon.SetActive(false);
 		ActInfo = false;
 		Relock = false;
+		link = string.Empty;
 	}
 	
 	/// <summary>
