@@ -216,6 +216,7 @@ public class SeedMenuContainer : MonoBehaviour
 			DestroyImmediate(ItemContainer.GetChild(i).gameObject);
 		}
 		
+        curPageIndex = 0;
         Reposition();
 		
 		ShowHideTweener showTweener = GetComponent<ShowHideTweener>();
