@@ -146,7 +146,7 @@ public class QuestList : MonoBehaviour {
 	/// </summary>
 	private static int sortByState(QuestListItem i1, QuestListItem i2)
 	{						
-		if(!i2.gameObject.activeSelf) return -1;
+		if(!i2.gameObject.activeSelf) return i1.gameObject.activeSelf ? -1 : i1.noPos.CompareTo(i2.noPos);
 		if(!i1.gameObject.activeSelf) return 1;
 		int c1 = i1.quest.getState();
 		int c2 = i2.quest.getState();
