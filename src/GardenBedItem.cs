@@ -126,8 +126,9 @@ public class GardenBedItem : MonoBehaviour
 				else
 					NGUITools.SetActive(count.gameObject, true);
 				
-				// Crop cells count the player's items by the icon name, not by the state name.
-				count.text = PlayerItems.itemCount(state.icon).ToString();
+				// Crop cells count the player's items by the icon shown, which is the state name only
+				// when the state has no icon.
+				count.text = PlayerItems.itemCount(icon.spriteName).ToString();
 			}
 		}
 	}
