@@ -27,6 +27,11 @@ public class ExpBar : MonoBehaviour {
         OnExperienceChange();
     }
 
+    void OnDestroy()
+    {
+        Player.ExperienceChangeEvent -= OnExperienceChange;
+    }
+
     void OnResize()
     {
 

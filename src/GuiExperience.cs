@@ -33,6 +33,11 @@ public class GuiExperience : MonoBehaviour
         Player.ExperienceChangeEvent += new PlayerHandler(OnExperienceChange);
     }
 
+    void OnDestroy()
+    {
+        Player.ExperienceChangeEvent -= new PlayerHandler(OnExperienceChange);
+    }
+
     void OnResize()
     {
         

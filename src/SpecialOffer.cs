@@ -69,6 +69,10 @@ public class SpecialOffer : MonoBehaviour {
 		Player.LevelUpEvent+= new PlayerHandler(levelUp);
 		offerButton.gameObject.SetActive(false);
 	}
+	private void OnDestroy(){
+		Player.ExperienceChangeEvent -= new PlayerHandler(expChanged);
+		Player.LevelUpEvent -= new PlayerHandler(levelUp);
+	}
 	private void Start(){
 		loadNetOffers();
 		
@@ -207,7 +211,7 @@ public class SpecialOffer : MonoBehaviour {
 			validThru = Clocks.time + offer.offerTime;
 			PlayerPrefs.SetString("offerTimeValidThru", validThru.ToString());
 		}
-		offerButton.gameObject.SetActive(true);
+		offerButton.gameObject.SetActive(Profile.MyFarm);
 		offerButton.textLabel.text = currentOffer.offerText.Replace("\\r","\r");
 		// Texts under 3 characters get a larger scale.
 		if (currentOffer.offerText.Length<3)
