@@ -103,10 +103,10 @@ public class LUWindow : MonoBehaviour
         }
         // items
         List<LUItem> items = cont.getItems();
-        // The labels are reset first so that a level with no coin or ruby entry shows "0" and not
-        // the previous level's value.
+        // The labels are reset first so that a level with no coin or ruby entry shows "0" (the
+        // ruby label the social ruby when connected) and not the previous level's value.
         coinBonus.text = "0";
-        rubyBonus.text = "0";
+        rubyBonus.text = WrapperBase.instance.connectionValid() ? "+1" : "0";
         ItemPrice[] bon = PlayerExperience.getBonus(Player.instance.level);
         foreach (ItemPrice i in bon)
         {

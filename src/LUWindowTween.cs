@@ -16,6 +16,7 @@ public class LUWindowTween : ShowHideTweener {
         foreach (Tweener tw in HideTweeners)
             if (!tw.isComplete)
             tw.Kill();
+        GUID.instance.BgFill.color = Color.white;
 
         // The shared background is turned on only if no other window holds it, and the current
         // window is taken over after this check.

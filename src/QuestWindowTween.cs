@@ -14,6 +14,7 @@ public class QuestWindowTween : ShowHideTweener
         {
             if(!hideTw.isComplete) hideTw.Kill();
         }
+        GUID.instance.BgFill.color = Color.white;
 
         #region fill
         // The background fill is turned on only when no other window is current, so stacked

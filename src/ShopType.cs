@@ -115,13 +115,13 @@ public class ShopType {
 	
 	/// <summary>
 	/// Shows "owned / max", where max is the largest maxCount among rows with the same name whose
-	/// level requirement is already passed.
+	/// level requirement is already reached.
 	/// </summary>
 	public string countVal {
 		get {
 			int i = maxCount;
 			foreach (var item in ShopTable.types) {
-				if ((item.name == name) && (item.minLevel() < Player.instance.level)) {
+				if ((item.name == name) && (item.minLevel() <= Player.instance.level)) {
 					if ((item.minLevel() > 0) || (item.disabled == null)){
 						if (item.maxCount > i) {
 							i = item.maxCount;

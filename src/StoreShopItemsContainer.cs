@@ -67,7 +67,7 @@ public class StoreShopItemsContainer : MonoBehaviour
         newSprite.transform.localScale = Vector3.one;
         // Cells are stacked downward by CellHeight in creation order, e.g. the fourth at y = -600.
         newSprite.transform.localPosition = new Vector3(0, -CellHeight * itemsList.Count, 0);
-        newSprite.transform.localRotation = new Quaternion(0, 0, 0, 0);
+        newSprite.transform.localRotation = Quaternion.identity;
         itemsList.Add(newSprite);
     }
 }

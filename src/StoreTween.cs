@@ -16,6 +16,7 @@ public class StoreTween : ShowHideTweener {
             if (!item.isComplete)
               item.Kill();  
         }
+        GUID.instance.BgFill.color = Color.white;
         
         // The background fill is turned on only when no window is already open, so stacked windows
         // share one fade.
@@ -23,7 +24,6 @@ public class StoreTween : ShowHideTweener {
             var fillSprite = GUID.instance.BgFill;
             fillSprite.gameObject.SetActive(true);
             GUID.instance.blackScreen = true;
-            GUID.instance.BgFill.color = Color.white;
         }
 
         GUID.currentWindow = gameObject;

@@ -27,15 +27,18 @@ public class GuiWindow : MonoBehaviour {
 	{		
 		wndRect = defaultWndRect;
 		// Starts from defaultWndRect each time so repeated resizes don't drift; the window is
-		// centred and raised 50 px.
+		// centred and raised 50 px, and a side too long for the screen is cut to lie 40 px in from
+		// each edge.
 		wndRect = new Rect(Screen.width/2-wndRect.width/2f, Screen.height/2-wndRect.height/2f-50f, wndRect.width, wndRect.height);
 		if (wndRect.y+wndRect.height>Screen.height)
 		{
 			wndRect.height = Screen.height-80;
+			wndRect.y = 40;
 		}
 		if (wndRect.width>Screen.width)
 		{
 			wndRect.width = Screen.width-80;
+			wndRect.x = 40;
 		}
 	}
 	
