@@ -86,8 +86,8 @@ public class ShopType {
 
 
 	/// <summary>
-	/// Reads the number from the first ';' entry, accepting either "key:5" or plain "5"; null or
-	/// empty gives def.
+	/// Reads the number from the first ';' entry, accepting either "key:5" or plain "5"; of a range
+	/// such as "key:1-2" it reads the lower bound. Null or empty gives def.
 	/// </summary>
 	int getFirstInt(string val,int def = 0) {
 		if ((val!=null) && (val != string.Empty)) {
@@ -97,7 +97,7 @@ public class ShopType {
 
 				var keyVal = param[0].Trim().Split(':');
 				if (keyVal.Length > 1)
-					return int.Parse(keyVal[1]);
+					return int.Parse(keyVal[1].Split('-')[0]);
 				return int.Parse(param[0]);
 			}
 		}
@@ -115,13 +115,13 @@ public class ShopType {
 	
 	/// <summary>
 	/// Shows "owned / max", where max is the largest maxCount among rows with the same name whose
-	/// level requirement is already passed.
+	/// level requirement is already reached.
 	/// </summary>
 	public string countVal {
 		get {
 			int i = maxCount;
 			foreach (var item in ShopTable.types) {
-				if ((item.name == name) && (item.minLevel() < Player.instance.level)) {
+				if ((item.name == name) && (item.minLevel() <= Player.instance.level)) {
 					if ((item.minLevel() > 0) || (item.disabled == null)){
 						if (item.maxCount > i) {
 							i = item.maxCount;
@@ -157,7 +157,8 @@ public class ShopType {
 	
 	/// <summary>
 	/// Checks the player's values in p against each range; a missing key counts as 0. Returns null
-	/// when every range holds, otherwise the first failing condition in dictionary order.
+	/// when every range holds, otherwise the first failing condition in dictionary order; every
+	/// condition is still read, so the own-name one always refreshes maxCount and count.
 	/// </summary>
 	public disableType checkConditions(Dictionary<string,int> p) 
 	{
@@ -178,7 +179,7 @@ public class ShopType {
 				count = v;
 			}
 
-			if ((v < myConditions[k].x) || (v > myConditions[k].y)) {
+			if ((result == null) && ((v < myConditions[k].x) || (v > myConditions[k].y))) {
 				result = new disableType();
 
 				if (k == "LEVEL") {
@@ -192,7 +193,6 @@ public class ShopType {
 					result.name = k;
 					result.count = Mathf.RoundToInt(myConditions[k].x);
 				}
-				return result;
 			}
 			
 		}
