@@ -42,11 +42,10 @@ public class NetworkProfile : MonoBehaviour
             profURI = string.Empty;
         } else
         {
-            if (ewww.text == "-") profURI = string.Empty;
+            if (ewww.text == "-" || ewww.text == string.Empty) profURI = string.Empty;
             else
             {
                 string[] ms = ewww.text.Split('\r');
-                // An empty reply makes the next index read throw, because the path has length 0.
                 profURI = ms[0];
                 if (profURI[profURI.Length - 1] != '/')
                     profURI = profURI;
