@@ -47,8 +47,9 @@ public class NetworkProfile : MonoBehaviour
             {
                 string[] ms = ewww.text.Split('\r');
                 profURI = ms[0];
-                if (profURI[profURI.Length - 1] != '/')
-                    profURI = profURI;
+                // A folder path gets the slash that fname needs; a zip path names a file.
+                if (profURI[profURI.Length - 1] != '/' && !profURI.Contains(".zip"))
+                    profURI += "/";
 
                 if (ms.Length > 1)
                 {
