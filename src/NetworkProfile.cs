@@ -94,8 +94,7 @@ public class NetworkProfile : MonoBehaviour
         {
             yield return StartCoroutine(loadProfileURI(fbid, true));
             vURI = profURI;
-            // An offline start, or an empty path from the URI request, ends this with the loader
-            // still showing.
+            // An empty path from the URI request ends this with a message, which hides the loader.
             if (vURI == string.Empty)
             {
                 GUID.instance.message(Language.GetValue("INTERNET"), Language.GetValue("NOT_CONNECTED"));
@@ -108,12 +107,17 @@ public class NetworkProfile : MonoBehaviour
                 yield return StartCoroutine(loadOldProfile(fbid, vURI));
         } else
         {
+            Mage.instance.loader.hide();
             yield break;
         }
         // The static fields are filled first, then unserialized in dependency order: story, player
         // and items before storage, and terrain and sections before the entities that are placed
         // on them.
-        if (data==null || data.Count<1) yield break;
+        if (data==null || data.Count<1)
+        {
+            Mage.instance.loader.hide();
+            yield break;
+        }
         Profile.gameVersion = 0;
         Profile.loaded = false;
         Traning.Stop();

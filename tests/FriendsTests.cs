@@ -212,6 +212,17 @@ public class FriendsTests : IClassFixture<Server>
 		Assert.Equal(local, Farm());
 		Assert.Equal(1, Player.instance.level);
 
+		// a zipped copy without the farm restores nothing, and the loader goes again
+		string zip = Path.Combine(server.Data, "profiles", "1001.zip");
+		System.IO.Compression.ZipFile.Open(zip, System.IO.Compression.ZipArchiveMode.Create).Dispose();
+		SignIn();
+		Until(() => GUID.instance.rateWnd.visible);
+		Click("GUID/Rate/OkButton");
+		Until(() => false);
+		File.Delete(zip);
+		Assert.False(Mage.instance.loader.gameObject.activeSelf);
+		Assert.Equal(local, Farm());
+
 		SignIn();
 		Until(() => GUID.instance.rateWnd.visible);
 		Click("GUID/Rate/OkButton");
