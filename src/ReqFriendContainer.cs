@@ -129,8 +129,8 @@ public class ReqFriendContainer : MonoBehaviour {
                 gridData.m_vPosition = _grids[indx + 1].m_vPosition - _vGridOffest;
             }
             // destroy grids that are too far
-            DestroyGrid(indx - m_iGridDestroyRange);
-            DestroyGrid(indx + m_iGridDestroyRange);
+            DestroyGrid(indx - m_iGridDestroyRange - 1);
+            DestroyGrid(indx + m_iGridDestroyRange + 1);
         }
     }
 
