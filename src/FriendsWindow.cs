@@ -47,12 +47,12 @@ public class FriendsWindow : MonoBehaviour {
             ShowHideTweener tween = GetComponent<ShowHideTweener>();;
             if (value) {
                 gameObject.SetActive(true);
+                // Taken off first, so repeated openings attach the handler only once.
+                WrapperBase.onInviteDoneHandler -= onFBDialogComplete;
                 if (init()) {
                     if (tween) {
                         tween.Show();
                     }
-                    // Added on every opening, including the failed one, so repeated openings
-                    // attach the handler more than once.
                     WrapperBase.onInviteDoneHandler += onFBDialogComplete;
                 }
                 else {
