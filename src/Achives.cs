@@ -111,8 +111,8 @@ public class Achives : MonoBehaviour {
                 if (iCol == 0)
                 {
                     Game.Log("have not achives for " + Game.gameName);
-                    // A null dictionary makes getAchiveByTag and ProgressEvent throw, so callers
-                    // rely on Connected or on no events arriving for a game without achievements.
+                    // With a null dictionary Connected is false, so no event is queued, and
+                    // getAchiveByTag finds nothing.
                     achieves = null;
                     return;
                 }
@@ -147,6 +147,7 @@ public class Achives : MonoBehaviour {
 
     public Achieve getAchiveByTag(string pName)
     {
+        if (achieves == null) return null;
         foreach (Achieve a in achieves.Values)
         {
             if (a.ItemName == pName) return a;
@@ -180,7 +181,7 @@ public class Achives : MonoBehaviour {
     {
         get
         {
-            if (instance == null) return false;
+            if (instance == null || instance.achieves == null) return false;
             if (!Social.localUser.authenticated) return false;
             if (NerdGPG.Instance().acList.Count < 1) return false;
             return true;
