@@ -7,8 +7,8 @@ public class PresentItem : MonoBehaviour {
 
 	public void init(Gift pGift){
 		myGift = pGift;
-		// Only a known friend gets a name and photo. A missing or unknown ID falls back to the
-		// farmer picture and leaves the nick unchanged.
+		// Only a known friend gets a name and photo. A friend without a photo gets the farmer
+		// picture; a missing or unknown ID gets it and no nick.
 		if (myGift.FBID!=null && Friends.instance.friends.ContainsKey(myGift.FBID)) {
 			Friend f = Friends.instance.friends[myGift.FBID];
 			nick.text = f.Name;
@@ -17,8 +17,11 @@ public class PresentItem : MonoBehaviour {
 				Texture2D tmpT = new Texture2D(160,160);
 				tmpT.LoadImage(System.IO.File.ReadAllBytes(f.picture));
 				face.mainTexture = tmpT;
+			} else {
+				face.mainTexture = Friends.instance.farmerPicture;
 			}
 		} else {
+			nick.text = string.Empty;
 			face.mainTexture = Friends.instance.farmerPicture;
 		}
 	}
