@@ -82,7 +82,7 @@ public class FriendsContainer : MonoBehaviour {
         item.transform.localScale = UnityEngine.Vector3.one;
         // Position comes from the pool size before the add, so cell n sits at n * CellWidth.
         item.transform.localPosition = new Vector3 (itemsList.Count * CellWidth, 0, 0);
-        item.transform.localRotation = new Quaternion (0, 0, 0, 0); // (float x, float y, float z, float w);
+        item.transform.localRotation = Quaternion.identity;
         itemsList.Add (item);
     }
 
