@@ -105,7 +105,7 @@ public class StatisticsCollector{
 		data.Add("device",device);
 
 		// Seconds since the Unix epoch in UTC, as text that can include a fraction.
-		data.Add("timestamp", System.DateTime.UtcNow.Subtract(new System.DateTime(1970,1,1,0,0,0,DateTimeKind.Utc)).TotalSeconds.ToString());
+		data.Add("timestamp", System.DateTime.UtcNow.Subtract(new System.DateTime(1970,1,1,0,0,0,DateTimeKind.Utc)).TotalSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		data.Add("appId",pAppName);
 		data.Add("action", "start");
 
