@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Issue 4: the rules of the core classes the jobs rest on: save and load, levels, clock and texts, the game server.
+// The rules of the core classes the jobs rest on: save and load, levels, clock and texts, the game server.
 public class CoreTests : IDisposable
 {
 	readonly string save = Path.Combine(Path.GetTempPath(), "core-test-" + Guid.NewGuid().ToString("N"));

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Issue 17: social quests, the friends strip and visits, help on a friend's farm, invites, gifts and the restore of
+// Social quests, the friends strip and visits, help on a friend's farm, invites, gifts and the restore of
 // a farm, played against the server stand-in on a copy of its shipped data (stubs/server/data).
 public class FriendsTests : IClassFixture<Server>
 {
@@ -45,7 +45,7 @@ public class FriendsTests : IClassFixture<Server>
 		Scene.Advance(1);
 	}
 
-	// J45: the social quests pay once each when their deed is done.
+	// The social quests pay once each when their deed is done.
 	[Fact]
 	public void SocialQuestsPayOnceEachWhenTheirDeedIsDone() => Online(save =>
 	{
@@ -80,7 +80,7 @@ public class FriendsTests : IClassFixture<Server>
 		Assert.All(new[] { "Login", "Like", "Invite" }, q => Assert.True(Scene.Find("GUID/FBQuest/" + q + "/Done").activeSelf));
 	}, false);
 
-	// J41: the strip lists the friends; Visit shows a friend's farm until Home.
+	// The strip lists the friends; Visit shows a friend's farm until Home.
 	[Fact]
 	public void StripListsFriendsAndVisitShowsTheirFarmUntilHome() => Online(save =>
 	{
@@ -109,7 +109,7 @@ public class FriendsTests : IClassFixture<Server>
 		Assert.Equal("but_ico_shop", DragButton.instance.sprite.spriteName);
 	}, true);
 
-	// J42: help on a friend's farm pays once per building and counts down the clicks.
+	// Help on a friend's farm pays once per building and counts down the clicks.
 	[Fact]
 	public void HelpOnAFriendsFarmPaysItsDropsOnceAndTheCoinsStayHome() => Online(save =>
 	{
@@ -134,7 +134,7 @@ public class FriendsTests : IClassFixture<Server>
 		Assert.Equal(coins + earned, Count("coin"));
 	}, true);
 
-	// J43: the invite window sends the marked friends, once each.
+	// The invite window sends the marked friends, once each.
 	[Fact]
 	public void InviteSendsTheMarkedFriendsOnceEach() => Online(save =>
 	{
@@ -157,7 +157,7 @@ public class FriendsTests : IClassFixture<Server>
 		Assert.Equal(friendInviteState.SENT, Friends.instance.friends["1004"].inviteState);
 		Assert.Equal(friendInviteState.NONE, Friends.instance.friends["1005"].inviteState);
 
-		// the list opens again with the friends still to invite (b.39)
+		// the list opens again with the friends still to invite
 		Click("GUID/Invite/Close");
 		Click("GUID/HUD/Right/Friends/FriendsButton");
 		Click("GUID/FriendsMenu/Invite");
@@ -167,11 +167,11 @@ public class FriendsTests : IClassFixture<Server>
 		Assert.Equal(friendInviteState.SENT, Friends.instance.friends["1005"].inviteState);
 	}, true);
 
-	// J44: the mailbox lists the gifts and each is claimed once.
+	// The mailbox lists the gifts and each is claimed once.
 	[Fact]
 	public void GiftsAreListedAndEachClaimedOnce() => Online(save =>
 	{
-		// the account's gifts as shipped: a coin gift, three wheat, and a code this game does not know (b.38)
+		// the account's gifts as shipped: a coin gift, three wheat, and a code this game does not know
 		File.Copy(Path.Combine(server.Root, "stubs", "server", "data", "gifts", "1001.txt"), Path.Combine(server.Data, "gifts", "1001.txt"), true);
 		SignIn();
 		int coins = Count("coin"), wheat = Count("wheat");
@@ -197,7 +197,7 @@ public class FriendsTests : IClassFixture<Server>
 		Assert.Equal((coins + 5, wheat + 3), (Count("coin"), Count("wheat")));
 	}, true);
 
-	// J45: a new player who signs in through the settings may load the server's farm.
+	// A new player who signs in through the settings may load the server's farm.
 	[Fact]
 	public void ANewPlayerWhoSignsInMayLoadTheServersFarm() => Online(save =>
 	{

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// J7 rules: bank purchases through the billing store, the truck orders on the board, story quests, sign-in.
+// Bank purchases through the billing store, the truck orders on the board, story quests, sign-in.
 public class SocialTests
 {
 	static string Click(GameObject go) => Commands.Run("click " + ClickPath(go));

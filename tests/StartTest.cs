@@ -5,7 +5,7 @@ using Example;
 using UnityEngine;
 using Xunit;
 
-// J1-J3: a new game starts through the example's scene, saves on quit and continues from the same save folder.
+// A new game starts through the example's scene, saves on quit and continues from the same save folder.
 public class StartTest
 {
 	static string[] Farm()
