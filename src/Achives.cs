@@ -91,21 +91,21 @@ public class Achives : MonoBehaviour {
         achieves = new Dictionary<string, Achieve>();
         foreach(string s in szMass)
         {
-            string[] kk = s.Split('\t');
+            string[] cells = s.Split('\t');
             
             // The first row is the header. Column 0 holds the tag, so a game name found in column
             // 0 counts the same as no match and disables achievements.
             if (iCol == 0)
             {
-                int num = 0;
-                foreach (string t in kk)
+                int column = 0;
+                foreach (string t in cells)
                 {
                     if (t.Trim().ToUpper() == Game.gameName.Trim().ToUpper())
                     {
-                        iCol = num;
+                        iCol = column;
                         break;
                     }
-                    else num++;
+                    else column++;
                 }
 
                 if (iCol == 0)
@@ -121,8 +121,8 @@ public class Achives : MonoBehaviour {
             {
                 // Rows that are too short or have an empty cell for this game are skipped; a
                 // repeated tag overwrites the earlier row.
-                if (iCol < kk.Length && !string.IsNullOrEmpty(kk[iCol]))
-                    achieves[kk[0]] = new Achieve(kk[0], kk[iCol]);
+                if (iCol < cells.Length && !string.IsNullOrEmpty(cells[iCol]))
+                    achieves[cells[0]] = new Achieve(cells[0], cells[iCol]);
             }
         }
 	}

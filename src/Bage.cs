@@ -51,9 +51,9 @@ public class Bage : MonoBehaviour
             if ((alp > 0) && (alp != needIcon.alpha))
             {
                 needIcon.alpha = alp;
-                Color32 mm = needBack.transform.renderer.material.color;
-                mm.a = (byte)(alp * 255);
-                needBack.transform.renderer.material.color = mm;
+                Color32 backColor = needBack.transform.renderer.material.color;
+                backColor.a = (byte)(alp * 255);
+                needBack.transform.renderer.material.color = backColor;
             }
         }
 
@@ -76,9 +76,9 @@ public class Bage : MonoBehaviour
             }
             else
             {
-                Color32 mm = needBack.transform.renderer.material.color;
-                mm.a = 255;
-                needBack.transform.renderer.material.color = mm;
+                Color32 backColor = needBack.transform.renderer.material.color;
+                backColor.a = 255;
+                needBack.transform.renderer.material.color = backColor;
                 needIcon.alpha = 1;
                 if (needIcon.spriteName != pName)
                 {

@@ -58,8 +58,8 @@ public class FriendsDragButton : MonoBehaviour {
 		
 		// Duration shrinks as the remaining distance grows, since dist is negative when the panel
 		// sits above panelHeight.
-		TweenPosition pos1 = TweenPosition.Begin(mParent.gameObject, dist * (-0.0005f) + 0.1f, new Vector3(0, panelHeight, 0));
-		pos1.onFinished=delegate(UITweener tween){
+		TweenPosition pos = TweenPosition.Begin(mParent.gameObject, dist * (-0.0005f) + 0.1f, new Vector3(0, panelHeight, 0));
+		pos.onFinished=delegate(UITweener tween){
 			GUID.instance.friendsMenu.visible = false; 
 			if (!GUID.instance.townShopWindow.visible)
 			{
@@ -70,8 +70,8 @@ public class FriendsDragButton : MonoBehaviour {
 	
 	public void doOpenPanel()
 	{
-		TweenPosition pos1 = TweenPosition.Begin(mParent.gameObject, mParent.localPosition.y * (-0.0005f) + 0.1f, new Vector3(0, 0, 0));
-		pos1.onFinished=delegate(UITweener tween){
+		TweenPosition pos = TweenPosition.Begin(mParent.gameObject, mParent.localPosition.y * (-0.0005f) + 0.1f, new Vector3(0, 0, 0));
+		pos.onFinished=delegate(UITweener tween){
 			if (!GUID.instance.townShopWindow.visible)
 			{
 				mCol.enabled = true;

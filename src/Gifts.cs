@@ -193,8 +193,8 @@ public class Gifts : MonoBehaviour {
 		if (pNow || changed) {
 			if (instance.gottenGifts.Count > 0) {
 				JSONObject data = new JSONObject(JSONObject.Type.ARRAY);
-				foreach (Gift gg in instance.gottenGifts) {
-					data.Add(gg.serialize());
+				foreach (Gift gift in instance.gottenGifts) {
+					data.Add(gift.serialize());
 				}
 				
 				serializedData = data.print();

@@ -27,10 +27,10 @@ public class NetworkProfile : MonoBehaviour
         // A rand parameter taken from the clock keeps caches from returning an old path. The reply
         // is "-" when there is no profile, or otherwise a path with an optional server message on
         // the next line.
-        string ss = Profile.Server + Profile.ServerURL + "?id=" + pFBID + "&mode=PATH" + (CanCopy? "&cc=1":string.Empty) + "&rand=" + Clocks.time.ToString();
-        Game.Log(" prof uri loader = " + ss);
+        string url = Profile.Server + Profile.ServerURL + "?id=" + pFBID + "&mode=PATH" + (CanCopy? "&cc=1":string.Empty) + "&rand=" + Clocks.time.ToString();
+        Game.Log(" prof uri loader = " + url);
 
-        WWW ewww = new WWW(ss);
+        WWW ewww = new WWW(url);
         // This also stops as soon as an error appears, so a failed request does not hang the
         // coroutine.
         while (!ewww.isDone && string.IsNullOrEmpty(ewww.error))
@@ -45,15 +45,15 @@ public class NetworkProfile : MonoBehaviour
             if (ewww.text == "-" || ewww.text == string.Empty) profURI = string.Empty;
             else
             {
-                string[] ms = ewww.text.Split('\r');
-                profURI = ms[0];
+                string[] lines = ewww.text.Split('\r');
+                profURI = lines[0];
                 // A folder path gets the slash that fname needs; a zip path names a file.
                 if (profURI[profURI.Length - 1] != '/' && !profURI.Contains(".zip"))
                     profURI += "/";
 
-                if (ms.Length > 1)
+                if (lines.Length > 1)
                 {
-                    serverMess = ms[1];
+                    serverMess = lines[1];
                 }
             }
         }

@@ -14,9 +14,9 @@ public class PresentItem : MonoBehaviour {
 			nick.text = f.Name;
 			if (f.picture!=null && f.picture!=string.Empty) {
 				// The starting size is replaced by the size of the image loaded into the texture.
-				Texture2D tmpT = new Texture2D(160,160);
-				tmpT.LoadImage(System.IO.File.ReadAllBytes(f.picture));
-				face.mainTexture = tmpT;
+				Texture2D tex = new Texture2D(160,160);
+				tex.LoadImage(System.IO.File.ReadAllBytes(f.picture));
+				face.mainTexture = tex;
 			} else {
 				face.mainTexture = Friends.instance.farmerPicture;
 			}

@@ -10,10 +10,10 @@ public class PresentWindow : MonoBehaviour {
 	/// </summary>
 	public void init(){
 		itemsContainer.numItems = Gifts.instance.gottenGifts.Count;
-		List<PresentItem> tmpList = itemsContainer.getItems();
+		List<PresentItem> rows = itemsContainer.getItems();
 		label.text = Language.GetValue("YOUR_GIFTS", string.Empty, string.Empty);
-		for (int i = 0; i < tmpList.Count; i++) {
-			tmpList[i].init(Gifts.instance.gottenGifts[i]);
+		for (int i = 0; i < rows.Count; i++) {
+			rows[i].init(Gifts.instance.gottenGifts[i]);
 		}
 	}
 

@@ -17,8 +17,8 @@ public class StatisticsCollector{
 			return string.Empty;
 		string ret = "unknown";
 		try {
-			AndroidJavaObject tmoc = new AndroidJavaObject(pPlace);
-			ret =  tmoc.GetStatic<string>(pVal);
+			AndroidJavaObject javaObject = new AndroidJavaObject(pPlace);
+			ret =  javaObject.GetStatic<string>(pVal);
 		} catch {
 			Debug.Log("err while get "+pPlace+" "+pVal);
 		}
@@ -33,8 +33,8 @@ public class StatisticsCollector{
 			return string.Empty;
 		long val = 0;
 		try {
-			AndroidJavaObject tmoc = new AndroidJavaObject(pPlace);
-			val =  tmoc.GetStatic<long>(pVal);
+			AndroidJavaObject javaObject = new AndroidJavaObject(pPlace);
+			val =  javaObject.GetStatic<long>(pVal);
 			return "" + val;
 		} catch {
 			Debug.Log("err while get "+pPlace+" "+pVal);
@@ -55,8 +55,8 @@ public class StatisticsCollector{
 			string[] localData = data[0].Split(' ');
 			foreach(string subStr in localData) {
 				bool numbers = true;
-				foreach(char tmpC in subStr) {
-					if ( (tmpC>=48 && tmpC<=57) || tmpC == 46) {
+				foreach(char c in subStr) {
+					if ( (c>=48 && c<=57) || c == 46) {
 						continue;
 					} else {
 						numbers = false;

@@ -80,9 +80,9 @@ public class TapJoyInit
 
     private static int lastTapPoints;
 
-    private static void HandleTapjoyPluginviewClosed(TapjoyViewType obj)
+    private static void HandleTapjoyPluginviewClosed(TapjoyViewType viewType)
     {
-        if(obj == TapjoyViewType.FULL_SCREEN_AD)
+        if(viewType == TapjoyViewType.FULL_SCREEN_AD)
         {
             TapjoyPlugin.GetTapPoints();
         }
