@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Issue 12: field control (pan and zoom, taps, moving) and the farm's production: speed-up, factories, the mine,
+// Field control (pan and zoom, taps, moving) and the farm's production: speed-up, factories, the mine,
 // the animal pen and the last-seed confirmation, played through the example's commands.
 public class FieldTests
 {
@@ -17,7 +17,7 @@ public class FieldTests
 	static string ShopCell(string good) =>
 		ClickPath(Shop.instance.GetComponentsInChildren<ShopItem>().First(i => i.type != null && i.type.name == good).gameObject);
 
-	// J5: a drag over the field pans the camera, unless it is under 40 px or a menu is open; a pinch zooms
+	// A drag over the field pans the camera, unless it is under 40 px or a menu is open; a pinch zooms
 	// within the camera's bounds.
 	[Fact]
 	public void DragPansAndPinchZoomsTheField()
@@ -46,7 +46,7 @@ public class FieldTests
 		}, true);
 	}
 
-	// J6: a tap on a factory opens its products and its task menu.
+	// A tap on a factory opens its products and its task menu.
 	[Fact]
 	public void TappingAFactoryOpensItsMenus()
 	{
@@ -62,7 +62,7 @@ public class FieldTests
 		}, true);
 	}
 
-	// J7: a held building follows the finger; over another one it is refused and goes back on release, on a free
+	// A held building follows the finger; over another one it is refused and goes back on release, on a free
 	// spot it stays (kept after a restart); the building it overlapped can still be moved.
 	[Fact]
 	public void HeldBuildingMovesOnlyToAFreeSpot()
@@ -85,7 +85,7 @@ public class FieldTests
 		}, true);
 	}
 
-	// J9: the timer bar's speed-up ends a crop's timer for its rubies and moves on to the next growing one; with
+	// The timer bar's speed-up ends a crop's timer for its rubies and moves on to the next growing one; with
 	// too few rubies it opens the bank instead; a factory's task menu speeds up its job, free under 160 s.
 	[Fact]
 	public void SpeedUpEndsTheTimerForRubies()
@@ -125,7 +125,7 @@ public class FieldTests
 		}, true);
 	}
 
-	// J10 (b.6): after a restart an idle factory starts the first order in full; more orders queue up to its slots;
+	// After a restart an idle factory starts the first order in full; more orders queue up to its slots;
 	// an extra slot is bought with rubies (too few opens the bank); the products land on its table and a tap
 	// collects them. A factory bought from the shop is built first, then takes orders.
 	[Fact]
@@ -179,7 +179,7 @@ public class FieldTests
 		}, true);
 	}
 
-	// J13: below level 5 the mine does not open; then the repair pays its coins and runs its timer, mining is paid
+	// Below level 5 the mine does not open; then the repair pays its coins and runs its timer, mining is paid
 	// and its ore is collected from its table tap by tap; mining again with too few coins opens the not-enough window.
 	[Fact]
 	public void MineIsRepairedAndItsOreCollected()
@@ -219,7 +219,7 @@ public class FieldTests
 		}, true);
 	}
 
-	// J14 (b.9): an empty coop opens the shop's animals; a chicken dragged from there onto the coop is paid and
+	// An empty coop opens the shop's animals; a chicken dragged from there onto the coop is paid and
 	// joins it, wanders, eats its feed and lays an egg, and is back in its coop, wandering, after a restart.
 	[Fact]
 	public void ChickenBoughtIntoTheCoopWandersEatsAndLays()
@@ -259,7 +259,7 @@ public class FieldTests
 		}, true);
 	}
 
-	// J15: an order that uses the last seed asks first: Cancel leaves the seed and the factory idle, OK goes on.
+	// An order that uses the last seed asks first: Cancel leaves the seed and the factory idle, OK goes on.
 	[Fact]
 	public void LastSeedIsUsedOnlyWhenConfirmed()
 	{

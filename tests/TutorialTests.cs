@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Issue 5: the tutorial's gating and steps in a new game, the hidden-object taps, the ruby button of the
+// The tutorial's gating and steps in a new game, the hidden-object taps, the ruby button of the
 // not-enough window.
 public class TutorialTests
 {
@@ -20,7 +20,7 @@ public class TutorialTests
 		Assert.Equal(moves, before != Traning.serialized);
 	}
 
-	// J32: the tutorial leads through its steps, gating the rest, and ends for good.
+	// The tutorial leads through its steps, gating the rest, and ends for good.
 	[Fact]
 	public void NewGamePlaysTheFirstTrainingThroughAndNotAgain()
 	{
@@ -118,7 +118,7 @@ public class TutorialTests
 		});
 	}
 
-	// MISMATCHES b.20: the not-enough window's ruby button (no item) leaves the charge to the window: once.
+	// The not-enough window's ruby button (no item) leaves the charge to the window: once.
 	[Fact]
 	public void MissingSeedsAreBoughtForTheirRubyPriceOnce()
 	{
