@@ -44,7 +44,7 @@ public class Control : MonoBehaviour
     /// </summary>
     public static int maxClickDistance = 40;
     public static bool GUIClick;
-    public static bool flag;
+    public static bool keepCamera;
 
     private void Awake()
     {
@@ -127,18 +127,18 @@ public class Control : MonoBehaviour
             if (currentTargetEntity.WhoAmI == EntityTypes.FACTORY)
                 return;
 
-            var r = Camera.main.ScreenPointToRay(Input.mousePosition);
-            RaycastHit t;
-            if (Physics.Raycast(r, out t, 100f, catchMask))
+            var ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+            RaycastHit hit;
+            if (Physics.Raycast(ray, out hit, 100f, catchMask))
             {
-                var t1 = t.collider.gameObject.GetComponent<EntityBase>();
-                if (t1 != null)
+                var entity = hit.collider.gameObject.GetComponent<EntityBase>();
+                if (entity != null)
                 {
                     if (activeItem.myItem != null)
                     {
                         // An item already bound to one object only acts when dropped back on that
                         // same object.
-                        if (activeItem.myItem != t1.gameObject)
+                        if (activeItem.myItem != entity.gameObject)
                             return;
 
                         activeItem.myItem = null;
@@ -146,25 +146,25 @@ public class Control : MonoBehaviour
                     }
                     else
                     {
-                        if (t1.WhoAmI != activeItem.whoItem)
+                        if (entity.WhoAmI != activeItem.whoItem)
                             return;
                     }
 
-                    var t2 = t1.ActionState();
+                    var state = entity.ActionState();
                     // A seed goes onto an empty entity; the harvest needs the item to be meant
                     // for the ready state and a matching icon.
-                    if (t2 == PlaintState.EMPTY && activeItem.useInState == PlaintState.SOW)
+                    if (state == PlaintState.EMPTY && activeItem.useInState == PlaintState.SOW)
                     {
-                        if (t1.setJob(activeItem.sowName))
+                        if (entity.setJob(activeItem.sowName))
                             Traning.changeState(EnableAction.ENTITY_PLANT, null);
                         return;
                     }
 
-                    if (t2 == PlaintState.READY && activeItem.useInState == t2 &&
-                        t1.checkIcon(activeItem.icon.spriteName))
+                    if (state == PlaintState.READY && activeItem.useInState == state &&
+                        entity.checkIcon(activeItem.icon.spriteName))
                     {
-                        if (t1.IsReadyForDrop(DropType.FIELD))
-                            t1.harvest();
+                        if (entity.IsReadyForDrop(DropType.FIELD))
+                            entity.harvest();
                         else
                             Debug.Log("not ready");
 
@@ -341,16 +341,16 @@ public class Control : MonoBehaviour
     /// </summary>
     public bool GetCurrentTarget(bool needShowMenu, bool pMoving)
     {
-        var r = Camera.main.ScreenPointToRay(Input.mousePosition);
+        var ray = Camera.main.ScreenPointToRay(Input.mousePosition);
         if (enableControl)
             closeAllInterfaces();
 
-        RaycastHit t;
+        RaycastHit hit;
         // Masks are tried in order of priority: child clickables, then clickables, then ground.
-        if (Physics.Raycast(r, out t, 100f, childClickableMask) || Physics.Raycast(r, out t, 100f, clickableMask) ||
-            Physics.Raycast(r, out t, 100f, groundMask))
+        if (Physics.Raycast(ray, out hit, 100f, childClickableMask) || Physics.Raycast(ray, out hit, 100f, clickableMask) ||
+            Physics.Raycast(ray, out hit, 100f, groundMask))
         {
-            var newTarget = t.collider.gameObject;
+            var newTarget = hit.collider.gameObject;
             var c = newTarget.GetComponent<EntityBase>();
             var TerrainComponent = newTarget.GetComponent<closedTerrain>();
             var Chest = newTarget.GetComponent<chestObject>();
@@ -452,9 +452,9 @@ public class Control : MonoBehaviour
                         }
                         else
                         {
-                            // doShowMenu may set flag to show that the camera should stay put; it
+                            // doShowMenu may set keepCamera to show that the camera should stay put; it
                             // is cleared before and after so it never carries over between clicks.
-                            flag = false;
+                            keepCamera = false;
                             if (needShowMenu)
                             {
                                 doShowMenu();
@@ -464,8 +464,8 @@ public class Control : MonoBehaviour
                                 Debug.Log("no menu");
                             }
 
-                            if (flag)
-                                flag = false;
+                            if (keepCamera)
+                                keepCamera = false;
                             else
                                 IsoCameraMove.SetTarget(c ? c.texturedObject : newTarget, needShowMenu, pMoving);
                         }
