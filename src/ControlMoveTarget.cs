@@ -195,7 +195,7 @@ public class ControlMoveTarget : MonoBehaviour
         // has the hot focus.
         Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
         RaycastHit hit;
-        if (Physics.Raycast(ray, out hit, 100f, (int) Control.instance.groundMask) && Input.GetMouseButton(0) && GUIUtility.hotControl == 0)
+        if (Physics.Raycast(ray, out hit, 100f, Control.instance.groundMask) && Input.GetMouseButton(0) && GUIUtility.hotControl == 0)
         {
             // Snaps to the grid with a two-cell offset; for example, with a cell width of 2 and
             // hit.x = 5.3, Floor(2.65 + 2) = 4 gives x = 8.
@@ -210,17 +210,17 @@ public class ControlMoveTarget : MonoBehaviour
     /// Switches the tint between collided (red) and normal (grey); repeated calls with the same
     /// flag do nothing.
     /// </summary>
-    static public void collided(bool flag)
+    static public void collided(bool pCollided)
     {
         if (Control.currentTargetEntity == null)
         {
             return;
         }
-        if (flag == isCollided)
+        if (pCollided == isCollided)
         {
             return;
         }
-        isCollided = flag;
+        isCollided = pCollided;
         Color endColor;
         if (isCollided)
         {
