@@ -124,9 +124,9 @@ public class Chestprocessor : MonoBehaviour {
         {
             // The int Random.Range excludes its upper bound, so any entry may be picked.
             int ind = Random.Range(0, pPlaces.Count);
-            string str = pPlaces[ind];
+            string place = pPlaces[ind];
             pPlaces.RemoveAt(ind);
-            string[] pars = str.Split('_');
+            string[] pars = place.Split('_');
             return (new Vector3(float.Parse(pars[0]), 0, float.Parse(pars[1])));
         }else
             return Vector3.zero;
@@ -173,8 +173,7 @@ public class Chestprocessor : MonoBehaviour {
                     vert = 0;
                     while (vert < boundsH)
                     {
-                        string kkk = (left + hor).ToString() + "_" + (top + vert).ToString();
-                        pPlaces.Remove(kkk);
+                        pPlaces.Remove((left + hor).ToString() + "_" + (top + vert).ToString());
                         vert += EntityBase.cellH;
                     }
                     hor += EntityBase.cellW;

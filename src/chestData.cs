@@ -50,8 +50,7 @@ public class chestData  {
 		// exclusive, so any entry may be chosen.
 		if (allowed.Count > 3) {
 			for (int i=0;i<2;i++) {
-				string tID = allowed[ UnityEngine.Random.Range(0, allowed.Count) ];
-				dropItems[i] = new ItemPrice(tID,1);
+				dropItems[i] = new ItemPrice(allowed[ UnityEngine.Random.Range(0, allowed.Count) ],1);
 			}
 		}
         this.opened = "01";
@@ -59,7 +58,7 @@ public class chestData  {
 	public chestData(JsonObject data) {
 		if (data.ContainsKey("type")) {
 			// The type is saved by name; a name not in chestType makes Enum.Parse throw.
-			this.type = (chestType)(int)System.Enum.Parse( typeof(chestType), data["type"].ToString() );
+			this.type = (chestType)System.Enum.Parse( typeof(chestType), data["type"].ToString() );
 		}
 		if (data.ContainsKey("time"))
 			this.nextGenTime = Int64.Parse(data["time"].ToString());
