@@ -78,19 +78,19 @@ public class Anim : MonoBehaviour
                 // A label that is not found returns 0 or less, and that stage is skipped.
                 if (frame > 0)
                 {
-                    int frame_end;
+                    int frame_count;
                     int last_frame = clip.getFrameLabel(name + "_end");
                     if (last_frame > 0)
                     {
                         // Both labels are inclusive; labels at 5 and 8 give 8 - 5 + 1 = 4 frames.
-                        frame_end = last_frame - frame + 1;
+                        frame_count = last_frame - frame + 1;
                     }
                     else
-                        frame_end = 1;
+                        frame_count = 1;
                     int animNumber = mc.spriteSheet.addAnim(name);
                     AnimInfo anim = mc.spriteSheet.anims[animNumber] as AnimInfo;
-                    anim.frameIDs = new int[frame_end];
-                    for (int i = 0; i < frame_end; i++)
+                    anim.frameIDs = new int[frame_count];
+                    for (int i = 0; i < frame_count; i++)
                     {
                         // Labels count from 1 and frame IDs from 0, so label 5 gives IDs 4, 5, 6,
                         // 7.
