@@ -5,12 +5,12 @@ using Example;
 using UnityEngine;
 using Xunit;
 
-// Issue 6: the rules EntityBase and the entity classes add that the farm jobs rest on.
+// The rules EntityBase and the entity classes add that the farm jobs rest on.
 public class EntityTests
 {
 	static EntityBase Entity(string id) => PlayerEntities.getEnteties().Single(e => e.ID == id);
 
-	// J8 + J3: a seed dropped on a bed sows it; the bed keeps its state and deadline over a restart, is ready when
+	// A seed dropped on a bed sows it; the bed keeps its state and deadline over a restart, is ready when
 	// the state's timer ends, and the harvest puts the drop in the items and moves the bed on to its next state.
 	[Fact]
 	public void BedGrowsKeepsItsDeadlineOverARestartAndHarvests()
@@ -56,7 +56,7 @@ public class EntityTests
 		return Commands.Run("dropon GUID/SeedMenu/ItemContainer/SeedCell " + e.ID);
 	}
 
-	// J11: the tree hangs fruit, a ripe one is picked for its drop and another grows in its place, until the tree
+	// The tree hangs fruit, a ripe one is picked for its drop and another grows in its place, until the tree
 	// has given all it can; then it dies, and the axe clears it for its wood
 	[Fact]
 	public void TreeGivesItsFruitThenDiesAndIsCleared()
@@ -88,7 +88,7 @@ public class EntityTests
 		}, true);
 	}
 
-	// J12: debris takes its tool: without one nothing is cleared; with it the tool is spent, the drop paid and the
+	// Debris takes its tool: without one nothing is cleared; with it the tool is spent, the drop paid and the
 	// debris is gone, also after a restart
 	[Fact]
 	public void DebrisIsClearedOnlyWithItsTool()
@@ -105,7 +105,7 @@ public class EntityTests
 
 			PlayerItems.AddItem(tool, 1);
 			int exp = Player.instance.experience, stones = PlayerItems.itemCount("stone");
-			// a drop of two to three stones can give three (issue 28.7)
+			// a drop of two to three stones can give three
 			EntityDropItem stone = rock.currentState.dropItems.First(d => d.itemType == "stone");
 			stone.minCount = stone.maxCount - 1;
 			Pick(rock);
@@ -119,7 +119,7 @@ public class EntityTests
 		}, true);
 	}
 
-	// J38/J3: the truck goes DELIVER -> RETURN (rewards paid) -> IDLE, one leg each, and a restart mid-trip resumes it.
+	// The truck goes DELIVER -> RETURN (rewards paid) -> IDLE, one leg each, and a restart mid-trip resumes it.
 	[Fact]
 	public void TruckDeliversReturnsAndResumesAfterARestart()
 	{
@@ -152,7 +152,7 @@ public class EntityTests
 		}, true);
 	}
 
-	// J20/J21 + J8: coin and ruby take no room; a full store stops the harvest and offers its upgrade, which is
+	// Coin and ruby take no room; a full store stops the harvest and offers its upgrade, which is
 	// refused without its materials, otherwise pays them and raises the capacity (kept over a restart).
 	[Fact]
 	public void FullStoreStopsTheHarvestUntilUpgraded()
@@ -192,7 +192,7 @@ public class EntityTests
 		}, true);
 	}
 
-	// J14/J17 + J3 (b.7, b.9, b.11): an animal bought from the shop and released over its yard joins it and, once
+	// An animal bought from the shop and released over its yard joins it and, once
 	// placed, is saved; after a restart it is back in that yard, and every loaded entity (debris and trees too) runs.
 	[Fact]
 	public void BoughtAnimalJoinsItsYardAndLoadsBack()
