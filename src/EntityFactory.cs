@@ -508,7 +508,7 @@ public class EntityFactory: EntityBase {
 			// A name only matches when non-empty, and a situation only matches when non-zero. If
 			// neither matches, the last DEFAULT entry is used, then the entry after cs, then the
 			// first.
-			if ((sv.name == pName && pName != string.Empty) || (sv.situation == pSit && (byte) pSit != 0)){
+			if ((sv.name == pName && pName != string.Empty) || (sv.situation == pSit && pSit != AnimationSituation.NONE)){
 				return sv;
 			}
 			if (sv.situation == AnimationSituation.DEFAULT){
@@ -631,14 +631,14 @@ public class EntityFactory: EntityBase {
 	
 	public override void Show () 
 	{
-		if (texturedObject && (bool)!texturedObject.activeSelf){
+		if (texturedObject && !texturedObject.activeSelf){
 			texturedObject.SetActive(true);
 		} 
 	}
 	
 	public override void Hide () 
 	{
-		if (texturedObject && (bool)texturedObject.activeSelf){
+		if (texturedObject && texturedObject.activeSelf){
 			texturedObject.SetActive(false);
 		}
 	}

@@ -140,7 +140,7 @@ public class EntityGardenBed : EntityBase {
 					this.percent = 0;
 				} else {
 					// A 600 s state with 150 s left shows 75%.
-					this.percent = (1f-((float)needSeconds/(float)currentState.timer))*100; 
+					this.percent = (1f-(needSeconds/currentState.timer))*100; 
 				}
 				if (this.percent > 100){ this.percent = 100; }
 				// The view is only re-picked when the percent reaches the threshold of the next
@@ -206,7 +206,7 @@ public class EntityGardenBed : EntityBase {
 				}
 			}
 			foreach(ItemPrice NeedItem in pState.requiredItems){
-				PlayerItems.RemoveItem(NeedItem.typeName, (int)NeedItem.count, this.gameObject, "seed");
+				PlayerItems.RemoveItem(NeedItem.typeName, NeedItem.count, this.gameObject, "seed");
 			}
 		}
 		return null;
@@ -248,7 +248,7 @@ public class EntityGardenBed : EntityBase {
 	}
 
 	public override void boost(){
-		var rubin = (int)PlayerItems.itemCount("ruby");
+		var rubin = PlayerItems.itemCount("ruby");
 		int need = boostPrice();
 		string product = currentProduct();
 		if (rubin >= need){
@@ -287,7 +287,7 @@ public class EntityGardenBed : EntityBase {
 			currentTimer = Clocks.time;
 			StoryList.speedUp(product);
 		} else {
-			this.StartCoroutine(GUID.instance.notEnoughtDelay("ruby", need-(int)rubin, "Speed-up"));
+			this.StartCoroutine(GUID.instance.notEnoughtDelay("ruby", need-rubin, "Speed-up"));
 		}
 		// This runs whether or not the boost was paid for.
 		Traning.changeState(EnableAction.ENTITY_BOOST, null);

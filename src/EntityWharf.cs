@@ -261,7 +261,7 @@ public class EntityWharf : EntityBase {
     public override string timeToReady()
     {
         float time = 0;
-        if ((int)wharfState == 0) { // WAITING
+        if (wharfState == WharfState.WAITING) {
             time = nextArrivalTime - Clocks.time;
             // Both phases last 21600 s, so one divisor fits both. For example, 5400 s left gives
             // 75%.
@@ -334,7 +334,7 @@ public class EntityWharf : EntityBase {
     }
 
     private void UpdateCurrentTimerAndStates() {
-        if ((int)wharfState == 0) { // WAITING
+        if (wharfState == WharfState.WAITING) {
             currentTimer = nextArrivalTime - Clocks.time;
             // 25 s into the wait, the departure run is over, so visitors are hidden and the ship
             // is marked away.

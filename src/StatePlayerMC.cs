@@ -29,7 +29,7 @@ public class StatePlayerMC :  StatePlayer
 	void Awake()
 	{
 		base.Awake();
-        mc = (SpriteSheetMovieClipBehaviour)GetComponent<SpriteSheetMovieClipBehaviour>();
+        mc = GetComponent<SpriteSheetMovieClipBehaviour>();
 		if(!mc)
 		{
 			Debug.LogError(name + " doesnt have SpriteSheetMovieClipBehaviour" );

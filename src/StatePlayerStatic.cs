@@ -14,7 +14,7 @@ public class StatePlayerStatic : StatePlayer
 	public void Awake()
 	{
 		base.Awake();
-        staticClip = (StaticMovieClipBehaviour)GetComponent<StaticMovieClipBehaviour>();
+        staticClip = GetComponent<StaticMovieClipBehaviour>();
 		if(staticClip == null)
 		{
 			Debug.LogError(name + "[" + transform.parent.name + "] havent StaticMovieClipBehaviour" );
