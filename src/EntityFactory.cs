@@ -259,20 +259,20 @@ public class EntityFactory: EntityBase {
 	 */
 	 
 	void updateDropSprite(){
-		int di = 0;
+		int curIndex = 0;
 		// Each sprite shows the next entry that is not experience, copies included. Sprites left
 		// without an entry are hidden.
 		for(int i=0;i < dropSprites.Length;i++){
-			int limn = di;
-			for(int i2=di;i2 < table.Count;i2++){
-				if (table[i2] != "experience"){
-					di = i2+1;
+			int lastIndex = curIndex;
+			for(int j=curIndex;j < table.Count;j++){
+				if (table[j] != "experience"){
+					curIndex = j+1;
 					dropSprites[i].gameObject.SetActive(true);
-					dropSprites[i].init(table[i2]);
+					dropSprites[i].init(table[j]);
 					break;
 				}
 			}
-			if (limn == di){
+			if (lastIndex == curIndex){
 				dropSprites[i].gameObject.SetActive(false);
 			}
 		}
@@ -310,15 +310,15 @@ public class EntityFactory: EntityBase {
 	
 	bool AddJob(string pName){
 		dTime = 0;
-		List<string> tmp = PlayerEntities.checkSeeds(GetStateByName(pName).requiredItems);
+		List<string> remItems = PlayerEntities.checkSeeds(GetStateByName(pName).requiredItems);
 		
-		if (tmp != null){
-			GUID.instance.lastSeed(tmp, this, pName);
+		if (remItems != null){
+			GUID.instance.lastSeed(remItems, this, pName);
 			return false;
 		}
-		ItemPrice[] tmp2 = getPrice(pName);
-		if (tmp2 != null){
-			GUID.instance.notEnought(tmp2, this, pName);
+		ItemPrice[] needList = getPrice(pName);
+		if (needList != null){
+			GUID.instance.notEnought(needList, this, pName);
 			return false;
 		}
 		// Values below 1 (0 or -1) mean nothing is timing, so the job starts now. Otherwise it
@@ -341,29 +341,29 @@ public class EntityFactory: EntityBase {
 		if (currentTimer < 1){
 			return 0;
 		}
-		float dtd = currentTimer - Clocks.time;
-		if (dtd < Game.freeSpeedUpTime){
+		float leftTime = currentTimer - Clocks.time;
+		if (leftTime < Game.freeSpeedUpTime){
 			return 0;
 		}
 		if (Traning.isEnabled(EnableAction.COST_BOOST_PRICE)){
 			// One ruby per started 30*60 clock units. Example: 4000 left gives (int)2.2 + 1 = 3.
-			return (int)(dtd/30/60) + 1;
+			return (int)(leftTime/30/60) + 1;
 		} else {
 			return 0;
 		}
 	}
 	public override void boost(){
 		int ruby = PlayerItems.itemCount("ruby");
-		int dst = boostPrice();
+		int price = boostPrice();
 		string prod = currentProduct();
-		if (ruby >= dst){
+		if (ruby >= price){
 			// The analytics calls are wrapped, so a logging failure still lets the purchase go
 			// through.
 			try{
 				if ((currentState != null) && (currentState.plaintState == PlaintState.BROKEN) && (prod==string.Empty)){
 					NerdFlurry.log("Monetization - Speed-up Construction", 
 						NerdFlurry.str("Building ID", name) +
-						NerdFlurry.num("Rubies", dst)+
+						NerdFlurry.num("Rubies", price)+
 						NerdFlurry.userLevel()+
 						NerdFlurry.userCoins()+ 
 						NerdFlurry.userRubies()+ 
@@ -373,7 +373,7 @@ public class EntityFactory: EntityBase {
 				} else if ( prod != string.Empty ){
 					NerdFlurry.log("Monetization - Speed-up Production", 
 						NerdFlurry.str("Resource ID", prod) +
-						NerdFlurry.num("Rubies", dst)+
+						NerdFlurry.num("Rubies", price)+
 						NerdFlurry.userLevel()+
 						NerdFlurry.userCoins()+ 
 						NerdFlurry.userRubies()+ 
@@ -382,7 +382,7 @@ public class EntityFactory: EntityBase {
 						);
 					NerdFlurry.log("Monetization - Speed-up Production - "+prod, 
 						NerdFlurry.str("Resource ID", prod) +
-						NerdFlurry.num("Rubies", dst)+
+						NerdFlurry.num("Rubies", price)+
 						NerdFlurry.userLevel()+
 						NerdFlurry.userCoins()+ 
 						NerdFlurry.userRubies()+ 
@@ -393,12 +393,12 @@ public class EntityFactory: EntityBase {
 			}catch {
 				Debug.LogError("Error log when boost");
 			}
-			PlayerItems.RemoveItem("ruby", dst, gameObject, "boost");
+			PlayerItems.RemoveItem("ruby", price, gameObject, "boost");
 			dTime = 0;
 			StoryList.speedUp(prod);
 			NextState();
 		} else {
-			StartCoroutine(GUID.instance.notEnoughtDelay("ruby", dst - ruby, "Speed-up"));
+			StartCoroutine(GUID.instance.notEnoughtDelay("ruby", price - ruby, "Speed-up"));
 		}
 		Traning.changeState(EnableAction.ENTITY_BOOST, null);
 	}
@@ -426,14 +426,14 @@ public class EntityFactory: EntityBase {
 	public override void ChangeViewState(AnimationSituation pSituation){
 		
 		currentSituation = getSituation(currentState, string.Empty, pSituation );
-		PercentView cp = currentSituation.views[0];
+		PercentView view = currentSituation.views[0];
 		
 		
-		if (cp.name != string.Empty){
-			if ((cp.playSound) && SoundControl.instance.enableSounds){
+		if (view.name != string.Empty){
+			if ((view.playSound) && SoundControl.instance.enableSounds){
 				audio.Play();
 			}
-			if (playAnimation(cp))
+			if (playAnimation(view))
 				Show();
 			else
 				Hide();
@@ -483,9 +483,9 @@ public class EntityFactory: EntityBase {
 		
 		// Queued jobs take priority over the state's own nextState.
 		if (jobStack != null && jobStack.Count > 0){
-			string tmp = jobStack[0];
+			string job = jobStack[0];
 			jobStack.RemoveAt(0);
-			ChangeState(tmp);
+			ChangeState(job);
 		} else {
 			if (currentState.nextState != string.Empty){
 				dTime = 0;
@@ -558,17 +558,17 @@ public class EntityFactory: EntityBase {
 	/// after the first and keeps the first.
 	/// </summary>
 	int tableDropCount(bool del = false){
-		int tmp = 1;
-		int i = 1;
-		while (table.Count > tmp && table[tmp] == table[0]){
+		int index = 1;
+		int count = 1;
+		while (table.Count > index && table[index] == table[0]){
 			if (del){
-				table.RemoveAt(tmp);
+				table.RemoveAt(index);
 			} else {
-				tmp++;
+				index++;
 			}
-			i++;
+			count++;
 		}
-		return i;
+		return count;
 	}
 	public override void harvest(){
 		if (table.Count > 0){
@@ -587,15 +587,15 @@ public class EntityFactory: EntityBase {
 		}
 		// Coin and experience skip the storage capacity check.
 		if (table[0] != "experience" && table[0] != "coin"){
-			int tmp = tableDropCount() ;
-			if (!EntityStorage.instance.canAccommodate(table[0], tmp)){
+			int count = tableDropCount() ;
+			if (!EntityStorage.instance.canAccommodate(table[0], count)){
 				GUID.instance.ShowStoreInc();
 				return;
 			}
 		}
 		// [wheat, wheat, wheat, milk] drops wheat x3 and leaves [milk].
-		int tmp2 = tableDropCount(true);
-		dropItem(table[0], tmp2, "Harvest");
+		int dropCount = tableDropCount(true);
+		dropItem(table[0], dropCount, "Harvest");
 		// расход
 		table.RemoveAt(0);
 		Traning.changeState(EnableAction.ENTITY_DROP_TABLE, null);
@@ -611,9 +611,9 @@ public class EntityFactory: EntityBase {
 	void harvestMe ()
 	{
 		if (myBuildingObject != null){
-			EntityTree tmp = myBuildingObject.gameObject.GetComponent<EntityTree>();
-			if (tmp != null){
-				tmp.harvestFruit(gameObject);
+			EntityTree tree = myBuildingObject.gameObject.GetComponent<EntityTree>();
+			if (tree != null){
+				tree.harvestFruit(gameObject);
 			} else {
 				Debug.LogError("EntityTree not found!");
 			}
