@@ -364,10 +364,10 @@ public class EntityFruit : EntityBase
                     Debug.LogError("Error log when boost");
                 }
                 PlayerItems.RemoveItem("ruby", boostPrice, gameObject, "boost");
-				EntityBase sd = EntityBase.findNearSimilar(this, true);
-				if (sd != null)
+				EntityBase similar = EntityBase.findNearSimilar(this, true);
+				if (similar != null)
 				{
-					StartCoroutine(Control.instance.delayChangeTarget(sd.gameObject));
+					StartCoroutine(Control.instance.delayChangeTarget(similar.gameObject));
 				}
 				else
 				{

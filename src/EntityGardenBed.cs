@@ -362,28 +362,28 @@ public class EntityGardenBed : EntityBase {
 		SituationView defView = null;
 		if (state==null){ return null; }
 		for(int n=0; n<state.situations.Length; n++){
-			var i = state.situations[n];
-			if ((i.name==pName && pName!=string.Empty) || (i.situation==pSit && pSit!= AnimationSituation.NONE)){
-				return i;
+			var sv = state.situations[n];
+			if ((sv.name==pName && pName!=string.Empty) || (sv.situation==pSit && pSit!= AnimationSituation.NONE)){
+				return sv;
 			}
-			if ((i.situation == AnimationSituation.DEFAULT)){
-				defView = i;
+			if ((sv.situation == AnimationSituation.DEFAULT)){
+				defView = sv;
 			}
 		}
 		if (defView==null){
 			if (state.AutoChangeType == changeViewType.RANDOM){
 				// Weights add up in order. With 30 and 70, a roll of 0..29 picks the first and
 				// anything else picks the second.
-				int summ = UnityEngine.Random.Range(0,100);
-				int cr = 0;
+				int roll = UnityEngine.Random.Range(0,100);
+				int sum = 0;
 				SituationView defaultSitView = null;
 				for(int n=0; n<state.situations.Length; n++){
-					var i = state.situations[n];
-					if (i.AutoUseChance>0){
-						if (defaultSitView==null){ defaultSitView = i; }
-						cr += i.AutoUseChance;
-						if (cr > summ){ 
-							return i; }
+					var sv = state.situations[n];
+					if (sv.AutoUseChance>0){
+						if (defaultSitView==null){ defaultSitView = sv; }
+						sum += sv.AutoUseChance;
+						if (sum > roll){ 
+							return sv; }
 					}
 				}
 				if (defaultSitView!=null){ return defaultSitView; }
@@ -452,8 +452,7 @@ public class EntityGardenBed : EntityBase {
 		}
 		currentView = currentSituation.views[0];
 		if (currentView.name!=string.Empty){
-			var success = playAnimation(currentView);
-			if (success){
+			if (playAnimation(currentView)){
 				Show();
 			} else {
 				Hide();
@@ -475,14 +474,14 @@ public class EntityGardenBed : EntityBase {
 			if ((currentSituation.animation==AnimationType.PERCENT && (percent >= nextPercent || currentTimer<1) )|| 
 				(currentSituation.animation!=AnimationType.PERCENT && currentView==null)) {
 				int len = currentSituation.views.Length;
-				for(int num=0; num < len; num++){
+				for(int i=0; i < len; i++){
 					// Picks the last view whose percent is not above the current one. Views at
 					// 0/50/90 with 60% pick 50 and set nextPercent to 90. The first view is always
 					// taken.
-					if (percent < currentSituation.views[num].percent && currentView!=null){ break; }
-					currentView = currentSituation.views[num];
-					if (num<len-1){
-						nextPercent = currentSituation.views[num+1].percent;
+					if (percent < currentSituation.views[i].percent && currentView!=null){ break; }
+					currentView = currentSituation.views[i];
+					if (i<len-1){
+						nextPercent = currentSituation.views[i+1].percent;
 					} else {
 						nextPercent = 100;
 					}
@@ -491,8 +490,7 @@ public class EntityGardenBed : EntityBase {
 					if (currentView.playSound && SoundControl.instance.enableSounds) {
 						audio.Play ();
 					}
-					var success = playAnimation(currentView);
-					if (success){
+					if (playAnimation(currentView)){
 						Show();
 					} else {
 						Hide();

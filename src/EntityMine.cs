@@ -83,8 +83,8 @@ public class EntityMine : EntityBase
 		table.Clear();
 		if (data.HasField("table"))
 		{
-			string[] pT = data.GetField("table").str.Split(';');
-			foreach(string t in pT)
+			string[] parts = data.GetField("table").str.Split(';');
+			foreach(string t in parts)
 			{
 				if (t.Trim() != string.Empty)
 					table.Add(t);
@@ -277,10 +277,10 @@ public class EntityMine : EntityBase
     }
 	
 	public override void boost()
-	{ int pRC = PlayerItems.itemCount("ruby");
+	{ int rubyCount = PlayerItems.itemCount("ruby");
 		int pCost = boostPrice();
 		string pProd = currentProduct();
-        if (pRC >= pCost)
+        if (rubyCount >= pCost)
         {
             // Analytics runs inside try so a logging failure cannot stop the payment below.
             try
@@ -309,7 +309,7 @@ public class EntityMine : EntityBase
         }
         else
         {
-            StartCoroutine(GUID.instance.notEnoughtDelay("ruby", pCost - pRC, "Speed-up"));
+            StartCoroutine(GUID.instance.notEnoughtDelay("ruby", pCost - rubyCount, "Speed-up"));
         }
 		Traning.changeState(EnableAction.ENTITY_BOOST, null);
 	}
@@ -405,18 +405,18 @@ public class EntityMine : EntityBase
 				// The roll is 0..99 and is compared with a running sum of AutoUseChance. For
 				// example, chances 30 and 70 with a roll of 40 give the second one. If the sum
 				// never passes the roll, the first situation with a chance is used.
-				int pR = Random.Range(0, 100);
-				int i = 0;
-				SituationView pLast = null;
+				int roll = Random.Range(0, 100);
+				int sum = 0;
+				SituationView firstWeighted = null;
 				for(int s = 0; s < state.situations.Length; s++)
-				{ SituationView pSV = state.situations[s];
-					if (pSV.AutoUseChance > 0)
-					{ if (pLast == null) pLast = pSV;
-						i += pSV.AutoUseChance;
-						if (i > pR) return pSV;
+				{ SituationView sv = state.situations[s];
+					if (sv.AutoUseChance > 0)
+					{ if (firstWeighted == null) firstWeighted = sv;
+						sum += sv.AutoUseChance;
+						if (sum > roll) return sv;
 					}
 				}
-				if (pLast != null) return pLast;
+				if (firstWeighted != null) return firstWeighted;
 				if (res != null) return res;
 				if (state.situations.Length > 0)
 					return state.situations[0];
@@ -454,12 +454,12 @@ public class EntityMine : EntityBase
 	/// </summary>
 	int tableDropCount(bool del = false)
 	{
-		int c = 1; int pCount = 1;
-		while (table.Count > c && table[c] == table[0])
+		int index = 1; int pCount = 1;
+		while (table.Count > index && table[index] == table[0])
 		{
 			if (del)
-				table.RemoveAt(c);
-			else c++;
+				table.RemoveAt(index);
+			else index++;
 			pCount++;
 		}
 		return pCount;
@@ -502,11 +502,11 @@ public class EntityMine : EntityBase
         {
             // The roll is 0..99, so a chance of 100 always drops. The count is minCount up to
             // maxCount, the int maximum being exclusive.
-            int col = Random.Range(0, 100);
-            if (col < ei.chance)
+            int roll = Random.Range(0, 100);
+            if (roll < ei.chance)
             {
-                int pDC = Random.Range(ei.minCount, ei.maxCount + 1);
-                for (int u = 0; u < pDC; u++)
+                int count = Random.Range(ei.minCount, ei.maxCount + 1);
+                for (int i = 0; i < count; i++)
 					table.Add(ei.itemType);
             }
         }
