@@ -17,7 +17,7 @@ public class EntityTourist : EntityBase {
     private float               curDeltaTime;
     private float               seriesTimer;
     private Bage                bage;
-    private Vector3             p;
+    private Vector3             screenPos;
     private List<string>        canAsk;
     //------------------------------------------------------------------------
     public override void AfterWake() {
@@ -91,10 +91,10 @@ public class EntityTourist : EntityBase {
         if(myDeltaTime < 0.5f) // период обновления - каждые полсекунды
             return;
         if(texturedObject != null && !texturedObject.activeSelf){
-            p = Camera.main.WorldToScreenPoint(myTrans.position);
+            screenPos = Camera.main.WorldToScreenPoint(myTrans.position);
             // Screen y counts from the bottom. There is a 50 pixel margin past the left, right and
             // bottom edges, but none above the top.
-            if (p.x > -50f && p.y > -50f && p.x < Screen.width+50 && p.y < Screen.height) {
+            if (screenPos.x > -50f && screenPos.y > -50f && screenPos.x < Screen.width+50 && screenPos.y < Screen.height) {
                 Show();
             }
         }
@@ -207,13 +207,13 @@ public class EntityTourist : EntityBase {
     private ItemPrice[] getPrice(string pName) {
         EntityStateType eStateDataMob = GetStateByName(pName);
         if(eStateDataMob.requiredItems.Length > 0) {
-            foreach(ItemPrice bPS in eStateDataMob.requiredItems) {
-                if(PlayerItems.itemCount(bPS.typeName) < bPS.count) {
+            foreach(ItemPrice ip in eStateDataMob.requiredItems) {
+                if(PlayerItems.itemCount(ip.typeName) < ip.count) {
                     return eStateDataMob.requiredItems;
                 }
             }
-            foreach(ItemPrice bPS in eStateDataMob.requiredItems) {
-                PlayerItems.RemoveItem(bPS.typeName, bPS.count, gameObject, "seed");
+            foreach(ItemPrice ip in eStateDataMob.requiredItems) {
+                PlayerItems.RemoveItem(ip.typeName, ip.count, gameObject, "seed");
             }
         }
         return null;
@@ -260,14 +260,14 @@ public class EntityTourist : EntityBase {
             }
             // All counts are checked before anything is removed, so a short delivery takes
             // nothing.
-            foreach(ItemPrice bPS in currentState.requiredItems) {
-                if(PlayerItems.itemCount(bPS.typeName) < bPS.count) {
+            foreach(ItemPrice ip in currentState.requiredItems) {
+                if(PlayerItems.itemCount(ip.typeName) < ip.count) {
                     GUID.instance.notEnought(currentState.requiredItems , this, "QUEST");
                     return false;
                 }
             }
-            foreach(ItemPrice bPS in currentState.requiredItems) {
-                PlayerItems.RemoveItem(bPS.typeName, bPS.count, gameObject, "sendMob");
+            foreach(ItemPrice ip in currentState.requiredItems) {
+                PlayerItems.RemoveItem(ip.typeName, ip.count, gameObject, "sendMob");
             }
             // Both movers are stopped before the state advances, so the new state's path move
             // starts clean.
@@ -476,11 +476,11 @@ public class EntityTourist : EntityBase {
     }
     //------------------------------------------------------------------------
     private void Drop() {
-        foreach(EntityDropItem bPS in currentState.dropItems) {
+        foreach(EntityDropItem edi in currentState.dropItems) {
             // Each drop rolls on its own. A chance of 100 always pays.
-            if(UnityEngine.Random.Range(0,100) < bPS.chance) {
-                int itemsCount = UnityEngine.Random.Range(bPS.minCount, bPS.maxCount + 1);
-                dropItem(bPS.itemType, itemsCount, "Harvest");
+            if(UnityEngine.Random.Range(0,100) < edi.chance) {
+                int itemsCount = UnityEngine.Random.Range(edi.minCount, edi.maxCount + 1);
+                dropItem(edi.itemType, itemsCount, "Harvest");
             }
         }
         //
@@ -490,9 +490,9 @@ public class EntityTourist : EntityBase {
     //------------------------------------------------------------------------
     private void harvestMe() {
         if(myBuildingObject!=null) {
-            EntityTree plScr = myBuildingObject.gameObject.GetComponent<EntityTree>();
-            if(plScr != null) {
-                plScr.harvestFruit(this.gameObject);
+            EntityTree tree = myBuildingObject.gameObject.GetComponent<EntityTree>();
+            if(tree != null) {
+                tree.harvestFruit(this.gameObject);
             }else{
                 Debug.LogError("EntityTree not found!");
             }
@@ -511,8 +511,8 @@ public class EntityTourist : EntityBase {
     }
     //------------------------------------------------------------------------
     public void OnSuccess(ItemPrice[] requiredItems) {
-        foreach(ItemPrice pI in requiredItems) {
-            PlayerItems.RemoveItem(pI.typeName, pI.count, gameObject, "seed");
+        foreach(ItemPrice ip in requiredItems) {
+            PlayerItems.RemoveItem(ip.typeName, ip.count, gameObject, "seed");
         }
         UpdateState(true, true, AnimationSituation.HARVEST);
     }
@@ -626,11 +626,11 @@ public class EntityTourist : EntityBase {
     public string currentProduct() {
         if(currentState == null || currentState.dropItems == null)
             return string.Empty;
-        foreach(EntityDropItem bPS in currentState.dropItems) {
+        foreach(EntityDropItem edi in currentState.dropItems) {
             // The first drop that is not coin or ruby counts as the product. An empty string means
             // there is none.
-            if(bPS.itemType != "coin" && bPS.itemType != "ruby")
-                return bPS.itemType;
+            if(edi.itemType != "coin" && edi.itemType != "ruby")
+                return edi.itemType;
         }
         return string.Empty;
     }
@@ -647,11 +647,11 @@ public class EntityTourist : EntityBase {
         }
         // The pool is the goods the quest table lists for this tourist's name that also appear in
         // the makeable list. Order follows the quest table.
-        List<string> bld      = Entities.canMake(999);
-        List<ItemQuestType> qD = QuestTable.AvailItem(name);
-        foreach(ItemQuestType qdt in qD) {
-            if(bld.Contains(qdt.name)) {
-                canAsk.Add(qdt.name);
+        List<string> makeable      = Entities.canMake(999);
+        List<ItemQuestType> questItems = QuestTable.AvailItem(name);
+        foreach(ItemQuestType item in questItems) {
+            if(makeable.Contains(item.name)) {
+                canAsk.Add(item.name);
             }
         }
     }

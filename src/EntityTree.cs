@@ -55,24 +55,24 @@ public class EntityTree : EntityBase {
     public override void harvest() {
         // The cost comes from the next state, but the drops come from the current one. If the next
         // state is not found, nothing happens.
-        EntityStateType currentPaddockPlaint  = GetStateByName(currentState.nextState);
-        if(currentPaddockPlaint != null) {
+        EntityStateType nextState  = GetStateByName(currentState.nextState);
+        if(nextState != null) {
             // The whole cost is checked first, so a short harvest takes nothing.
-            if(PlayerItems.Enought(currentPaddockPlaint.requiredItems)) {
-                foreach(ItemPrice pI in currentPaddockPlaint.requiredItems) {
-                    PlayerItems.RemoveItem(pI.typeName, pI.count, gameObject, "harvest");
+            if(PlayerItems.Enought(nextState.requiredItems)) {
+                foreach(ItemPrice ip in nextState.requiredItems) {
+                    PlayerItems.RemoveItem(ip.typeName, ip.count, gameObject, "harvest");
                 }
                                 
-                foreach(EntityDropItem bPS in currentState.dropItems) {
-                    if(UnityEngine.Random.Range(0,100) < bPS.chance) {
-                        int itemsCount = UnityEngine.Random.Range(bPS.minCount, bPS.maxCount + 1);
-                        dropItem(bPS.itemType, itemsCount, "Harvest");
+                foreach(EntityDropItem edi in currentState.dropItems) {
+                    if(UnityEngine.Random.Range(0,100) < edi.chance) {
+                        int itemsCount = UnityEngine.Random.Range(edi.minCount, edi.maxCount + 1);
+                        dropItem(edi.itemType, itemsCount, "Harvest");
                     }
                 }
                 Traning.changeState(EnableAction.ENTITY_HARVEST);
                 NextState();
             }else{
-                GUID.instance.notEnought(currentPaddockPlaint.requiredItems, this, currentPaddockPlaint.name);        
+                GUID.instance.notEnought(nextState.requiredItems, this, nextState.name);        
             }
         }
     }
@@ -187,11 +187,11 @@ public class EntityTree : EntityBase {
         if(places != null) {
             // The search starts at a random slot and moves forward, wrapping to slot 0 past the
             // end. The first free slot found is taken.
-            for(int index = UnityEngine.Random.Range(0 , places.Length-1), moment=-1 ; index!=moment ;moment=(moment+1)%places.Length) {
-                if(moment == -1) {
-                    moment = index;
+            for(int start = UnityEngine.Random.Range(0 , places.Length-1), slot=-1 ; start!=slot ;slot=(slot+1)%places.Length) {
+                if(slot == -1) {
+                    slot = start;
                 }
-                dPlace = places[moment];
+                dPlace = places[slot];
                 if(!dPlace.busy) {
                     dPlace.busy                                  = true;
                     dPlace.myObject                              = obj;
@@ -199,7 +199,7 @@ public class EntityTree : EntityBase {
                     eScriptLinked.texturedObject.SetActive(true);
                     // Fruit in the second half of the slots is mirrored. With 6 slots, slots 3, 4
                     // and 5 are flipped.
-                    eScriptLinked.revert                         = (moment*2) >= places.Length;
+                    eScriptLinked.revert                         = (slot*2) >= places.Length;
                     break;
                 }
             }
