@@ -19,15 +19,15 @@ public class DeskBuilding : MonoBehaviour
     /// </summary>
     public void check() {
         for (int i = 0; i < jobs.Count; i++) {
-            DeskJob pCurrJobStone = jobs[i];
+            DeskJob job = jobs[i];
             if (Quests.quests.Count <= i) {
-                NGUITools.SetActive(pCurrJobStone.gameObject, false);
+                NGUITools.SetActive(job.gameObject, false);
             } else {
-                NGUITools.SetActive(pCurrJobStone.gameObject, true);
+                NGUITools.SetActive(job.gameObject, true);
                 if (Quests.quests[i].isDone) {
-                    pCurrJobStone.gameObject.GetComponent<SpriteRenderer>().sprite = doneSprite;
+                    job.gameObject.GetComponent<SpriteRenderer>().sprite = doneSprite;
                 } else {
-                    pCurrJobStone.gameObject.GetComponent<SpriteRenderer>().sprite = busySprite;
+                    job.gameObject.GetComponent<SpriteRenderer>().sprite = busySprite;
                 }
             }
         }

@@ -82,10 +82,10 @@ public class EntityMailBox : EntityBase {
 		{
 			// Only the first view of the first situation is played, so a state with no situations
 			// or views throws here.
-			PercentView a = currentState.situations[0].views[0];
-			if(a != null)
+			PercentView view = currentState.situations[0].views[0];
+			if(view != null)
 			{
-				playAnimation(a);
+				playAnimation(view);
 			}
 		}
 	}

@@ -57,17 +57,17 @@ public class EntityWharf : EntityBase {
     public void MakeTask(EntityTourist tourist) {
         // Counts finished visitors, including the one just marked. A repeat call for a finished
         // visitor changes nothing in the count.
-        int isTaskDone = 0;
+        int doneCount = 0;
         for (int i = 0; i < myTourists.Length; ++i) {
             if (tourist == myTourists[i]) {
                 touristsTaskDone[i] = true;
             }
-            if (touristsTaskDone[i]) isTaskDone++;
+            if (touristsTaskDone[i]) doneCount++;
         } 
         // Once every visitor is done, the escape time is set to now, so the next FixedUpdate sends
         // the ship away. The next arrival then falls 6 hours after completion, not at the end of
         // the full stay.
-        if (isTaskDone == myTourists.Length) {
+        if (doneCount == myTourists.Length) {
             GUID.instance.wharfRewardWindow.visible = true;
             nextEscapeTime = Clocks.time;
         }

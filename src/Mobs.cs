@@ -54,15 +54,15 @@ public class Mobs : MonoBehaviour
 	/// </summary>
 	public static bool canIStart(EntityMOB pMob)
 	{
-		int i = 0;
+		int busy = 0;
 		foreach (EntityMOB mob in mobs) 
 		{
 			if(mob != pMob && mob.gameObject.activeSelf)
 			if(mob.currentState != null)			
 			if(mob.currentState.AutoChangeType != changeViewType.MOVINGBACK)
-				i++;
+				busy++;
 		}
-		return (i < 2);
+		return (busy < 2);
 	}
 
 	public static void levelUpEvent()

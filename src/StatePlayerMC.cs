@@ -96,26 +96,26 @@ public class StatePlayerMC :  StatePlayer
 		
 		if(startFrame > 0)
 		{
-			int endFrame;
+			int frameCount;
 			
 			// A stage ends at its "_end" label; e.g. start 10 and end 14 give 5 frames, ids 9 to
 			// 13, since sheet frames count from 0. Without that label the stage is one frame.
-			int endFrameTest = tmpMC.getFrameLabel(pStageName + "_end");
-			if (endFrameTest > 0)
+			int endLabelFrame = tmpMC.getFrameLabel(pStageName + "_end");
+			if (endLabelFrame > 0)
 			{
-				endFrame = endFrameTest - startFrame + 1;
+				frameCount = endLabelFrame - startFrame + 1;
 			}
 			else
 			{
-				endFrame = 1;
+				frameCount = 1;
 			}
 			
 			int animID = mc.spriteSheet.addAnim(pStageName);
 
 			AnimInfo anim = mc.spriteSheet.anims[animID] as AnimInfo;
-			anim.frameIDs = new int[endFrame];
+			anim.frameIDs = new int[frameCount];
 			
-			for (int i = 0; i < endFrame; i ++)
+			for (int i = 0; i < frameCount; i ++)
 				anim.frameIDs[i] = startFrame + i - 1;
 			
 			// The cache entry keeps the sheet's own tables, so stages added later under this key
