@@ -83,16 +83,16 @@ public class Entities : MonoBehaviour {
 				return pr;
 		}
 
-		EntityDecor df = null;
+		EntityDecor decor = null;
 		foreach(GameObject pr in instance.prefabs) {
 			if(pr == null)
 				continue;
 
-			df = pr.GetComponent<EntityDecor>();
-			if(df == null)
+			decor = pr.GetComponent<EntityDecor>();
+			if(decor == null)
 				continue;
 
-			foreach(EntityStateType est in df.states) {
+			foreach(EntityStateType est in decor.states) {
 				if(est.name == prefabName)
 					return pr;
 			}
@@ -115,7 +115,7 @@ public class Entities : MonoBehaviour {
 
 		EntityBase eb = newEntity.GetComponent<EntityBase>();
 		// Entities without an EntityBase are still returned, just with no parameters loaded.
-		if(!!eb) {
+		if(eb) {
 			eb.LoadParameters(entityData);
 		}
 		return newEntity;
@@ -170,7 +170,7 @@ public class Entities : MonoBehaviour {
 		// hide loader
 		preloader.instance.hide();
 
-		if(!!Terrains.instance) {
+		if(Terrains.instance) {
 			Terrains.instance.disableColliders();
 		}
 		
@@ -185,7 +185,7 @@ public class Entities : MonoBehaviour {
 	}
 
 	public static void DestroyEntity(GameObject destroyEntity) {
-		if(!!destroyEntity)
+		if(destroyEntity)
 			Destroy(destroyEntity);
 			
 		// Before the profile is loaded, the cached array is left as is and is rebuilt later in
@@ -220,22 +220,22 @@ public class EntityStateType {
 	public int droppedCount = 0;
 	public bool showHider = false;
 
-	int dc = -1;
-	int nc = -1;
+	int cachedDropCount = -1;
+	int cachedNeedCount = -1;
 
 	/// <summary>
-	/// Caches the first non-experience drop's maxCount in dc; a zero result is not cached and the
+	/// Caches the first non-experience drop's maxCount in cachedDropCount; a zero result is not cached and the
 	/// drop list is rescanned on each call. Example: drops experience then wood with maxCount 3
 	/// give 3.
 	/// </summary>
 	public int dropCount() {
-		if(dc >= 0)
-			return dc;
+		if(cachedDropCount >= 0)
+			return cachedDropCount;
 
 		foreach(EntityDropItem ed in dropItems)
 			if(ed.itemType != "experience") {
-				dc = ed.maxCount;
-				return dc;
+				cachedDropCount = ed.maxCount;
+				return cachedDropCount;
 			}
 		return 0;
 	}
@@ -252,13 +252,13 @@ public class EntityStateType {
 	/// changes from unserialize.
 	/// </summary>
 	public int needCount() {
-		if(nc < 0) {
+		if(cachedNeedCount < 0) {
 			if(requiredItems.Length > 0)
-				nc = requiredItems[0].count;
+				cachedNeedCount = requiredItems[0].count;
 			else
-				nc = 0;
+				cachedNeedCount = 0;
 		}
-		return nc;
+		return cachedNeedCount;
 	}
 
 	public JSONObject serialize() {
