@@ -177,9 +177,9 @@ public class EntityMine : EntityBase
         {
             // For example, a timer of 100 with 25 left gives 75. It is clamped to 100 once the end
             // time has passed.
-            float pCur = currentTimer - Clocks.time;
+            float leftTime = currentTimer - Clocks.time;
 			if (currentState == null) percent = 0;
-			else percent = (1f - pCur / currentState.timer) * 100;
+			else percent = (1f - leftTime / currentState.timer) * 100;
 			if (percent > 100)
 				percent = 100;
 			
@@ -267,11 +267,11 @@ public class EntityMine : EntityBase
     public override int boostPrice()
     {
         if (currentTimer < 1) return 0;
-        float pCur = currentTimer - Clocks.time;
-        if (pCur < Game.freeSpeedUpTime) return 0;
+        float leftTime = currentTimer - Clocks.time;
+        if (leftTime < Game.freeSpeedUpTime) return 0;
 
         if (Traning.isEnabled(EnableAction.COST_BOOST_PRICE))
-		return (int)(pCur / 1800f + 1);
+		return (int)(leftTime / 1800f + 1);
 
         return 0;
     }
