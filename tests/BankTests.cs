@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Issue 14: the bank (J25), the special offer (J26), free rubies for a video (J27), the casino (J28) and the
-// treasure chest (J29), each from the player's own input.
+// The bank, the special offer, free rubies for a video, the casino and the treasure chest, each from the
+// player's own input.
 public class BankTests
 {
 	static int Count(string item) => PlayerItems.itemCount(item);
@@ -15,7 +15,7 @@ public class BankTests
 
 	static string[] Page(string page) => BankAssets.virtualGoods.Where(g => g.page == page).Select(g => g.tag).ToArray();
 
-	// J25: the HUD opens the bank on either tab, the tabs switch the cards, an unpaid purchase changes nothing,
+	// The HUD opens the bank on either tab, the tabs switch the cards, an unpaid purchase changes nothing,
 	// a paid one credits its pack once and is kept.
 	[Fact]
 	public void BankOpensFromTheHudAndCreditsOnlyAPaidPack() => Play.NewGame(save =>
@@ -45,7 +45,7 @@ public class BankTests
 		Assert.Equal(rubies + pack, Count("ruby"));
 	}, true);
 
-	// J26: at its level the offer starts when the experience grows, its button counts down and shows the pack,
+	// At its level the offer starts when the experience grows, its button counts down and shows the pack,
 	// which is bought through the bank's purchase path: unpaid nothing changes, paid the pack lands and the offer ends.
 	[Fact]
 	public void SpecialOfferShowsItsPackAndEndsWhenBought() => Play.NewGame(save =>
@@ -79,7 +79,7 @@ public class BankTests
 		Assert.False(Shown("GUID/HUD/Right/Offer"));
 	}, true);
 
-	// J27: the video button shows no ad unless one is granted; a granted ad's points become rubies, saved at once.
+	// The video button shows no ad unless one is granted; a granted ad's points become rubies, saved at once.
 	[Fact]
 	public void GrantedVideoTurnsItsPointsIntoRubies() => Play.NewGame(save =>
 	{
@@ -106,7 +106,7 @@ public class BankTests
 		return Coins(w.line_1) + Coins(w.line_2) + Coins(w.line_3);
 	}
 
-	// J28: the casino opens at its level; the first spin of the day is free, the next cost 200 coins, wins pay
+	// The casino opens at its level; the first spin of the day is free, the next cost 200 coins, wins pay
 	// their prizes, too few coins open the bank; the used free spin is kept over a restart.
 	[Fact]
 	public void CasinoGivesOneFreeSpinADayThenTakesCoins() => Play.NewGame(save =>
@@ -145,7 +145,7 @@ public class BankTests
 		Assert.False(Shown("GUID/Casino"));
 	}, true);
 
-	// J29: a signed-in player finds a chest; rubies reveal one more slot (too few open the bank), taking pays the
+	// A signed-in player finds a chest; rubies reveal one more slot (too few open the bank), taking pays the
 	// revealed slots and removes the chest, which comes back only after its time.
 	[Fact]
 	public void ChestRevealsSlotsForRubiesAndPaysThemWhenTaken() => Play.NewGame(save =>

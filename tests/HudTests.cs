@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Issue 11: the coin and ruby panel with the fly-out, the experience bar, the level-up, daily-bonus, rate and
+// The coin and ruby panel with the fly-out, the experience bar, the level-up, daily-bonus, rate and
 // not-enough windows, and the pause and resume that offer the bonus.
 public class HudTests
 {
@@ -42,7 +42,7 @@ public class HudTests
 		Sow(bed);
 	}
 
-	// J22: the panel shows after a restart and follows the items; a harvest flies its drops out with "+N"
+	// The panel shows after a restart and follows the items; a harvest flies its drops out with "+N"
 	[Fact]
 	public void PanelShowsCoinsAfterARestartAndAHarvestFliesOut() => Play.NewGame(save =>
 	{
@@ -62,7 +62,7 @@ public class HudTests
 		Assert.Empty(Drops());
 	}, true);
 
-	// J23: the fill grows with the level's progress and starts again at a new level
+	// The fill grows with the level's progress and starts again at a new level
 	[Fact]
 	public void ExperienceBarFillsWithTheLevelsProgress() => Play.NewGame(save =>
 	{
@@ -80,7 +80,7 @@ public class HudTests
 		Assert.False(bar.Fill.enabled);
 	}, true);
 
-	// J24: the window pays the level's coins once, shows a cell for each new thing and no blank one, and closes
+	// The window pays the level's coins once, shows a cell for each new thing and no blank one, and closes
 	[Fact]
 	public void LevelUpPaysItsBonusListsTheNewThingsAndCloses() => Play.NewGame(save =>
 	{
@@ -111,7 +111,7 @@ public class HudTests
 		Assert.Equal("+4", bed.info.text);
 	}, true);
 
-	// J30 and b.30: from level 4 the bonus of the streak's day is paid once a day, though a resume queued it
+	// From level 4 the bonus of the streak's day is paid once a day, though a resume queued it
 	// again; the day after, the next day's
 	[Fact]
 	public void DailyBonusPaysTheStreaksRewardOnceADay() => Play.NewGame(save =>
@@ -143,7 +143,7 @@ public class HudTests
 		Assert.False(GUID.instance.bonusWindow.Visible);
 	}, true);
 
-	// J31: after the bonus an online player above level 4 is asked to rate: Later closes it, Rate opens the store
+	// After the bonus an online player above level 4 is asked to rate: Later closes it, Rate opens the store
 	// page and is not asked again
 	[Fact]
 	public void RatePromptOpensTheStoreOrWaits() => Play.NewGame(save =>
@@ -182,7 +182,7 @@ public class HudTests
 		}
 	}, true);
 
-	// J16: the window holds the screen and closes without paying; with too few rubies the buy button opens the bank
+	// The window holds the screen and closes without paying; with too few rubies the buy button opens the bank
 	[Fact]
 	public void NotEnoughClosesAndTooFewRubiesOpenTheBank() => Play.NewGame(save =>
 	{
@@ -210,7 +210,7 @@ public class HudTests
 		Assert.Equal(PlaintState.EMPTY, PlayerEntities.getEnteties().First(e => e.ID == bed).ActionState());
 	}, true);
 
-	// J2: the pause saves the farm, the resume offers the daily bonus and the field works again after it; quit
+	// The pause saves the farm, the resume offers the daily bonus and the field works again after it; quit
 	// saves too
 	[Fact]
 	public void PauseSavesAndResumeOffersTheBonus() => Play.NewGame(save =>

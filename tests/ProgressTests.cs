@@ -3,8 +3,8 @@ using Example;
 using UnityEngine;
 using Xunit;
 
-// Issue 15: the story window (J33), Google Play achievements (J34), the sound settings (J46), the entities'
-// pictures leaving and entering the view (J48).
+// The story window, Google Play achievements, the sound settings, the entities' pictures leaving and
+// entering the view.
 public class ProgressTests
 {
 	const string Face = "GUID/HUD/Left/Quests/QuestFace(Clone)";
@@ -21,7 +21,7 @@ public class ProgressTests
 		Assert.StartsWith("dropped", Commands.Run("dropon " + cell + " " + bed));
 	}
 
-	// J33: the strip's face opens the story window; the claim pays and brings the next face.
+	// The strip's face opens the story window; the claim pays and brings the next face.
 	[Fact]
 	public void StoryWindowShowsTheQuestAndTheClaimBringsTheNextFace() => Play.NewGame(save =>
 	{
@@ -53,7 +53,7 @@ public class ProgressTests
 		Assert.Contains("Done [stiker_new]\n    Face [" + next.questgiver + "_small]", Commands.Run("show GUID/HUD/Left/Quests"));
 	});
 
-	// J34: once signed in, collecting and levelling count towards the achievements.
+	// Once signed in, collecting and levelling count towards the achievements.
 	[Fact]
 	public void SignInFromTheHudCountsCollectingAndLevellingAndIsRemembered() => Play.NewGame(save =>
 	{
@@ -88,7 +88,7 @@ public class ProgressTests
 		Assert.True(Achives.Connected);
 	}, true);
 
-	// J46: the settings turn music and sound off, and a restart keeps them.
+	// The settings turn music and sound off, and a restart keeps them.
 	[Fact]
 	public void SettingsFromTheHudTurnMusicAndSoundOffAndARestartKeepsThem() => Play.NewGame(save =>
 	{
@@ -134,7 +134,7 @@ public class ProgressTests
 		Assert.True(bed.texturedObject.activeSelf);
 	}, true);
 
-	// Issue 21.1: the apples grown since the load, and a bench bought and placed, come back into view as well.
+	// The apples grown since the load, and a bench bought and placed, come back into view as well.
 	[Fact]
 	public void GrownAndBoughtEntitiesComeBackIntoView() => Play.NewGame(save =>
 	{
