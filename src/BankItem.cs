@@ -58,8 +58,8 @@ public class BankItem : MonoBehaviour {
 				if ( b.name != "ruby" && b.name  != "coin") {
 					o = (GameObject) GameObject.Instantiate(bonusPrefab.gameObject);
 					o.transform.parent = gameObject.transform;
-					o.transform.localPosition = new Vector3(x, y, (float)0.0f);
-					o.transform.localScale = new Vector3( (float)0.6,(float)0.6,(float)0.6);
+					o.transform.localPosition = new Vector3(x, y, 0f);
+					o.transform.localScale = new Vector3( 0.6f,0.6f,0.6f);
 					bonuses[i] = o.GetComponent<BankBonus>();
 					bonuses[i++].init (b);
 					// Two columns at x -132 and -22. Every second icon starts a new row 125 units

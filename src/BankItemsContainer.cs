@@ -13,7 +13,7 @@ public class BankItemsContainer : MonoBehaviour {
 			for(int i=0;i<6;i++) {
 				o = (GameObject) GameObject.Instantiate(itemPrefab.gameObject);
 				o.transform.parent = gameObject.transform;
-				o.transform.localPosition = new Vector3((i*290), 0, (float)-200.0);
+				o.transform.localPosition = new Vector3((i*290), 0, -200f);
 				o.transform.localScale =  Vector3.one;
 				BankItems[i] = o.GetComponent<BankItem>();
 			}

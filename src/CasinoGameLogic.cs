@@ -146,7 +146,7 @@ public class CasinoGameLogic : MonoBehaviour {
 	public static void UpdateRandomLineIndex()
 	{
 		// The int overload of Random.Range excludes its upper bound, so this yields 0, 1 or 2.
-		_randomLineNumber = (int)UnityEngine.Random.Range(0,3);
+		_randomLineNumber = UnityEngine.Random.Range(0,3);
 		
 		if(_randomLineNumber > LINE_COUNT)
 			_randomLineNumber = 0;

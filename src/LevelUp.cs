@@ -51,7 +51,7 @@ public class LUContainerPart : MonoBehaviour
     }
     private void Reposition()
     {
-        float numItemsFloat = (float)numItems;
+        float numItemsFloat = numItems;
         // Centers the row on the origin. For example, 3 items sit at -1, 0 and 1 cell widths.
         float Half = 0.5f - numItemsFloat/2;
         for(int i=0;i<numItemsFloat;i++)

@@ -37,7 +37,7 @@ public class NAItemsContainer : MonoBehaviour {
 
 	// allign objects in middle
 	private void Reposition() {
-		float numItemsF =(float) numItems;
+		float numItemsF = numItems;
 		// Centres the row. With 3 items the offset is -1, so x is -200, 0 and 200 when CellWidth
 		// is 200.
 		float offset = 0.5f - numItemsF/2f;
