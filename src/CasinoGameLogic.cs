@@ -27,7 +27,7 @@ public class CasinoGameLogic : MonoBehaviour {
 	/// Reel one holds 5 COIN_500, 4 COIN_1000, 4 RUBY_1, 3 RUBY_5 and 5 NAIL_1, 21 in all.
 	/// </summary>
 	public static CasinoStuff.STUFF_TYPE[] _slotsStuff_1 =
-																new CasinoStuff.STUFF_TYPE[21]
+																new CasinoStuff.STUFF_TYPE[MAX_SLOTS_NUM]
 																{
 																	//! coins 5
 																	 CasinoStuff.STUFF_TYPE.COIN_500
@@ -65,7 +65,7 @@ public class CasinoGameLogic : MonoBehaviour {
 	/// Reel two holds 5 COIN_500, 5 COIN_1000, 3 RUBY_1, 3 RUBY_5 and 5 NAIL_1, 21 in all.
 	/// </summary>
 	public static CasinoStuff.STUFF_TYPE[] _slotsStuff_2 =
-																new CasinoStuff.STUFF_TYPE[21]
+																new CasinoStuff.STUFF_TYPE[MAX_SLOTS_NUM]
 																{
 																	//! coins 5
 																	 CasinoStuff.STUFF_TYPE.COIN_500
@@ -104,7 +104,7 @@ public class CasinoGameLogic : MonoBehaviour {
 	/// five rubies are rare here.
 	/// </summary>
 	public static CasinoStuff.STUFF_TYPE[] _slotsStuff_3 =
-																new CasinoStuff.STUFF_TYPE[21]
+																new CasinoStuff.STUFF_TYPE[MAX_SLOTS_NUM]
 																{
 																	//! coins 5
 																	 CasinoStuff.STUFF_TYPE.COIN_500																	
@@ -146,7 +146,7 @@ public class CasinoGameLogic : MonoBehaviour {
 	public static void UpdateRandomLineIndex()
 	{
 		// The int overload of Random.Range excludes its upper bound, so this yields 0, 1 or 2.
-		_randomLineNumber = UnityEngine.Random.Range(0,3);
+		_randomLineNumber = UnityEngine.Random.Range(0,LINE_COUNT);
 		
 		if(_randomLineNumber > LINE_COUNT)
 			_randomLineNumber = 0;

@@ -141,8 +141,7 @@ public class CasinoStuff : MonoBehaviour {
     {
         // Range is exclusive of 21 for floats, and the cast truncates, so the index is 0..20; each
         // table needs at least 21 entries.
-        float f = (int)Random.Range(0f, 21f);
-        int index = Mathf.RoundToInt(f);
+        int index = (int)Random.Range(0f, CasinoGameLogic.MAX_SLOTS_NUM);
 
         switch (slotsIndex)
         {

@@ -222,7 +222,7 @@ public class CasinoWindow : MonoBehaviour {
     {
         // index counts wins so far, so prizes fill the last-win cells from the left whatever lines
         // won.
-        CasinoStuff.STUFF_TYPE[] prize = new CasinoStuff.STUFF_TYPE[3] {prize_1, prize_2, prize_3};
+        CasinoStuff.STUFF_TYPE[] prize = new CasinoStuff.STUFF_TYPE[CasinoGameLogic.LINE_COUNT] {prize_1, prize_2, prize_3};
         int index = 0;
         motivationContainer.SetActive(false);
         for (int i = 0; i < prize.Length; i++)
@@ -472,11 +472,11 @@ public class CasinoWindow : MonoBehaviour {
                 // this reel, where forceLoose is set, mismatch reel 1 row by row.
                 if (EntityCasino.IsFirstGame)
                 {
-                    if (CasinoGameLogic.SpinsInSession <= 2)
+                    if (CasinoGameLogic.SpinsInSession <= CasinoGameLogic.START_WINNING_COUNT)
                     {
                         slotReal.SetSlotWin(CasinoGameLogic.GetRandomLineIndex());
                     }
-                    else if (CasinoGameLogic.SpinsInSession <= 4 && forceLoose)
+                    else if (CasinoGameLogic.SpinsInSession <= CasinoGameLogic.START_LOOSE_COUNT && forceLoose)
                     {
                         // Compares against slot_1.elements, so reel 1 must already be set for this
                         // spin; it starts first and so lands before this reel.
@@ -486,7 +486,7 @@ public class CasinoWindow : MonoBehaviour {
                 else
                 {
                     // Outside the first game, six misses in a row force a winning row.
-                    if (CasinoGameLogic.looseCount >= 6)
+                    if (CasinoGameLogic.looseCount >= CasinoGameLogic.MAX_LOOSE_COUNT)
                     {
                         slotReal.SetSlotWin(CasinoGameLogic.GetRandomLineIndex());
                     }
