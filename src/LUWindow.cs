@@ -34,8 +34,7 @@ public class LUWindow : MonoBehaviour
                 Control.Disable();
 
                 // bonuses
-                ItemPrice[] bon = PlayerExperience.getBonus(Player.instance.level);
-                foreach (ItemPrice i in bon)
+                foreach (ItemPrice i in PlayerExperience.getBonus(Player.instance.level))
                     PlayerItems.AddItem(i.typeName, i.count, null, false, true);
 
                 // Social bonus
@@ -107,8 +106,7 @@ public class LUWindow : MonoBehaviour
         // ruby label the social ruby when connected) and not the previous level's value.
         coinBonus.text = "0";
         rubyBonus.text = WrapperBase.instance.connectionValid() ? "+1" : "0";
-        ItemPrice[] bon = PlayerExperience.getBonus(Player.instance.level);
-        foreach (ItemPrice i in bon)
+        foreach (ItemPrice i in PlayerExperience.getBonus(Player.instance.level))
         {
             if (i.typeName == PlayerItems.coinName)
                 coinBonus.text = "+" + i.count;

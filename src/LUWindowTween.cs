@@ -22,8 +22,7 @@ public class LUWindowTween : ShowHideTweener {
         // window is taken over after this check.
         if (!GUID.currentWindow)
         {
-            UIFilledSprite bg = GUID.instance.BgFill;
-            bg.gameObject.SetActive(true);
+            GUID.instance.BgFill.gameObject.SetActive(true);
             GUID.instance.blackScreen = true;
         }
 

@@ -16,8 +16,7 @@ public class NAWindowTween : ShowHideTweener {
         // Only the first window shown turns on the background fill; a nested window reuses it.
         if (!GUID.currentWindow)
         {
-            var scrBg = GUID.instance.BgFill;
-            scrBg.gameObject.SetActive(true);
+            GUID.instance.BgFill.gameObject.SetActive(true);
             GUID.instance.blackScreen=true;
             GUID.currentWindow = gameObject;
         }

@@ -21,8 +21,7 @@ public class QuestWindowTween : ShowHideTweener
         // windows don't reset it.
         if (!GUID.currentWindow)
         {
-            UIFilledSprite BgFill = GUID.instance.BgFill;
-            BgFill.gameObject.SetActive(true);
+            GUID.instance.BgFill.gameObject.SetActive(true);
             GUID.instance.blackScreen = true;
         }
         #endregion
