@@ -82,9 +82,9 @@ public class LUWindow : MonoBehaviour
         connect.text = Language.GetValue("CONNECT_LVL");
         close.text = Language.GetValue("LVL_CLOSE");
         // count cont
-        Dictionary<string, int> nf = ShopTable.nowAvail(Player.instance.level);
-        List<string> nb = Entities.getNewProduction(Player.instance.level);
-        cont.numItems = nf.Count + nb.Count;
+        Dictionary<string, int> newGoods = ShopTable.nowAvail(Player.instance.level);
+        List<string> newProduction = Entities.getNewProduction(Player.instance.level);
+        cont.numItems = newGoods.Count + newProduction.Count;
         // FB
         if (WrapperBase.instance.connectionValid()){
             loginButton.SetActive(false);
@@ -114,19 +114,19 @@ public class LUWindow : MonoBehaviour
                 if (WrapperBase.instance.connectionValid()) rubyBonus.text = "+" + (i.count+1);
                 else rubyBonus.text = "+" + i.count;
         }
-        int num = 0;
-        foreach (KeyValuePair<string, int> pair in nf) {
+        int index = 0;
+        foreach (KeyValuePair<string, int> pair in newGoods) {
             // Shop goods fill the slots from index 0 with no bounds check; they rely on numItems
-            // having produced at least nf.Count items.
-            items[num++].init(pair.Key, pair.Value);
+            // having produced at least newGoods.Count items.
+            items[index++].init(pair.Key, pair.Value);
             Achives.RegisterEvent(pair.Key, AchieveType.UNLOCK, pair.Value);
         }
-        foreach (string pair in nb){
+        foreach (string product in newProduction){
             // Production entries are bounds-checked, so any that do not fit in the remaining slots
             // are left out.
-            if (items.Count > num) {
-                items[num++].init(pair, 0);
-                Achives.RegisterEvent(pair, AchieveType.UNLOCK, 1);
+            if (items.Count > index) {
+                items[index++].init(product, 0);
+                Achives.RegisterEvent(product, AchieveType.UNLOCK, 1);
             }
         }
     }

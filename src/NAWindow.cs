@@ -248,29 +248,29 @@ public class NAWindow : MonoBehaviour
 
    private void onBuyClick()
    {
-      int r = PlayerItems.itemCount("ruby");
+      int rubies = PlayerItems.itemCount("ruby");
       // With too few rubies, the window closes and the not-enough dialog shows the ruby gap and
       // the purchase source.
-      if(r >= price)
+      if(rubies >= price)
       {
-         GameObject slf = null;
+         GameObject source = null;
          // This resolves the object that the ruby spend and the analytics are attributed to. It
          // stays null for terrain purchases.
          if(myEntityState != null)
          {
-             slf = myEntityState.gameObject;
+             source = myEntityState.gameObject;
          }else if(myEntity != null)
          {
-             slf = myEntity.gameObject;
+             source = myEntity.gameObject;
          }else if(myQuest != null && qType == true)
          {
-             slf = TownShop.instance.getShop();
+             source = TownShop.instance.getShop();
          }else if(myQuest != null && qType == false)
          {
-             slf = GUID.instance.Car.gameObject;
+             source = GUID.instance.Car.gameObject;
          }else if(upType == EntityTypes.STORAGE)
          {
-             slf = EntityStorage.instance.gameObject;
+             source = EntityStorage.instance.gameObject;
          }
 
          foreach(KeyValuePair<string, int> kvp in myItems)
@@ -285,7 +285,7 @@ public class NAWindow : MonoBehaviour
             {
                 NerdFlurry.log(
                     "Monetization - Insufficient Resource Purchase",
-                    NerdFlurry.str("Building ID", slf.name)+
+                    NerdFlurry.str("Building ID", source.name)+
                     NerdFlurry.num("Rubies", (int)((p < 1) ? 1 : p))+
                     NerdFlurry.str("Resource ID", kvp.Key) +
                     NerdFlurry.num("Count", kvp.Value)+
@@ -298,7 +298,7 @@ public class NAWindow : MonoBehaviour
                 
                 NerdFlurry.log(
                     "Monetization - Insufficient Resource Purchase - "+kvp.Key,
-                    NerdFlurry.str("Building ID", slf.name)+
+                    NerdFlurry.str("Building ID", source.name)+
                     NerdFlurry.num("Rubies", (int)((p < 1) ? 1 : p))+
                     NerdFlurry.num("Count", kvp.Value)+
                     NerdFlurry.userLevel()+
@@ -316,7 +316,7 @@ public class NAWindow : MonoBehaviour
          }
 
          // Rubies are removed before the items are granted and the action is performed.
-         PlayerItems.RemoveItem("ruby",price,slf,"notEnought");
+         PlayerItems.RemoveItem("ruby",price,source,"notEnought");
          
          // Room purchases, where both fields are set, grant no items; every other case adds the
          // shortfall to the inventory.
@@ -447,7 +447,7 @@ public class NAWindow : MonoBehaviour
             myEntity = null;
          }
          GUID.instance.closeNAW();
-         GUID.instance.StartCoroutine(GUID.instance.notEnoughtDelay("ruby",price-r,from));
+         GUID.instance.StartCoroutine(GUID.instance.notEnoughtDelay("ruby",price-rubies,from));
       }
    }
 

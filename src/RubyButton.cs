@@ -24,10 +24,10 @@ public class RubyButton : MonoBehaviour
 	{
 		if (item != string.Empty)
 		{
-			int r = PlayerItems.itemCount(PlayerItems.rubyName);
-			if (r < price)
+			int rubies = PlayerItems.itemCount(PlayerItems.rubyName);
+			if (rubies < price)
 			{
-				GUID.instance.notEnought(PlayerItems.rubyName, price - r, item);
+				GUID.instance.notEnought(PlayerItems.rubyName, price - rubies, item);
 				return;
 			}
 			PlayerItems.RemoveItem(PlayerItems.rubyName, price, null, item);
