@@ -86,14 +86,14 @@ using UnityEngine;
 
 		public override void Hide() {
 			HideTweeners.Clear();
-			TweenScale t2 = TweenScale.Begin(gameObject, 1f, new Vector3(0.1f, 0.1f, 0.1f));
-			t2.method = UITweener.Method.EaseIn;
-			HideTweeners.Add(t2);
-			TweenRotation t3 = TweenRotation.Begin(gameObject, 1f, new Quaternion(0f, 0f, 1f, 0f));
-			t3.method = UITweener.Method.EaseIn;
-			t3.callWhenFinished = "OnHide";
-			t3.eventReceiver = gameObject;
-			HideTweeners.Add(t3);
+			TweenScale shrink = TweenScale.Begin(gameObject, 1f, new Vector3(0.1f, 0.1f, 0.1f));
+			shrink.method = UITweener.Method.EaseIn;
+			HideTweeners.Add(shrink);
+			TweenRotation turn = TweenRotation.Begin(gameObject, 1f, new Quaternion(0f, 0f, 1f, 0f));
+			turn.method = UITweener.Method.EaseIn;
+			turn.callWhenFinished = "OnHide";
+			turn.eventReceiver = gameObject;
+			HideTweeners.Add(turn);
 			// Only the current window fades the background out and clears currentWindow when the
 			// fade ends.
 			if (GUID.currentWindow == gameObject) {

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 public class NAWClose : MonoBehaviour {
-	private void OnPress(bool b){
-		if (b) {
+	private void OnPress(bool isPressed){
+		if (isPressed) {
 			// Flags the press as taken by the interface as soon as it starts.
 			Control.GUIClick = true;
 		}

@@ -45,12 +45,12 @@ public class QuestList : MonoBehaviour {
 		// Each new cell goes one CellHeight below the last, e.g. the third item (index 2) at y =
 		// -500 with the default 250.
 		float itemsBefore = Items.Count;
-		var go = Instantiate(ItemPrefab) as QuestListItem;
-		go.transform.parent = transform;
-		go.transform.localScale = ItemPrefab.transform.localScale;
-		go.transform.localPosition = new Vector3(0f,itemsBefore * -CellHeight,0f);
-		go.noPos = (int)itemsBefore;
-		Items.Add(go);
+		var item = Instantiate(ItemPrefab) as QuestListItem;
+		item.transform.parent = transform;
+		item.transform.localScale = ItemPrefab.transform.localScale;
+		item.transform.localPosition = new Vector3(0f,itemsBefore * -CellHeight,0f);
+		item.noPos = (int)itemsBefore;
+		Items.Add(item);
 	}
 
     public List<QuestListItem> getItems()

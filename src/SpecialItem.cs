@@ -90,14 +90,14 @@ public class SpecialItem : MonoBehaviour {
 	/// <summary>
 	/// Child panels draw independently of the parent's alpha, so each one is set too.
 	/// </summary>
-	private void setAlpha( float f ) {
+	private void setAlpha( float alpha ) {
 		UIPanel panel = GetComponent<UIPanel>();
 		if (panel != null) {
-			panel.alpha = f;
+			panel.alpha = alpha;
 		}
 		UIPanel[] panels = GetComponentsInChildren<UIPanel>();
 		foreach(UIPanel p in panels) {
-			p.alpha = f;
+			p.alpha = alpha;
 		}
 	}
 	

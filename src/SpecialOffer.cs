@@ -189,9 +189,9 @@ public class SpecialOffer : MonoBehaviour {
 				// label updates once per second on average.
 				if (dt > 1 ) {
 					dt --;
-					long vStr = instance.validThru - Clocks.time;
-					if (vStr<0) vStr = 0;
-					offerButton.timeLabel.text = Clocks.secToStr(vStr);
+					long timeLeft = instance.validThru - Clocks.time;
+					if (timeLeft<0) timeLeft = 0;
+					offerButton.timeLabel.text = Clocks.secToStr(timeLeft);
 				}
 			}
 		}
@@ -226,13 +226,13 @@ public class SpecialOffer : MonoBehaviour {
 	}
 	
 	private void checkGroup(){
-		string b = Profile.Buyed();
+		string bought = Profile.Buyed();
 		// Sums the listed prices of all bought packs. Tags with no good, or prices that fail to
 		// parse, add 0.
-		string[] bb = b==string.Empty?null:b.Split(' ');
+		string[] boughtTags = bought==string.Empty?null:bought.Split(' ');
 		float priceBuyed = 0;
-		if (bb!=null) {
-			foreach(string t in bb) {
+		if (boughtTags!=null) {
+			foreach(string t in boughtTags) {
 				virtualGood pack = BankAssets.getGood(t);
 				if(pack != null) {
 					float fPrice;
@@ -245,7 +245,7 @@ public class SpecialOffer : MonoBehaviour {
 		// The first unbought server offer the spending allows wins. If the player's level is below
 		// it, the search stops with no server offer instead of trying later ones.
 		foreach(offerType ot in offers)
-			if (ot.net == true && priceBuyed>= ot.minPayed && !((" "+b+" ").Contains(" "+ot.name+" "))) {
+			if (ot.net == true && priceBuyed>= ot.minPayed && !((" "+bought+" ").Contains(" "+ot.name+" "))) {
 				if (Player.instance.level<ot.LevelStart)
 					break;
 				offer = ot;
@@ -264,7 +264,7 @@ public class SpecialOffer : MonoBehaviour {
 				bool find = false;
 				// A scene offer is dropped when every good on its page has been bought.
 				foreach(virtualGood vg in BankAssets.virtualGoods) {
-					if (vg.page == offer.name && !((" "+b+" ").Contains(" "+vg.tag+" "))) {
+					if (vg.page == offer.name && !((" "+bought+" ").Contains(" "+vg.tag+" "))) {
 						find = true;
 						break;
 					}

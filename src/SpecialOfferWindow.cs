@@ -65,34 +65,34 @@ public class SpecWindow : MonoBehaviour
 	{
 		Debug.Log(pPage);
 		
-		int c1 = -1;
-		int c2 = -1;
+		int first = -1;
+		int last = -1;
 		
-		// c1 keeps the first good on pPage and c2 the last, so goods between them are never shown.
+		// first keeps the first good on pPage and last the last, so goods between them are never shown.
 		for (int i = 0; i < BankAssets.virtualGoods.Count; i++) 
 		{
 			if (pPage==BankAssets.virtualGoods[i].page)
 			{
-				if (c1==-1)
+				if (first==-1)
 				{
-					c1=i;
+					first=i;
 				}
 				else 
 				{
-					c2 = i;
+					last = i;
 				}
 			}
 		}
 		
-		if (c2>0)
+		if (last>0)
 		{
-			item1.init(BankAssets.virtualGoods[c1]);
+			item1.init(BankAssets.virtualGoods[first]);
 			if (item2!=null)
-				item2.init(BankAssets.virtualGoods[c2]);
+				item2.init(BankAssets.virtualGoods[last]);
 		}
 		else
 		{
-			item1.init(BankAssets.virtualGoods[c1]);
+			item1.init(BankAssets.virtualGoods[first]);
 		}
 		
 

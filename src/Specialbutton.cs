@@ -7,7 +7,7 @@ public class Specialbutton : MonoBehaviour {
 	/// <summary>
 	/// Marks the press as a GUI click so the game does not also handle it.
 	/// </summary>
-	private void OnPress(bool b){
+	private void OnPress(bool isPressed){
 		Control.GUIClick = true;
 	}
 	private void OnClick() {

@@ -28,12 +28,12 @@ public class TaskMenu : MonoBehaviour
 	    	mainItem.setSprite(es.currentState.iconName);
             mainItem.time = es.currentTimer - Clocks.time;
             mainItem.ShowButton();
-            int cc = es.currentState.dropCount();
-            if(cc > 1)
+            int drops = es.currentState.dropCount();
+            if(drops > 1)
             {
                 mainItem.count.gameObject.SetActive(true);
                 mainItem.x.gameObject.SetActive(true);
-                mainItem.count.text = cc.ToString();
+                mainItem.count.text = drops.ToString();
             }
             else
             {
@@ -86,10 +86,10 @@ public class TaskMenu : MonoBehaviour
         if (extendButton != null)
         {
             NGUITools.SetActive (extendButton.gameObject, slotCount < myEntity.StackSlotMax);
-            int n = (int)Mathf.Pow(2, slotCount - myEntity.stackSlotBase) * 10;
-            if(n < 0)
-                n = 10;
-            extendButton.init("expand", 1, n);
+            int price = (int)Mathf.Pow(2, slotCount - myEntity.stackSlotBase) * 10;
+            if(price < 0)
+                price = 10;
+            extendButton.init("expand", 1, price);
             extendButton.ClickEvent -= new ClickHandler(buySlot);
             extendButton.ClickEvent += new ClickHandler(buySlot);
         }
