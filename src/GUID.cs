@@ -459,9 +459,9 @@ public class GUID : MonoBehaviour
         buyTerrWND.visible = true;
     }
 
-    public void blockWait(int num)
+    public void blockWait(int level)
     {
-        buyTerrWND.QuartLev(num);
+        buyTerrWND.QuartLev(level);
         buyTerrWND.visible = true;
     }
     public void closedBuilding(int level)
@@ -586,13 +586,13 @@ public class GUID : MonoBehaviour
     }
 
     /// <summary>
-    /// A num of zero means every group in GUIButtons; colliders are turned off, so the buttons stay
+    /// A count of zero means every group in GUIButtons; colliders are turned off, so the buttons stay
     /// visible but cannot be clicked.
     /// </summary>
-    public void LockButtons(int num = 0)
+    public void LockButtons(int count = 0)
     {
-        if (num == 0) num = GUIButtons.Length;
-        for (int i = 0; i < num; i++)
+        if (count == 0) count = GUIButtons.Length;
+        for (int i = 0; i < count; i++)
         {
             foreach (Collider col in GUIButtons[i].GetComponentsInChildren<Collider>())
             {
@@ -601,10 +601,10 @@ public class GUID : MonoBehaviour
         }
     }
 
-    public void UnlockButtons(int num = 0)
+    public void UnlockButtons(int count = 0)
     {
-        if (num == 0) num = GUIButtons.Length;
-        for (int i = 0; i < num; i++)
+        if (count == 0) count = GUIButtons.Length;
+        for (int i = 0; i < count; i++)
         {
             foreach (Collider col in GUIButtons[i].GetComponentsInChildren<Collider>())
             {
