@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Issue 13: the shop, the land zones, the town shop's repair and the storehouse (J17-J21), played through the example.
+// The shop, the land zones, the town shop's repair and the storehouse, played through the example.
 public class ShopTests
 {
 	static EntityBase Entity(string id) => PlayerEntities.getEnteties().Single(e => e.ID == id);
@@ -28,8 +28,8 @@ public class ShopTests
 
 	static string Sprite(Transform cell) => cell.FindChild("Icon").GetComponent<UISprite>().spriteName;
 
-	// J17: each tab lists its page; a feed mill dragged out is paid when released on the field, builds, then works and
-	// is kept; with too few coins the bench opens NotEnough, and closing it takes the unpaid bench away (b.12).
+	// each tab lists its page; a feed mill dragged out is paid when released on the field, builds, then works and
+	// is kept; with too few coins the bench opens NotEnough, and closing it takes the unpaid bench away.
 	[Fact]
 	public void ShopPagesBuyAFactoryAndCancelAnUnpaidBench()
 	{
@@ -52,7 +52,7 @@ public class ShopTests
 			Assert.Equal(160, PlayerItems.itemCount(PlayerItems.coinName));
 			ReleaseAt(8, -6);
 			Assert.Equal(10, PlayerItems.itemCount(PlayerItems.coinName));
-			// the open page counts it (issue 21.2): the offer is at its limit, and a drag buys no third
+			// the open page counts it: the offer is at its limit, and a drag buys no third
 			Assert.Equal("You have the most you can own (2)", Text("GUID/Shop/ShopItem(Clone)/Text"));
 			Commands.Run("drag GUID/Shop/ShopItem(Clone) -300 0");
 			Assert.Equal(2, PlayerEntities.getEnteties("feed_mill").Length);
@@ -81,7 +81,7 @@ public class ShopTests
 		}, true);
 	}
 
-	// J18: a locked zone shows its price; too few coins goes to NotEnough and leaves it locked, the price paid opens it
+	// a locked zone shows its price; too few coins goes to NotEnough and leaves it locked, the price paid opens it
 	// for good.
 	[Fact]
 	public void LandZoneOpensForItsPriceAndStaysOpen()
@@ -117,7 +117,7 @@ public class ShopTests
 		}, true);
 	}
 
-	// J19: the broken town shop's Repair window asks its coins; too few goes to NotEnough, paid it repairs over its
+	// the broken town shop's Repair window asks its coins; too few goes to NotEnough, paid it repairs over its
 	// timer and works, kept in the sections' save.
 	[Fact]
 	public void BrokenTownShopIsRepairedAndWorksAfterItsTimer()
@@ -148,7 +148,7 @@ public class ShopTests
 		}, true);
 	}
 
-	// J20: the storehouse lists the items of each tab with their counts (an empty tab lists none), shows "used / max",
+	// the storehouse lists the items of each tab with their counts (an empty tab lists none), shows "used / max",
 	// and Close gives the field back.
 	[Fact]
 	public void StoreListsItemsByCategoryAndCloses()
@@ -172,7 +172,7 @@ public class ShopTests
 		}, true);
 	}
 
-	// J21: the upgrade window lists the materials; without them the upgrade goes to NotEnough, a row's ruby button buys
+	// the upgrade window lists the materials; without them the upgrade goes to NotEnough, a row's ruby button buys
 	// them, and the upgrade then raises the capacity for good.
 	[Fact]
 	public void StoreUpgradeBuysItsMaterialsAndRaisesTheCapacity()

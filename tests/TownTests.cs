@@ -5,16 +5,16 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Issue 16: the town's mob quests, wharf and ship, tourists, truck board, truck upgrade and trade shop (J35-J40),
-// played through the example.
+// The town's mob quests, wharf and ship, tourists, truck board, truck upgrade and trade shop, played through the
+// example.
 public class TownTests
 {
 	static string Sprite(string path) => Scene.Find(path).GetComponent<UISprite>().spriteName;
 
-	// the NotEnough window's buy button (its scene parts are the NotEnough issue's)
+	// the NotEnough window's buy button
 	static void BuyInNotEnough() => ClickAndWait(Scene.PathOf(GUID.instance.naw.buyButton.gameObject));
 
-	// J35: after the level-up the granny walks in; a tap shows her request, Back (b.31) and Wait close it; with too few
+	// after the level-up the granny walks in; a tap shows her request, Back and Wait close it; with too few
 	// goods Sell opens NotEnough, whose purchase completes the trade for coins and XP; No sends the teacher away.
 	[Fact]
 	public void MobQuestTradesThroughNotEnoughAndNoSendsTheMobAway()
@@ -75,9 +75,9 @@ public class TownTests
 
 	static ShipController.ShipState Ship => ShipController.Instance.GetShipState();
 
-	// J36: level 11 starts the ship's cycle (b.15); a boost with too few rubies brings nothing but the bank (b.16), after
-	// a timer bar has been shown a paid one brings the ship at once (b.17); it docks with a notice; a restart keeps the
-	// phase, waiting, docked or as it sails off (b.14); it leaves after its stay and comes back after its time.
+	// level 11 starts the ship's cycle; a boost with too few rubies brings nothing but the bank, after
+	// a timer bar has been shown a paid one brings the ship at once; it docks with a notice; a restart keeps the
+	// phase, waiting, docked or as it sails off; it leaves after its stay and comes back after its time.
 	[Fact]
 	public void ShipComesOnLevelElevenBoostsOnlyWhenPaidAndKeepsItsPhase()
 	{
@@ -150,7 +150,7 @@ public class TownTests
 			Scene.Advance(0.5f);
 	}
 
-	// b.3: a tourist who asks for the player's last seeds hands over only once the last-seed question is confirmed
+	// a tourist who asks for the player's last seeds hands over only once the last-seed question is confirmed
 	[Fact]
 	public void TouristTakesTheLastSeedsOnlyWhenConfirmed()
 	{
@@ -172,7 +172,7 @@ public class TownTests
 		}, true);
 	}
 
-	// J37: the docked ship's tourists walk to their own seats and show their requests; each is served through the quest
+	// the docked ship's tourists walk to their own seats and show their requests; each is served through the quest
 	// window (too few goods first) and leaves; serving both opens the reward, which pays metal and tools, and the ship
 	// leaves.
 	[Fact]
@@ -230,7 +230,7 @@ public class TownTests
 
 	static string Desk(int k) => Scene.Find("Sections/Square/Desk/Job" + k).GetComponent<SpriteRenderer>().sprite.name;
 
-	// J38: the desk shows which orders can go and opens the board, whose stickers show each order's buyer and rewards;
+	// the desk shows which orders can go and opens the board, whose stickers show each order's buyer and rewards;
 	// a sticker switches the order shown, Cancel replaces it, Close closes the board; with too few goods Send opens
 	// NotEnough, whose purchase sends the truck and takes the order off the board; the truck pays after its trip.
 	[Fact]
@@ -288,7 +288,7 @@ public class TownTests
 			Assert.Equal(coins + q.rewardItems[0].count, PlayerItems.itemCount(PlayerItems.coinName));
 		}, true);
 	}
-	// J39: a tap on the truck shows its next level and price; too few coins open the bank and leave the truck as it is,
+	// a tap on the truck shows its next level and price; too few coins open the bank and leave the truck as it is,
 	// the price paid raises its level for good; Close closes.
 	[Fact]
 	public void TruckUpgradesForItsPrice()
@@ -322,8 +322,8 @@ public class TownTests
 	}
 	static string Good(int k) => "GUID/TownShop/Goods/StoreShopItem(Clone)[" + k + "]";
 
-	// J40: the repaired shop lists its goods; a short drag sells nothing, a drag to the left puts one up for sale and a
-	// tap after it adds none (b.28); Start without a worker sells nothing; with a friend hired through the strip's card
+	// the repaired shop lists its goods; a short drag sells nothing, a drag to the left puts one up for sale and a
+	// tap after it adds none; Start without a worker sells nothing; with a friend hired through the strip's card
 	// Start takes the goods, sends the truck and starts the sale, which over a restart pays its coins and XP hours later.
 	[Fact]
 	public void TownShopSellsItsGoodsWithAHiredFriend()
@@ -334,7 +334,7 @@ public class TownTests
 			SetCount(PlayerItems.coinName, 200);
 			Commands.Run("tap shop");
 			Commands.Run("click GUID/Repair/OkButton");
-			// a tap while the repair runs shows its timer, not the trade window (issue 21.3)
+			// a tap while the repair runs shows its timer, not the trade window
 			Commands.Run("tap shop");
 			Assert.Equal((true, false), (Shown("GUID/TimerBar"), Shown("GUID/TownShop")));
 			Commands.Run("key escape");
