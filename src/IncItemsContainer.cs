@@ -45,7 +45,7 @@ public class IncItemsContainer : MonoBehaviour
 	/// </summary>
 	private void Reposition()
 	{
-		float nCount = (float)numItems;
+		float nCount = numItems;
 		float shift = 0.5f-(nCount/2);
 		for(int i = 0; i < nCount; i++)
 		{

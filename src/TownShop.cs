@@ -47,7 +47,7 @@ public class TownShop : MonoBehaviour
 	private void prepare()
 	{
 		UIDraggablePanel panel = InStore.GetComponent<UIDraggablePanel>();
-		if((bool)panel)
+		if(panel)
 		{
 			panel.SetDragAmount(10, 0, false);
 		}
@@ -188,7 +188,7 @@ public class TownShop : MonoBehaviour
 
 		// Sale hours = ceil(coins / (10 + sqrt(level) * (level - 5))). At level 9 the divisor is
 		// 10 + 3*4 = 22, so 100 coins gives ceil(4.55) = 5, raised to the 6-hour floor below.
-		timeNum = Mathf.CeilToInt((float)coinNum / (10 + (float)Mathf.Sqrt((float)Player.instance.level) * (Player.instance.level-5)));
+		timeNum = Mathf.CeilToInt(coinNum / (10 + Mathf.Sqrt(Player.instance.level) * (Player.instance.level-5)));
 		if (timeNum < 6)
 		{
 			timeNum = 6;
@@ -371,12 +371,12 @@ public class TownShop : MonoBehaviour
 				Control.Disable();
 				gameObject.SetActive(true);
 				prepare();
-				if ((bool)tweener)
+				if (tweener)
 				{
 					tweener.Show();
 				}
 			}
-			else if ((bool)tweener)
+			else if (tweener)
 			{
 				tweener.Hide();
 			}
