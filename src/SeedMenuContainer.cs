@@ -157,15 +157,13 @@ public class SeedMenuContainer : MonoBehaviour
 				EntityBase eb2 = item.GetComponent<EntityBase>();
 				if(eb2 != null)
 				{
-                    List<menuState> tempState2 = eb2.getAvailStates();
-                    addItems(target, tempState2);
+                    addItems(target, eb2.getAvailStates());
 				}
 			}
 		}
 		else
 		{
-            List<menuState> tempState = eb.getAvailStates();
-            addItems(target, tempState);
+            addItems(target, eb.getAvailStates());
 		}
 
         AvailStates.Sort(MSC);

@@ -70,9 +70,7 @@ public class Store : MonoBehaviour
         if (itemsGrid == null) {
             itemsGrid = GetComponentInChildren<UIGrid>();
         }
-        var ch = itemsGrid.GetComponentsInChildren<StoreItem>();
-
-        return ch;
+        return itemsGrid.GetComponentsInChildren<StoreItem>();
     }
     
     /// <summary>
