@@ -104,24 +104,24 @@ public class SeedMenuContainer : MonoBehaviour
     {
         bool added = false;
 
-        foreach(menuState ms2 in newStates)
+        foreach(menuState newState in newStates)
         {
             added = false;
-			foreach(menuState ms1 in AvailStates)
+			foreach(menuState availState in AvailStates)
 			{
-                if (ms1.name == ms2.name && ms1.icon == ms2.icon)
+                if (availState.name == newState.name && availState.icon == newState.icon)
 				{
 					added = true;
 
-                    if (baseObject == ms2.obj)
-                        ms1.obj = ms2.obj;
+                    if (baseObject == newState.obj)
+                        availState.obj = newState.obj;
 
                     break;
                 }
 			}
 			
             if (!added)
-				AvailStates.Add(ms2);
+				AvailStates.Add(newState);
 		}
 	}
 	
@@ -154,10 +154,10 @@ public class SeedMenuContainer : MonoBehaviour
 		{
 			foreach(GameObject item in myFencedYard.items)
 			{
-				EntityBase eb2 = item.GetComponent<EntityBase>();
-				if(eb2 != null)
+				EntityBase itemEntity = item.GetComponent<EntityBase>();
+				if(itemEntity != null)
 				{
-                    addItems(target, eb2.getAvailStates());
+                    addItems(target, itemEntity.getAvailStates());
 				}
 			}
 		}
@@ -243,7 +243,7 @@ public class SeedMenuContainer : MonoBehaviour
     /// The dragged cell stays visible except for its count, and its icon is kept when the rest
     /// hides.
     /// </summary>
-    public void visibleChilds(bool flag)
+    public void visibleChilds(bool visible)
     {
 		GardenBedItem[] gbi = ItemContainer.GetComponentsInChildren<GardenBedItem>(true);
 		
@@ -251,11 +251,11 @@ public class SeedMenuContainer : MonoBehaviour
 		{
 			if(!item.mIsDragging)
 			{
-				item.gameObject.SetActive(flag);
+				item.gameObject.SetActive(visible);
 			}
 			else
 			{
-				item.count.gameObject.SetActive(flag);
+				item.count.gameObject.SetActive(visible);
 			}
 			item.count.password = false;
 		}
@@ -265,13 +265,13 @@ public class SeedMenuContainer : MonoBehaviour
 		foreach(UISprite item in widgets)
 		{
 			if(item.name!="Icon")
-				NGUITools.SetActive(item.gameObject, flag);
+				NGUITools.SetActive(item.gameObject, visible);
             else
             {
                 GardenBedItem gardenItem = item.transform.parent.GetComponent<GardenBedItem>();
 
                 if(gardenItem != null && !gardenItem.mIsDragging)
-                    NGUITools.SetActive(item.gameObject, flag);
+                    NGUITools.SetActive(item.gameObject, visible);
             }
         }
 
@@ -348,15 +348,15 @@ public class SeedMenuContainer : MonoBehaviour
             NavBar.gameObject.SetActive(false);
         }
 
-        int p = 0;  //page num
+        int row = 0;
 
-        // p counts rows here; each row holds rcols cells, so cell i goes to column i-rcols*p.
+        // Each row holds rcols cells, so cell i goes to column i-rcols*row.
         for (int i = 0; i < childs.Count; i ++)
         {
-            if (i >= rcols * (p + 1))
-                p++;
+            if (i >= rcols * (row + 1))
+                row++;
 
-            childs[i].localPosition = new Vector3((i - rcols * p) * CellWidth, -CellHeight * p, 0);
+            childs[i].localPosition = new Vector3((i - rcols * row) * CellWidth, -CellHeight * row, 0);
         }
 
         transform.localPosition = new Vector3((-Background.transform.localScale.x / 2) + 50, transform.localPosition.y, 0);
