@@ -137,7 +137,7 @@ public class GardenBedItem : MonoBehaviour
 	public UILabel x;
 	public UILabel mult;
 	
-	private bool Hint = false;
+	private bool hintShown = false;
 	
 	/// <summary>
 	/// Puts the icon back under the cell at the spot saved on press.
@@ -147,7 +147,7 @@ public class GardenBedItem : MonoBehaviour
 		mIsDragging = false;
 		mIconTrans.parent = this.transform;
         mIconTrans.localPosition = startpos;
-        if (this.Hint)
+        if (this.hintShown)
             GUID.Hint.visible = false;
 		Control.instance.activeItem = null;
 	}
@@ -174,7 +174,7 @@ public class GardenBedItem : MonoBehaviour
 		// Only touches above -2 start a drag, and only once per drag.
 		if (UICamera.currentTouchID > -2 && Traning.isEnabled(EnableAction.FACTORY_ADD) && !mIsDragging)
 		{
-            if (this.Hint)
+            if (this.hintShown)
                 GUID.Hint.visible = false;
 			icon.depth = 99;
 			
@@ -211,7 +211,7 @@ public class GardenBedItem : MonoBehaviour
 
                     if (showed)
                     {
-                        this.Hint = true;
+                        this.hintShown = true;
                         // The hint is moved over this cell in its parent's space, keeping its own
                         // depth.
                         Vector3 pt = GUID.Hint.transform.parent.InverseTransformPoint(mTrans.position);

@@ -31,10 +31,10 @@ public class ReqItemsContainer : MonoBehaviour
 	{
 		set
 		{
-			int num = itemsList.Count;
-			if (value > num)
+			int count = itemsList.Count;
+			if (value > count)
 			{
-				for (int i = num; i < value; i ++)
+				for (int i = count; i < value; i ++)
 				{
 					AddNewItem();
 				}
@@ -42,7 +42,7 @@ public class ReqItemsContainer : MonoBehaviour
 			
 			// Loops to the old count only, since items just added are already active from
 			// instantiation.
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < count; i++)
 			{
 				if (i < value)
 					itemsList[i].gameObject.SetActive(true);
@@ -76,9 +76,9 @@ public class ReqItemsContainer : MonoBehaviour
     /// </summary>
     void AddNewItem()
     {
-        int num = itemsList.Count;
-        int row = num / maxCollumns;
-        int collumn = num - row * maxCollumns;
+        int index = itemsList.Count;
+        int row = index / maxCollumns;
+        int collumn = index - row * maxCollumns;
         	
         ReqItem newItemObject = Instantiate(ReqItem) as ReqItem;
         newItemObject.transform.parent = this.transform;

@@ -18,16 +18,16 @@ public class StickerItemsContainer : MonoBehaviour
 	{
 		set
 		{
-			int num = itemsList.Count;
-			if (value > num)
+			int count = itemsList.Count;
+			if (value > count)
 			{
-				for (int i = num; i < value; i ++)
+				for (int i = count; i < value; i ++)
 				{
 					AddNewItem();
 				}
 			}
 			
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < count; i++)
 			{
 				if (i < value)
 					itemsList[i].gameObject.SetActive(true);
@@ -56,9 +56,9 @@ public class StickerItemsContainer : MonoBehaviour
     /// </summary>
     void AddNewItem()
     {
-        int num = itemsList.Count;
-        int row = num / maxCollumns;
-        int collumn = num - row * maxCollumns;
+        int index = itemsList.Count;
+        int row = index / maxCollumns;
+        int collumn = index - row * maxCollumns;
 
 
 
