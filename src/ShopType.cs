@@ -119,18 +119,18 @@ public class ShopType {
 	/// </summary>
 	public string countVal {
 		get {
-			int i = maxCount;
+			int max = maxCount;
 			foreach (var item in ShopTable.types) {
 				if ((item.name == name) && (item.minLevel() <= Player.instance.level)) {
 					if ((item.minLevel() > 0) || (item.disabled == null)){
-						if (item.maxCount > i) {
-							i = item.maxCount;
+						if (item.maxCount > max) {
+							max = item.maxCount;
 						}
 					}
 				}
 			}
 			
-			return count.ToString() + " / "+ i.ToString();
+			return count.ToString() + " / "+ max.ToString();
 
 		}
 	}

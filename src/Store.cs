@@ -47,7 +47,7 @@ public class Store : MonoBehaviour
 		get { return this.gameObject.activeSelf;}
 		
 		set {
-			var store = GetComponent<ShowHideTweener>();
+			var anim = GetComponent<ShowHideTweener>();
 			if (value) {
                 upLabel.text = Language.GetValue("STOREUP");
 				storeLabel.text = Language.GetValue("STORE", PlayerItems.TotalCount.ToString() + " / " + EntityStorage.instance.capacity.ToString());
@@ -55,12 +55,12 @@ public class Store : MonoBehaviour
 				storeProgress.calcProgress();
 				Control.Disable();	
 				this.gameObject.SetActive(true);	
-				if (store)
-					store.Show();
+				if (anim)
+					anim.Show();
 				changePage(currentPage);
 			} else {
-				if (store)
-					store.Hide();
+				if (anim)
+					anim.Hide();
 				else
 					this.OnHide();
 			} 

@@ -62,12 +62,12 @@ public class StoreShopItemsContainer : MonoBehaviour
 
 
     void AddNewItem() {
-        StoreShopItem newSprite = (StoreShopItem)Instantiate(StoreShopItemPrefab);
-        newSprite.transform.parent = transform;
-        newSprite.transform.localScale = Vector3.one;
+        StoreShopItem newItem = (StoreShopItem)Instantiate(StoreShopItemPrefab);
+        newItem.transform.parent = transform;
+        newItem.transform.localScale = Vector3.one;
         // Cells are stacked downward by CellHeight in creation order, e.g. the fourth at y = -600.
-        newSprite.transform.localPosition = new Vector3(0, -CellHeight * itemsList.Count, 0);
-        newSprite.transform.localRotation = Quaternion.identity;
-        itemsList.Add(newSprite);
+        newItem.transform.localPosition = new Vector3(0, -CellHeight * itemsList.Count, 0);
+        newItem.transform.localRotation = Quaternion.identity;
+        itemsList.Add(newItem);
     }
 }

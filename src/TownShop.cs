@@ -224,17 +224,17 @@ public class TownShop : MonoBehaviour
 	
 	public Int32 workersNeeded()
 	{
-		Int32 i, j = 0;
+		Int32 i, needed = 0;
 		
 		for (i = 0; i < myEntity.workNum; i++)
 		{
 			if (myEntity.workerIDs[i] == String.Empty)
 			{
-				j++;
+				needed++;
 			}
 		}
 
-		return j;
+		return needed;
 	}
 	
 	public GameObject getShop()
